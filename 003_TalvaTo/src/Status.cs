@@ -1,0 +1,9 @@
+namespace TalvaTo
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    internal class Status
+    {
+    }
+}

@@ -1,0 +1,94 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Xml.Serialization;
+
+namespace Canpar.CanparBusinessService {
+    
+    
+    [GeneratedCodeAttribute("System.Xml", "4.7.3062.0")]
+    [SerializableAttribute()]
+    [DebuggerStepThroughAttribute()]
+    [DesignerCategoryAttribute("code")]
+    [XmlTypeAttribute(Namespace="http://ws.dto.canshipws.canpar.com/xsd")]
+    public partial class SearchAddressBookByCostCentreRq {
+        
+        private string cost_centreField;
+        
+        private int page_numField;
+        
+        private bool page_numFieldSpecified;
+        
+        private string passwordField;
+        
+        private string[] shipper_numField;
+        
+        private string user_idField;
+        
+        /// <remarks/>
+        [XmlElementAttribute(IsNullable=true)]
+        public string cost_centre {
+            get {
+                return this.cost_centreField;
+            }
+            set {
+                this.cost_centreField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public int page_num {
+            get {
+                return this.page_numField;
+            }
+            set {
+                this.page_numField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool page_numSpecified {
+            get {
+                return this.page_numFieldSpecified;
+            }
+            set {
+                this.page_numFieldSpecified = value;
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElementAttribute(IsNullable=true)]
+        public string password {
+            get {
+                return this.passwordField;
+            }
+            set {
+                this.passwordField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElementAttribute("shipper_num", IsNullable=true)]
+        public string[] shipper_num {
+            get {
+                return this.shipper_numField;
+            }
+            set {
+                this.shipper_numField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElementAttribute(IsNullable=true)]
+        public string user_id {
+            get {
+                return this.user_idField;
+            }
+            set {
+                this.user_idField = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System.Diagnostics;
+
+namespace Canpar.CanparBusinessService
+{
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.7.3062.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://ws.dto.canshipws.canpar.com/xsd")]
+    public class SearchShipmentsByDeliveryAddressRs
+    {
+        private string errorField;
+        private Shipment[] shipmentField;
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(IsNullable = true)]
+        public string error
+        {
+            get { return errorField; }
+            set { errorField = value; }
+        }
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("shipment", IsNullable = true)]
+        public Shipment[] shipment
+        {
+            get { return shipmentField; }
+            set { shipmentField = value; }
+        }
+    }
+}

@@ -1,0 +1,1411 @@
+using System;
+using System.Linq;
+using System.Collections.Generic;
+using System.Xml.Linq;
+using System.Xml.XPath;
+
+namespace CalvoVel
+{
+    /// <summary>
+    /// **X* Various common evaluation/validation/access methods for LGX classes and environment
+    /// </summary>
+    public static class LGXCommon
+    {
+        public static string[] YesValues = { "YES", "Y", "TRUE", "1" };
+        public static string[] NoValues = { "NO", "N", "FALSE", "0" };
+
+        public static object Get(this List<KeyValuePair<string, object>> RateList, string Name, object Default = null)
+        {
+            object r = Default;
+
+            try
+            {
+                // When Name is absent, FirstOrDefault returns a default pair whose Value is null,
+                // so null is returned rather than Default. Default survives only if the lookup
+                // throws, for example on a null key in the list.
+                r = RateList.Where(X => X.Key.Equals(Name)).FirstOrDefault().Value;                
+            }
+            catch
+            {
+            }
+            return r;
+        }
+
+        public static void Add(this List<ShippingCharge> Charges, string ChargeName, object ChargeAmount)
+        {
+            Charges.Add(new ShippingCharge(ChargeName, Convert.ToDouble(ChargeAmount)));
+        }
+
+        public static void Add(this List<KeyValuePair<string, object>> RateList, string Name, object Value)
+        {
+            RateList.Add(new KeyValuePair<string, object>(Name, Value));
+        }
+        public static void Add(this List<KeyValuePair<XName, object>> ElementList, XName Name, object Value)
+        {
+            ElementList.Add(new KeyValuePair<XName, object>(Name, Value));
+        }
+        public static void Update(this List<KeyValuePair<string, object>> RateList, string Name, object Value, int Index = 0, bool AddIfMissing = true)
+        {
+            try
+            {
+                // Removes the Index-th entry named Name; the new pair is appended at the end, so
+                // the list order changes. When there is no such entry, ElementAt throws and the
+                // value is still added, unless AddIfMissing is false.
+                RateList.Remove(RateList.Where(X => X.Key.Equals(Name)).ElementAt(Index));
+            }
+            catch
+            {
+                if (!AddIfMissing) throw new Exception("Specified entry not found. Update failed.");
+            }
+            LGXCommon.Add(RateList, Name, Value);
+        }
+        public static void Add(this List<Package> Packages)
+        {
+            Packages.Add(new Package());
+        }
+        public static void UpdateOrAdd(this List<KeyValuePair<string, object>> RateList, string Name, object Value)
+        {
+            try
+            {
+                // Update adds the entry itself when it is missing, because AddIfMissing defaults
+                // to true; the catch is reached only for other failures.
+                RateList.Update(Name, Value);
+            }
+            catch
+            {
+                RateList.Add(Name, Value);
+            }
+        }
+        public static object GetValue(this List<KeyValuePair<string, object>> RateList, string Name)
+        {
+            // A missing name gives null, not 0, for the same reason as in Get; 0 is kept only if
+            // the lookup throws.
+            object r = 0;
+            try
+            {
+                r = RateList.Where(X => X.Key.Equals(Name)).FirstOrDefault().Value;
+            }
+            catch
+            {
+            }
+            return r;
+        }
+        public static double GetDouble(this List<KeyValuePair<string, object>> RateList, string Name)
+        {
+            double r = 0d;
+            try
+            {
+                // The cast unboxes, so only a boxed double converts; an int, decimal, string or
+                // missing value falls through to 0.
+                r = (double)RateList.GetValue(Name);
+            }
+            catch
+            {
+            }
+            return r;
+        }
+
+        public static XElement CreateXError(string ErrorMessage, string ErrorCode = null)
+        {
+            var r = new XElement("ERROR", new XElement("MESSAGE", ErrorMessage));
+            if(!TalvaTo.StringTools.NullOrEmpty(ErrorCode)) r.Add(new XElement("CODE", ErrorCode));
+            return r;
+        }
+
+        /// <summary>
+        /// **X* Initial environment setup
+        /// </summary>
+        public static bool InitializeEngine(
+            this LgxInterface LGXI
+            , string CarrierID
+            , string ClassName
+            , out Dictionary<string, object> CarrierObjects
+            )
+        {
+            // Adding the carrier element a second time for the same CarrierID creates a duplicate
+            // sibling, and Element returns the first, so this is meant to run once per carrier.
+            LGXI.Config.Add(new XElement(CarrierID));
+            var CarrierConfig = LGXI.Config.Element(CarrierID);
+            CarrierConfig.Add(new XElement("INITIALIZED", "N"));
+
+            // Path.Combine throws when LOG_DIR is missing and TryGetElementValue returns null, so
+            // GLOBAL/LOG_DIR is required.
+            CarrierConfig.Add(
+                new XElement("LOG",
+                    System.IO.Path.Combine(
+                        TalvaTo.XmlLinq.TryGetElementValue(LGXI.Config.Element("GLOBAL"), "LOG_DIR")
+                        , $"MIRITIA-{CarrierID}.log")));
+
+            var LOG = new TalvaTo.Logger(
+                CarrierConfig.Element("LOG").Value
+                , (TalvaTo.Logger.Level)int.Parse(TalvaTo.XmlLinq.TryGetElementValue(LGXI.Config.Element("GLOBAL"), "LOG_LEVEL", "1")));
+            LOG.LogInfo($"{CarrierID}.Initialize(): Start.");
+            if (LOG.GetLevel() >= TalvaTo.Logger.Level.DEBUG)
+                LOG.LogDebug($"Embedded resources:\n{string.Join("\n", System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceNames())}");
+            XElement WebServiceInfo;
+            Dictionary<string, XNamespace> Namespaces;
+
+            LOG.LogDebug($"Loading webservice info...");
+            // Resources are read from the calling assembly, the carrier's own assembly, and not
+            // from this one. The name is matched without case, for example
+            // "<ClassName>.SupportFiles.WebServiceInfo-<CarrierID>.xml".
+            using (System.IO.Stream resStream = TalvaTo.Resources.GetManifestResourceStream_CaseInsensitive(
+                System.Reflection.Assembly.GetCallingAssembly(), $"{ClassName}.SupportFiles.WebServiceInfo-{CarrierID}.xml"))
+            {
+                WebServiceInfo = XElement.Load(resStream);
+            }
+            Namespaces = new Dictionary<string, XNamespace>();
+            // A repeated namespace ID throws on Dictionary.Add and stops initialization.
+            foreach (XElement N in WebServiceInfo.Element("NAMESPACES").Elements("NAMESPACE")) Namespaces.Add(N.Element("ID").Value, N.Element("NS").Value);
+
+            LOG.LogDebug($"Building service list...");
+            using (System.IO.Stream resStream = TalvaTo.Resources.GetManifestResourceStream_CaseInsensitive(
+                System.Reflection.Assembly.GetCallingAssembly(), $"{ClassName}.SupportFiles.Services-{CarrierID}.xml"))
+            {
+                // Services load into the shared LGXI.Services, so a second carrier's list is
+                // appended and not replaced. A load failure is only logged, and start-up goes on.
+                LoadXmlResourceStream(ref LGXI, resStream);
+            }
+            LOG.LogInfo($"{LGXI.Services.Descendants("SERVICE").Count()} service(s) added.");
+            LOG.LogDebug($"Services:\n{LGXI.Services}");
+
+            CarrierConfig.Add(new XElement("SHIPPERS"));
+            var ShpIniFN = System.IO.Path.Combine(
+                TalvaTo.XmlLinq.TryGetElementValue(LGXI.Config.Element("GLOBAL"), "SETTINGS_DIR")
+                , $"{CarrierID}.ini");
+            if (System.IO.File.Exists(ShpIniFN))
+            {
+                var Sections = TalvaTo.Ini.GetSections(ShpIniFN);
+                LOG.LogDebug(TalvaTo.Ini.GetSectionsAsString(ShpIniFN, ";"));
+                LOG.LogDebug($"Ini.GetSections({ShpIniFN}): " + Sections.Count());
+
+                string[] Keys;
+
+                foreach (string sec in Sections)
+                {
+                    LOG.LogDebug(sec);
+                    // A "SHIPPER:" section needs at least one character after the prefix, which is
+                    // 8 characters long, so an empty ID is skipped; SHARED is matched ignoring
+                    // case.
+                    if (sec.ToUpper().Equals("SHARED") || (sec.ToUpper().StartsWith("SHIPPER:") && sec.Length > 8))
+                    {
+                        XElement Shpr;
+                        if (sec.ToUpper().Equals("SHARED"))
+                            Shpr = new XElement("SHARED");
+                        else
+                        {
+                            Shpr = new XElement("SHIPPER");
+                            // The ID keeps the case and text the ini gives it after the prefix,
+                            // and GetShipperFromRequest compares against it exactly.
+                            Shpr.Add(new XElement("ID", sec.Substring(8)));
+                        }
+                        Keys = TalvaTo.Ini.GetKeys(ShpIniFN, sec);
+                        LOG.LogDebug($"Keys: {Keys.Length}");
+                        foreach (string key in Keys)
+                        {
+                            LOG.LogDebug(key);
+                            if (key.Length > 0)
+                            {
+                                string val = TalvaTo.Ini.Read(ShpIniFN, sec, key);
+                                // Key names become upper-case element names, so a key that is not
+                                // a valid XML name throws and stops initialization.
+                                Shpr.Add(new XElement(key.ToUpper(), val));
+                            }
+                        }
+                        CarrierConfig.Element("SHIPPERS").Add(Shpr);
+                    }
+                }
+            }
+            else
+            {
+                // A missing ini file is logged, not thrown, and leaves an empty SHIPPERS list, so
+                // the engine still starts but no shipper can be found later.
+                LOG.LogError($"{CarrierID} config file not found: {ShpIniFN}");
+            }
+            LOG.LogDebug("Shippers: " + CarrierConfig.Element("SHIPPERS").ToString());
+
+            CarrierObjects = new Dictionary<string, object>();
+            CarrierObjects.Add("log", LOG);
+            CarrierObjects.Add("webserviceinfo", WebServiceInfo);
+            CarrierObjects.Add("namespaces", Namespaces);
+            LOG.LogInfo($"{CarrierID}.Initialize(): End.");
+            return true;
+        }
+
+        public static ServerEnvironment GetServerEnvironment(XElement Shipper)
+        {
+            // Any TEST value that does not start with N, including an empty one, selects Test;
+            // only a missing TEST element or an N-prefixed value gives Production.
+            return TalvaTo.XmlLinq.GetElementValueOrDefault(Shipper, "TEST", "N").ToUpper().StartsWith("N")
+                ? ServerEnvironment.Production
+                : ServerEnvironment.Test;
+        }
+
+        /// <summary>
+        /// **X* Check for instructions to use special services
+        /// </summary>
+        /// <param name="SpecialServiceFlag">String providing an indication of whether to use the service or not</param>
+        /// <param name="EnabledValues">Strings which will invoke the service</param>
+        /// <returns>True if service is to be used, otherwise false</returns>
+        public static bool CheckSpecialServiceFlag(string SpecialServiceFlag, params string[] EnabledValues)
+        {
+            bool r = false;
+            if (SpecialServiceFlag != null)
+            {
+                // With no values given, only Y, YES and TRUE enable the flag; the short list here
+                // is not YesValues, so "1" does not count.
+                if (EnabledValues.Length == 0) EnabledValues = new string[] { "Y", "YES", "TRUE" };
+                if (EnabledValues.Contains(SpecialServiceFlag, StringComparer.CurrentCultureIgnoreCase)) r = true;
+            }
+            return r;
+        }
+        public static bool CheckFlag(string FlagValue, string[] YesValuesList = null)
+        {
+            if (YesValuesList == null) YesValuesList = YesValues;
+            // A null FlagValue gives false. The match ignores case using the current culture.
+            return YesValuesList.Contains(FlagValue, StringComparer.CurrentCultureIgnoreCase);
+        }
+
+
+        /// <summary>
+        /// **X* Retrieves ISO code for Country name specified from {COUNTRIES} collection
+        /// </summary>
+        /// <param name="Countries">The {COUNTRIES} collection</param>
+        /// <param name="CountryName">The name to look for in the {COUNTRIES} collection</param>
+        /// <returns>ISO code for named country</returns>
+        public static string GetCountryISO(XElement Countries, string CountryName)
+        {
+            string r = "";
+            if (Countries != null)
+                r = Countries.Elements("COUNTRY")
+                    .Where(C => C.Elements("NAME").Any(N => N.Value == CountryName))
+                    .SelectMany(C => C.Attributes("ISO"))
+                    .Select(A => A.Value)
+                    .FirstOrDefault() ?? "";
+            return r;
+        }
+
+        /// <summary>
+        /// **X* Returns a formatted collection of the pieces of information needed to send a rating or manifest/track request to a carrier.
+        /// </summary>
+        /// <param name="PartyType">Origin or Consignee as seen in the Shipment's xml collection</param>
+        /// <param name="Shipment">Shipment xml collection</param>
+        /// <param name="Shipper">Shipper xml collection</param>
+        /// <returns>Returns \<PartyType\> element with child elements COMPANY, CONTACT, PHONE, ADDRESS, CITY, STATE, POSTALCODE, COUNTRY, and RESIDENTIAL</returns>
+        public static XElement GetShippingPartyDetails(ShippingEntityType PartyType, XElement Shipment, XElement Shipper, XElement Countries)
+        {
+            string sPartyType = Enum.GetName(typeof(ShippingEntityType), PartyType);
+            bool ByKey = false;
+            //  Determine which Shipment structure to use: Key-based (pass thru mode) or Other (v3 and v2 modes)
+            if ((PartyType == ShippingEntityType.Consignee && Shipment.XPathSelectElement("./COMMON/CONSIGNEE_POSTALCODE") != null)
+                || (PartyType == ShippingEntityType.Origin && Shipment.XPathSelectElement("./COMMON/ORIGIN_POSTALCODE") != null))
+                ByKey = true;
+
+            XElement Party = new XElement(Enum.GetName(typeof(ShippingEntityType), PartyType).ToUpper());
+            XElement tmpParty = null;
+            Dictionary<string, String> ToShipFrom = new Dictionary<string, string>();
+            string[] x = new string[10];
+
+            if (ByKey)
+            {
+                //  If PartyType is not found in Shipment structure, we'll take no action and return empty collection
+                x[0] = "";
+                if (PartyType == ShippingEntityType.Consignee)
+                    x[0] = "CONSIGNEE_";
+                else if (PartyType == ShippingEntityType.Origin)
+                    x[0] = "ORIGIN_";
+                if (x[0].Length > 0)
+                {
+                    tmpParty = Shipment.Element("COMMON");
+                    ToShipFrom.Add("COMPANY", x[0] + "COMPANY");
+                    ToShipFrom.Add("CONTACT", x[0] + "CONTACT");
+                    ToShipFrom.Add("PHONE", x[0] + "PHONE");
+                    ToShipFrom.Add("ADDRESS1", x[0] + "ADDRESS1");
+                    ToShipFrom.Add("ADDRESS2", x[0] + "ADDRESS2");
+                    ToShipFrom.Add("ADDRESS3", x[0] + "ADDRESS3");
+                    ToShipFrom.Add("CITY", x[0] + "CITY");
+                    ToShipFrom.Add("STATE", x[0] + "STATE");
+                    ToShipFrom.Add("COUNTRY", x[0] + "COUNTRY");
+                    ToShipFrom.Add("ZIP", x[0] + "POSTALCODE");
+                    ToShipFrom.Add("RESIDENTIAL", x[0] + "RESIDENTIAL");
+                }
+            }
+            else
+            {
+                if (PartyType == ShippingEntityType.Consignee)
+                {
+                    // Throws when the shipment has no COMMON element, because First() is used here
+                    // rather than FirstOrDefault.
+                    tmpParty = Shipment.Descendants("COMMON").First().Element("SHIPTO");
+                }
+                else if (PartyType == ShippingEntityType.Origin)
+                {
+                    try
+                    {
+                        // The catch runs only when COMMON is missing; a COMMON without SHIPFROM
+                        // gives null and the exception below.
+                        tmpParty = Shipment.Element("COMMON").Element("SHIPFROM");
+                    }
+                    catch
+                    {
+                        x[0] = Shipment.XPathSelectElement("//SHIPPER").Value;
+                        tmpParty = Shipper;
+                    }
+                }
+                ToShipFrom.Add("COMPANY", "COMPANY");
+                ToShipFrom.Add("CONTACT", "CONTACT");
+                ToShipFrom.Add("PHONE", "PHONE");
+                ToShipFrom.Add("ADDRESS1", "ADDRESS1");
+                ToShipFrom.Add("ADDRESS2", "ADDRESS2");
+                ToShipFrom.Add("ADDRESS3", "ADDRESS3");
+                ToShipFrom.Add("CITY", "CITY");
+                ToShipFrom.Add("STATE", "STATE");
+                ToShipFrom.Add("COUNTRY", "COUNTRY");
+                ToShipFrom.Add("ZIP", "ZIP");
+                ToShipFrom.Add("RESIDENTIAL", "RESIDENTIAL");
+            }
+            // Reached for Shipper, ThirdParty and the other party types, and for a missing SHIPTO
+            // or SHIPFROM block, so only Consignee and Origin ever produce details.
+            if (tmpParty == null)
+            {
+                x[0] = string.Format("Unhandled Party type {0}", sPartyType);
+                throw new Exception(x[0]);
+            }
+            else
+            {
+                try
+                {
+                    Party.Add(new XElement("COMPANY", TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["COMPANY"], "")));
+                    Party.Add(new XElement("CONTACT", TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["CONTACT"], "")));
+                    Party.Add(new XElement("PHONE", TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["PHONE"], "")));
+
+                    x[1] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["ADDRESS1"], "");
+                    x[2] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["ADDRESS2"], "");
+                    x[3] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["ADDRESS3"], "");
+                    // An ADDRESS line is always written, even an empty one when all three are
+                    // blank; the blank first line is dropped only when a later line has text.
+                    if (x[1].Length > 0 || (x[2].Length == 0 && x[3].Length == 0))
+                        Party.Add(new XElement("ADDRESS", x[1]));
+                    if (x[2].Length > 0)
+                        Party.Add(new XElement("ADDRESS", x[2]));
+                    if (x[3].Length > 0)
+                        Party.Add(new XElement("ADDRESS", x[3]));
+
+                    x[1] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["CITY"], "");
+                    x[2] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["STATE"], "");
+                    x[3] = "";
+                    x[4] = "";
+                    // CITY_STATE is read under that literal name, not the key-based prefix, so in
+                    // key mode this fallback looks for COMMON/CITY_STATE.
+                    if (x[1].Length == 0 && x[2].Length == 0)  //  The city element is just called "CITY" for regular streams. If it's empty, we go with the old version and check "CITY_STATE" as well
+                        x[1] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, "CITY_STATE", "");
+                    x[3] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["COUNTRY"], "");
+
+                    // Values longer than two characters are taken as country names and turned into
+                    // ISO codes; an unknown name becomes "".
+                    if (x[3].Length > 2) x[3] = GetCountryISO(Countries, x[3]);
+
+                    // Substring test on "US;CA;": an empty country also matches, so a blank
+                    // country is split like US or CA. Example: "BOSTON MA" with no state gives
+                    // CITY "BOSTON", STATE "MA".
+                    if ("US;CA;".Contains(x[3]) && x[1].Length > 3 && x[2].Length == 0)
+                    {
+                        x[2] = TalvaTo.Misc.SplitCityState(x[1])[1];
+                        x[1] = TalvaTo.Misc.SplitCityState(x[1])[0];
+                    }
+                    Party.Add(new XElement("CITY", x[1]));
+                    Party.Add(new XElement("STATE", x[2]));
+
+                    x[5] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["ZIP"], "");
+                    Party.Add(new XElement("POSTALCODE", x[5]));
+
+                    Party.Add(new XElement("COUNTRY", x[3]));
+
+                    x[1] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["RESIDENTIAL"], "NO");
+                    // Any value starting with Y or T marks residential; otherwise no RESIDENTIAL
+                    // element is written at all.
+                    if (x[1].ToUpper().StartsWith("Y") || x[1].ToUpper().StartsWith("T"))
+                        Party.Add(new XElement("RESIDENTIAL", "Y"));
+                }
+                catch
+                {
+                }
+            }
+            return Party;
+        }
+
+        /// <summary>
+        /// Parses a string into a member of the given enum type
+        /// </summary>
+        /// <param name="Default">The enum item to use if the passed value is not found</param>
+        public static object GetEnumSelection(Type EnumType, string Value, object Default = null, bool IgnoreCase = true)
+        {
+            object r;
+            try
+            {
+                r = Enum.Parse(EnumType, Value, IgnoreCase);
+            }
+            catch
+            {
+                r = null;
+                // The fallback is used only when it is a boxed value of the same enum type, so a
+                // string default gives null.
+                if(Default != null && Default.GetType() == EnumType) r = Default;
+            }
+            return r;
+        }
+
+        public static string GetEnumSelectionString(Type EnumType, string Value, string Default = "", bool IgnoreCase = true)
+        {
+            string r = null;
+            try
+            {
+                // A string Default never passes GetEnumSelection's type check, so an unparsable
+                // value makes GetName throw and Default is returned from the catch.
+                r = Enum.GetName(EnumType, GetEnumSelection(EnumType, Value, Default, IgnoreCase));
+            }
+            catch
+            {
+                r = Default;
+            }
+            return r;
+        }
+
+        public static bool LoadXmlResourceStream(ref LgxInterface LGXI, System.IO.Stream ResourceStream, string CarrierID = null)
+        {
+            try
+            {
+                XElement XML = XElement.Load(ResourceStream);
+                XElement TgtXml;
+                switch(XML.Name.LocalName)
+                {
+                    case "SERVICES":
+                        TgtXml = LGXI.Services;
+                        break;
+                    case "PACKAGE_TYPES":
+                        TgtXml = LGXI.Packaging;
+                        break;
+                    case "CHARGE_TYPES":
+                        TgtXml = LGXI.ChargeTypes;
+                        break;
+                    // Root names other than the three shared lists become a new Config child,
+                    // under the carrier when CarrierID is given. Loading the same root twice adds
+                    // a duplicate, and only the first is filled.
+                    default:
+                        if(CarrierID != null)
+                        {
+                            LGXI.Config.Element(CarrierID).Add(new XElement(XML.Name.LocalName));
+                            TgtXml = LGXI.Config.Element(CarrierID).Element(XML.Name.LocalName);
+                        }
+                        else
+                        {
+                            LGXI.Config.Add(new XElement(XML.Name.LocalName));
+                            TgtXml = LGXI.Config.Element(XML.Name.LocalName);
+                        }
+                        break;
+                }
+                // Adding elements that already have a parent clones them, so the loaded document
+                // is left as it was.
+                foreach (XElement E in XML.Elements()) TgtXml.Add(E);
+                return true;
+            }
+            catch(Exception ex)
+            {
+                LGXI.LOG.LogError(ex.Message);
+                return false;
+            }
+        }
+
+        public static XElement GetServiceFromRequest(XElement Request, LgxInterface LGXI, ref Dictionary<string, XElement> ShipmentSettings)
+        {
+            // The first SERVICE anywhere in the request is used. The service returned is changed
+            // in place, so each call adds another SOURCE_ID and CARRIER to the same element in
+            // LGXI.Services.
+            XElement myService = LGXI.GetService(Request.XPathSelectElement("//SERVICE").Value);
+            myService.Add(new XElement("SOURCE_ID", Request.XPathSelectElement("//SERVICE").Value));
+            myService.Add(new XElement("CARRIER"
+                , new XElement("ID", myService.Parent.Element("ID").Value)
+                , new XElement("NAME", myService.Parent.Element("NAME").Value)));
+
+            if (ShipmentSettings.ContainsKey("service"))
+                ShipmentSettings["service"] = myService;
+            else
+                ShipmentSettings.Add("service", myService);
+
+            return myService;
+        }
+
+        public static XElement GetShipperFromRequest(XElement Request, LgxInterface LGXI, ref Dictionary<string, XElement> ShipmentSettings)
+        {
+            string ShipperKey = "";
+            string Carrier = "";
+            
+            ShipperKey = TalvaTo.XmlLinq.ReadXPath(Request, "//SHIPPER", "");
+            LGXI.LOG.LogDebug("Shipper: " + ShipperKey);
+
+            if (ShipperKey.Length == 0)
+                throw new Exception("Required field missing: SHIPPER");
+
+            if (!ShipmentSettings.ContainsKey("service"))
+                GetServiceFromRequest(Request, LGXI, ref ShipmentSettings);
+
+            // When the service has already been added more than once, Element returns the first
+            // CARRIER, which is the one from the first call.
+            Carrier = ShipmentSettings["service"].Element("CARRIER").Element("ID").Value;
+
+            if (Carrier.Length == 0)
+                throw new Exception("Unable to determine carrier from shipment.");
+
+            // Matches the shipper ID exactly and with case; the result is null when none is found,
+            // and null is stored in the settings without an error.
+            XElement myShipper = LGXI.Config.Elements(Carrier)
+                .Elements("SHIPPERS")
+                .Elements("SHIPPER")
+                .FirstOrDefault(S => S.Elements("ID").Any(I => I.Value == ShipperKey));
+
+            if (ShipmentSettings.ContainsKey("shipper"))
+                ShipmentSettings["shipper"] = myShipper;
+            else
+                ShipmentSettings.Add("shipper", myShipper);
+
+            return myShipper;
+        }
+
+        public static bool StandardizeAddress(ref XElement Address)
+        {
+            bool r = false;
+            string EleName;
+
+            //  Retrieve list of address lines
+            var addr = new List<string>();
+            foreach (XElement E in Address.Elements().Where(X=>X.Name.LocalName.StartsWith("ADDRESS_LINE") && !TalvaTo.StringTools.NullOrEmpty(X.Value)))
+                addr.Add(E.Value);
+            //  Check whether there are recipient information or address info elsewhere in the Address
+            if (addr.Count >= 3
+                && TalvaTo.XmlLinq.GetElementValueOrDefault(Address, "COMPANY", "").Length == 0
+                && TalvaTo.XmlLinq.GetElementValueOrDefault(Address, "NAME", "").Length == 0
+                && TalvaTo.XmlLinq.GetElementValueOrDefault(Address, "ADDRESS1", "").Length == 0
+                && TalvaTo.XmlLinq.GetElementValueOrDefault(Address, "CITY", "").Length == 0
+                && TalvaTo.XmlLinq.GetElementValueOrDefault(Address, "STATE", "").Length == 0
+                )
+            {
+                //  Get presumed address components from address lines (right to left)
+                var ctry = TalvaTo.XmlLinq.GetElementValueOrDefault(Address, "COUNTRY", "");
+
+                // The empty string is listed so that an address with no country is treated as US
+                // or Canada and has its trailing state code removed.
+                var NationalStateCodesToRemove = new List<string> { "", "US", "CA" };
+
+                var EleList = new List<XElement>();
+                var AddrLine = addr.Last();
+
+                //  Remove potential state component from the end of the last address line
+                if (AddrLine.Length >= 2
+                    &&
+                        (NationalStateCodesToRemove.Contains(ctry) || AddrLine.Length == 2)
+                        ||
+                        (AddrLine.Length > 2 && " ,".Contains(AddrLine.Substring(AddrLine.Length - 3, 1)))
+                    )
+                {
+                    EleList.Add(new XElement("STATE", AddrLine.Substring(AddrLine.Length - 2, 2)));
+                    addr[addr.Count - 1] = AddrLine.Substring(0, AddrLine.Length - 2).Trim();
+                }
+                //  Remove potential comma component from the end of the last address line
+                if (addr.Last().EndsWith(","))
+                    addr[addr.Count - 1] = addr.Last().Substring(0, addr.Last().Length - 1).Trim();
+                //  Remove null strings
+                addr = addr.RemoveEmptyStrings();
+                //  Add potential city component as the last address line
+                EleList.Add(new XElement("CITY", addr.Last()));
+                //  Remove it from the list
+                addr.RemoveAt(addr.Count - 1);
+                //  Remove potential "Attn" component to get name
+                for(int i=0; i<addr.Count; i++)
+                {
+                    if(addr[i].StartsWith("ATTN", StringComparison.OrdinalIgnoreCase))
+                    {
+                        EleList.Add(new XElement("NAME", addr[i]));
+                        addr.RemoveAt(i);
+                        break;
+                    }
+                }
+                //  Remaining address list left to right is presumed to be company/name/address1/address2/address3: Add the first element as Company
+                EleList.Add(new XElement("COMPANY", addr[0]));
+                addr.RemoveAt(0);
+                if(EleList.Find(X=>X.Name=="NAME")==null)
+                {
+                    // A NAME is taken from the remaining lines only when at least two are left and
+                    // the first starts with a letter, so a street number line stays as ADDRESS1.
+                    if (addr.Count > 1 && Char.IsLetter(addr[0],0))
+                    {
+                        EleList.Add(new XElement("NAME", addr[0]));
+                        addr.RemoveAt(0);
+                    }
+                }
+
+                //  Build the address collection XML
+                try
+                {
+                    EleName = "STATE";
+                    try{Address.Element(EleName).Remove();}
+                    catch{}
+                    Address.AddFirst(EleList.Find(x=> x.Name==EleName));
+                }
+                catch
+                {
+                }
+                try
+                {
+                    EleName = "CITY";
+                    try { Address.Element(EleName).Remove(); }
+                    catch { }
+                    Address.AddFirst(EleList.Find(x => x.Name == EleName));
+                }
+                catch
+                {
+                }
+                // At most four address lines are kept; any beyond that are dropped.
+                for(int i=Math.Min(addr.Count, 4)-1; i>=0; i--)
+                {
+                    try
+                    {
+                        EleName = $"ADDRESS{i+1}";
+                        EleList.Add(new XElement(EleName, addr[i]));
+                        try { Address.Element(EleName).Remove(); }
+                        catch { }
+                        Address.AddFirst(EleList.Find(x => x.Name == EleName));
+                    }
+                    catch
+                    {
+                    }
+                }
+                try
+                {
+                    EleName = "NAME";
+                    try { Address.Element(EleName).Remove(); }
+                    catch { }
+                    Address.AddFirst(EleList.Find(x => x.Name == EleName));
+                }
+                catch
+                {
+                }
+                try
+                {
+                    EleName = "COMPANY";
+                    try { Address.Element(EleName).Remove(); }
+                    catch { }
+                    Address.AddFirst(EleList.Find(x => x.Name == EleName));
+                }
+                catch
+                {
+                }
+
+                r = true;
+            }
+            return r;
+        }
+
+        private static List<string> RemoveEmptyStrings(this List<string> StringList)
+        {
+            var s = StringList;
+            // Trims every entry and removes empty ones in place, going backward so that removals
+            // do not move entries not yet visited. The list passed in is the one returned.
+            for (int i = s.Count() - 1; i >= 0; i--)
+            {
+                s[i] = s[i].Trim();
+                if (s[i].Length == 0) s.RemoveAt(i);
+            }
+            return s;
+        }
+
+        public class ApiConfig
+        {
+            public class ServerInfo
+            {
+                public string uri { get; set; }
+                public Dictionary<string, string> settings { get; set; }
+            }
+            public Dictionary<ServerEnvironment, ServerInfo> servers { get; set; }
+        }
+
+        public class Shipper
+        {
+            public XElement Xml {get; set;}
+            public string ID { get; set; }
+            public string CarrierID { get; set; }
+            public string Account { get; set; }
+        }
+
+        public class Shipment
+        {
+            public Shipment()
+            {
+                this.Initialize();
+            }
+            public Shipment(string MasterTrackingNumber)
+            {
+                this.MasterTrackingNumber = MasterTrackingNumber;
+                this.Initialize();
+            }
+
+            private void Initialize()
+            {
+                Packages = new List<Package>();
+                ActualRate = new Charges();
+                ListRate = new Charges();
+                Other = new List<KeyValuePair<XName, object>>();
+            }
+
+            public string MasterTrackingNumber { get; set; }
+            public List<Package> Packages { get; set; }
+            public double? BilledWeight { get; set; }
+            public string Zone { get; set; }
+            public Charges ListRate { get; set; }
+            public Charges ActualRate { get; set; }
+            public List<KeyValuePair<XName, object>> Other {get; set;}
+
+            public XElement Xml
+            {
+                get
+                {
+                    // Built anew on each read, so changing the returned XElement does not change
+                    // this object.
+                    XElement r = new XElement("SHIPMENT"
+                        , new XElement("COMMON")
+                        , new XElement("PACKAGES"));
+                    if (MasterTrackingNumber != null) r.Element("COMMON").Add(new XElement("MASTER_TRACKING_NUMBER", MasterTrackingNumber));
+                    if (BilledWeight != null) r.Element("COMMON").Add(new XElement("BILLED_WEIGHT", BilledWeight));
+                    if (Zone != null) r.Element("COMMON").Add(new XElement("ZONE", Zone));
+                    var Charges = ActualRate.ToXml();
+                    // SetOrAddElementValue is called for RATES each time; whether LIST sits next
+                    // to ACTUAL or replaces it depends on that helper.
+                    if (Charges.Count() > 0) TalvaTo.XmlLinq.SetOrAddElementValue(r.Element("COMMON"), "RATES", new XElement("ACTUAL", Charges));
+                    Charges = ListRate.ToXml();
+                    if (Charges.Count() > 0) TalvaTo.XmlLinq.SetOrAddElementValue(r.Element("COMMON"), "RATES", new XElement("LIST", Charges));
+                    foreach (var el in Other) r.Element("COMMON").Add(new XElement(el.Key, el.Value));
+                    if (Packages != null)
+                        foreach (Package P in Packages) r.Element("PACKAGES").Add(P.Xml);
+                    return r;
+                }
+            }            
+
+        }
+
+        public class Package
+        {
+            public Package()
+            {
+                this.Initialize();
+            }
+
+            public Package(string TrackingNumber)
+            {
+                this.Initialize();
+                this.TrackingNumber = TrackingNumber;
+            }
+
+            private void Initialize()
+            {
+                Documents = new List<Package.Document>();
+                ActualRate = new Charges();
+                ListRate = new Charges();
+            }
+
+            public double? Weight { get; set; }
+            public double? BilledWeight { get; set; }
+            public TalvaTo.Dimensions Dimensions { get; set; }
+            public string TrackingNumber { get; set; }
+            public string ID { get; set; }
+            public List<Package.Document> Documents {get; set;}
+            public Charges ListRate { get; set; }
+            public Charges ActualRate { get; set; }
+
+
+            public XElement Xml
+            {
+                get
+                {
+                    XElement r = new XElement("PACKAGE");
+                    if (Weight != null) r.Add(new XElement("WEIGHT", Weight));
+                    if (BilledWeight != null) r.Add(new XElement("BILLED_WEIGHT", BilledWeight));
+                    if (Dimensions != null) r.Add(new XElement("DIMENSIONS", Dimensions));
+                    if (TrackingNumber != null) r.Add(new XElement("TRACKING_NUMBER", TrackingNumber));
+                    if (ID != null) r.Add(new XElement("ID", ID));
+
+                    foreach (Document L in Documents)
+                    {
+                        // Only thermal labels and plain-paper documents are written, as LABEL and
+                        // DOCUMENT elements; plain paper also writes PRINTERTYPE and DESCRIPTION.
+                        if (L.DocumentType.Equals(DocumentPrinterType.ThermalLabel))
+                        {
+                            XElement label = new XElement("LABEL"
+                            , new XElement("DATA", L.ImageData)
+                            , new XElement("IMAGETYPE", L.ImageType));
+                            if (L.Resolution != null) label.Add(new XElement("RESOLUTION", L.Resolution));
+                            r.Add(label);
+                        }
+                        else if(L.DocumentType.Equals(DocumentPrinterType.PlainPaper))
+                        {
+                            XElement doc = new XElement("DOCUMENT"
+                                , new XElement("DATA", L.ImageData)
+                                , new XElement("IMAGETYPE", L.ImageType));
+                            doc.Add(new XElement("PRINTERTYPE", L.DocumentType));
+                            if (L.Resolution != null) doc.Add(new XElement("RESOLUTION", L.Resolution));
+                            if(!TalvaTo.StringTools.NullOrEmpty(L.Description)) doc.Add(new XElement("DESCRIPTION", L.Description));
+                            r.Add(doc);
+                        }
+                    }
+                    
+                    var Charges = ActualRate.ToXml();
+                    if (Charges.Count() > 0) TalvaTo.XmlLinq.SetOrAddElementValue(r, "RATES", new XElement("ACTUAL", Charges));
+                    Charges = ListRate.ToXml();
+                    if (Charges.Count() > 0) TalvaTo.XmlLinq.SetOrAddElementValue(r, "RATES", new XElement("LIST", Charges));
+                    return r;
+                }
+            }
+
+            public class Document
+            {
+                public string ImageData { get; set; }
+                public string ImageType { get; set; }
+                public int? Resolution { get; set; }
+                public string Description { get; set; }
+                public DocumentPrinterType DocumentType { get; set; }
+
+                public Document()
+                {
+                    DocumentType = DocumentPrinterType.ThermalLabel;
+                }
+                public Document(string LabelData, string LabelImageType)
+                    : this(LabelData, LabelImageType, DocumentPrinterType.ThermalLabel)
+                {
+                }
+                public Document(string LabelData, string LabelImageType, int Resolution)
+                    : this(LabelData, LabelImageType, Resolution, DocumentPrinterType.ThermalLabel)
+                {
+                }
+                public Document(string LabelData, string LabelImageType, DocumentPrinterType DocumentType)
+                {
+                    ImageData = LabelData;
+                    ImageType = LabelImageType;
+                    this.DocumentType = DocumentType;
+                }
+                public Document(string LabelData, string LabelImageType, int Resolution, DocumentPrinterType DocumentType)
+                {
+                    ImageData = LabelData;
+                    ImageType = LabelImageType;
+                    this.Resolution = Resolution;
+                    this.DocumentType = DocumentType;
+                }
+            }
+        }
+        public class XLabel
+        {
+            public string ImageData { get; set; }
+            public string ImageType { get; set; }
+        }
+
+        /// <summary>
+        /// **X* Container for temporary variables in shipping operations
+        /// </summary>
+        public class TempVars
+        {
+            /// <summary>
+            /// Each array has ten fixed slots; an index of 10 or more throws.
+            /// </summary>
+            public bool[] Bool = new bool[10];
+            public int[] Int = new int[10];
+            public long[] Long = new long[10];
+            public string[] Str = new string[10];
+            public decimal[] Dec = new decimal[10];
+            public XElement[] Xml = new XElement[10];
+            public object[] Obj = new object[10];
+            public double[] Dbl = new double[10];
+            public float[] Float = new float[10];
+            public DateTime[] DateTime = new DateTime[10];
+        }
+
+        public class ShippingParty
+        {
+            public XElement Xml { get; }
+            public string ID
+            {
+                // ID lives only in Xml, while the other properties are separate fields;
+                // FromXElement copies the source elements into Xml but fills only Account and
+                // Company.
+                get { return TalvaTo.XmlLinq.GetElementValueOrDefault(this.Xml, "ID", ""); }
+                set { TalvaTo.XmlLinq.SetOrAddElementValue(Xml, "ID", value); }
+            }
+            public string Account { get; set; }
+            public string Company { get; set; }
+            public string Contact { get; set; }
+            public string Phone { get; set; }
+            public string[] Address { get; set; }
+            public string City { get; set; }
+            public string State { get; set; }
+            public string Zip { get; set; }
+            public string Country { get; set; }
+            public bool Residential { get; set; }
+
+            public string GetElement(string ElementName, string DefaultValue = "")
+            {
+                return TalvaTo.XmlLinq.GetElementValueOrDefault(this.Xml, ElementName, DefaultValue);
+            }
+
+            public void SetElement(string ElementName, string Value = "")
+            {
+                TalvaTo.XmlLinq.SetOrAddElementValue(this.Xml, ElementName, Value);
+            }
+
+            public string[] FullAddress(bool IncludeContact = true, bool IncludePhone = true, bool IncludeCountry = true)
+            {
+                var r = new List<string>();
+                if (!TalvaTo.StringTools.NullOrEmpty(Company)) r.Add(Company);
+                if (!TalvaTo.StringTools.NullOrEmpty(Contact) & IncludeContact) r.Add(Contact);
+                if (!TalvaTo.StringTools.NullOrEmpty(Phone) & IncludePhone) r.Add(Phone);
+                if (Address != null)
+                    foreach (string a in Address)
+                        r.Add(a);
+                var a2 = new List<string>();
+                if (!TalvaTo.StringTools.NullOrEmpty(City)) a2.Add(City);
+                if (!TalvaTo.StringTools.NullOrEmpty(State)) a2.Add(State);
+                if (!TalvaTo.StringTools.NullOrEmpty(Zip)) a2.Add(Zip);
+                if (!TalvaTo.StringTools.NullOrEmpty(Country) & IncludeCountry) a2.Add(Country);
+                if (a2.Count > 0) r.Add(string.Join(" ", a2));
+                return r.ToArray();
+            }
+
+            public ShippingParty(ShippingEntityType PartyType = ShippingEntityType.Unspecified)
+            {
+                Xml = new XElement(PartyType.ToString().ToUpper());
+            }
+
+            public static ShippingParty FromXElement(XElement XElement)
+            {
+                ShippingEntityType ElementType = ShippingEntityType.Unspecified;
+                switch(XElement.Name.LocalName)
+                {
+                    case "SHIPPER":
+                        ElementType = ShippingEntityType.Shipper;
+                        break;
+                    default:
+                        break;
+                }
+                ShippingParty r = new ShippingParty(ElementType);
+                r.Xml.Add(XElement.Elements());
+                r.Account = TalvaTo.XmlLinq.TryGetElementValue(XElement, "ACCOUNT");
+                r.Company = TalvaTo.XmlLinq.TryGetElementValue(XElement, "COMPANY");
+                return r;
+            }
+        }
+
+        public class ShipTransactionInfo
+        {
+            public ShippingService Service { get; set; }
+            public ShippingParty Shipper { get; set; }
+            public ShippingParty Origin { get; set; }
+            public ShippingParty Consignee { get; set; }
+            public ShippingParty ThirdParty { get; set; }
+            public ServerEnvironment ServerEnvironment { get; set; }
+
+            public XElement ToXml()
+            {
+                var r = new XElement("SHIPTRANSINFO");
+                // A null part throws and is skipped, so only the parts that are present appear.
+                try { r.Add(new XElement(Service.Xml)); }
+                catch {}
+                try { r.Add(new XElement(Shipper.Xml)); }
+                catch {}
+                try { r.Add(new XElement(Origin.Xml)); }
+                catch {}
+                try { r.Add(new XElement(Consignee.Xml)); }
+                catch {}
+                try { r.Add(new XElement(ThirdParty.Xml)); }
+                catch {}
+                try { r.Add(new XElement("ENVIRONMENT", this.ServerEnvironment.ToString())); }
+                catch {}
+
+                return r;
+            }
+        }
+
+        public class ShippingService
+        {
+            public XElement Xml { get; set; }
+            public string ID { get; set; }
+            public string Description { get; set; }
+            public string CarrierID { get; set; }
+            public string CarrierServiceID { get; set; }
+        }
+
+        public class RateResults
+        {
+            public XElement Xml { get; set; }
+            public Charges Actual { get; set; }
+            public Charges List { get; set; }
+            public RateResults()
+            {
+                Actual = null;
+                List = null;
+            }
+            public XElement[] ToXml()
+            {
+                var r = new List<XElement>();
+                // Null Actual or List is left out, but an empty Charges still writes an empty
+                // ACTUAL or LIST.
+                if (Actual != null) r.Add(new XElement("ACTUAL", Actual.ToXml()));
+                if (List != null) r.Add(new XElement("LIST", List.ToXml()));
+                return r.ToArray();
+
+            }
+        }
+
+        public enum ChargeType
+        {
+            Base
+            , Fuel
+            , Total
+        }
+
+        /// <summary>
+        /// Holds at most one amount per charge type, matched ignoring case. The backing list exists
+        /// only after the first Add, so Count, Clear, Contains and the enumerators throw on an
+        /// empty instance, while ToXml and GetCharge handle it.
+        /// </summary>
+        public class Charges : ICollection<Charge>
+        {
+            private List<Charge> _charges;
+
+            public decimal? Base
+            {
+                get { return GetCharge(ChargeType.Base); }
+                set { this.Add(ChargeType.Base, value); }
+            }
+            public decimal? Fuel
+            {
+                get { return GetCharge(ChargeType.Fuel); }
+                set { this.Add(ChargeType.Fuel, value); }
+            }
+            public decimal? Total
+            {
+                get { return GetCharge(ChargeType.Total); }
+                set { this.Add(ChargeType.Total, value); }
+            }
+
+            public decimal? Accumulate(ChargeType ChargeType, decimal? AmountToAdd)
+            {
+                return Accumulate(ChargeType.ToString(), AmountToAdd);
+            }
+            public decimal? Accumulate(string ChargeType, decimal? AmountToAdd)
+            {
+                // A missing charge type counts as 0, so accumulating 5 onto an absent Fuel stores
+                // 5. AmountToAdd must not be null, since .Value throws.
+                decimal r = GetCharge(ChargeType).Value + AmountToAdd.Value;
+                SetCharge(ChargeType, r);
+                return r;
+            }
+            public void SetCharge(ChargeType ChargeType, decimal? ChargeAmount)
+            {
+                SetCharge(ChargeType.ToString(), ChargeAmount);
+            }
+            public void SetCharge(string ChargeType, decimal? ChargeAmount)
+            {
+                try
+                {
+                    // First() throws when no charge of this type exists; the catch then adds it,
+                    // so SetCharge acts as set-or-add.
+                    _charges.Where(r => r.Type.Equals(ChargeType, StringComparison.OrdinalIgnoreCase)).First().Amount = ChargeAmount.Value;
+                }
+                catch
+                {
+                    this.Add(ChargeType, ChargeAmount.Value);
+                }
+            }
+            public decimal? GetCharge(ChargeType ChargeType)
+            {
+                return GetCharge(ChargeType.ToString());
+            }
+            public decimal? GetCharge(string ChargeType)
+            {
+                decimal? r;
+                try
+                {
+                    // When no charge matches, FirstOrDefault yields null and reading Amount
+                    // throws; the catch turns that into 0, so a missing type reads as 0 and is
+                    // never null.
+                    r = _charges.Where(c => c.Type.Equals(ChargeType, StringComparison.OrdinalIgnoreCase)).FirstOrDefault().Amount;
+                }
+                catch
+                {
+                    r = default(decimal);
+                }
+                return r;
+            }
+
+            public int Count
+            {
+                get
+                {
+                    return ((ICollection<Charge>)_charges).Count;
+                }
+            }
+
+            public bool IsReadOnly
+            {
+                get
+                {
+                    return ((ICollection<Charge>)_charges).IsReadOnly;
+                }
+            }
+
+            public void Add(ChargeType ChargeType, decimal? ChargeAmount)
+            {
+                this.Add(ChargeType.ToString(), ChargeAmount);
+            }
+
+            public void Add(string ChargeType, decimal? ChargeAmount)
+            {
+                // A null ChargeAmount throws here, so the nullable Base, Fuel and Total setters
+                // reject null.
+                this.Add(new Charge { Type = ChargeType, Amount = ChargeAmount.Value});
+            }
+
+            /// <summary>
+            /// Adding a charge whose Type already exists, ignoring case, overwrites that amount
+            /// instead of adding a second entry, so each type appears at most once. The backing
+            /// list is created lazily here.
+            /// </summary>
+            public void Add(Charge item)
+            {
+                if (_charges == null) _charges = new List<Charge>();
+                try
+                {
+                    _charges.Where(r => r.Type.Equals(item.Type, StringComparison.OrdinalIgnoreCase)).First().Amount = item.Amount;
+                }
+                catch
+                {
+                    ((ICollection<Charge>)_charges).Add(item);
+                }
+            }
+
+            public void Clear()
+            {
+                ((ICollection<Charge>)_charges).Clear();
+            }
+
+            public bool Contains(Charge item)
+            {
+                return this.Contains(item.Type);
+            }
+
+            public bool Contains(string RateType)
+            {
+                bool r = false;
+                // This throws when no charge has been added yet, because the list is only created
+                // by Add.
+                if (_charges.Where(c => c.Type.Equals(RateType, StringComparison.OrdinalIgnoreCase)).Count() > 0)
+                    r = true;
+                return r;
+            }
+
+            public void CopyTo(Charge[] array, int arrayIndex)
+            {
+                ((ICollection<Charge>)_charges).CopyTo(array, arrayIndex);
+            }
+
+            public IEnumerator<Charge> GetEnumerator()
+            {
+                return ((IEnumerable<Charge>)_charges).GetEnumerator();
+            }
+
+            public bool Remove(Charge item)
+            {
+                return ((ICollection<Charge>)_charges).Remove(item);
+            }
+
+            System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+            {
+                return ((System.Collections.IEnumerable)_charges).GetEnumerator();
+            }
+
+            public XElement[] ToXml()
+            {
+                var r = new List<XElement>();
+                if (_charges != null)
+                    foreach (Charge E in _charges)
+                        r.Add(new XElement(E.Type.ToUpper(), E.Amount));
+
+                return r.ToArray();
+            }
+        }
+
+        public class Charge
+        {
+            public string Type { get; set; }
+            public decimal Amount { get; set; }
+        }
+
+        public class Rates
+        {
+            private double? _base;
+            private double? _total;
+            private double? _fuel;
+            public double Base
+            {
+                get
+                {
+                    // The cached value is filled from Charges only on first read; a later direct
+                    // write to Charges["BASE"] is not seen here once _base is set. With no BASE
+                    // entry the getter returns 0 and leaves the cache null.
+                    if (_base == null)
+                    {
+                        double x;
+                        if (Charges.TryGetValue("BASE", out x))
+                            _base = x;
+                        else
+                            return 0d;
+                    }
+                    return (double)_base;
+                }
+                set
+                {
+                    _base = value;
+                    if (Charges.ContainsKey("BASE"))
+                        Charges["BASE"] = value;
+                    else
+                        Charges.Add("BASE", value);
+                }
+            }
+            public double Fuel
+            {
+                get
+                {
+                    if (_fuel == null)
+                    {
+                        double x;
+                        if (Charges.TryGetValue("FUEL", out x))
+                            _fuel = x;
+                        else
+                            return 0d;
+                    }
+                    return (double)_fuel;
+                }
+                set
+                {
+                    _fuel = value;
+                    if (Charges.ContainsKey("FUEL"))
+                        Charges["FUEL"] = value;
+                    else
+                        Charges.Add("FUEL", value);
+                }
+            }
+            public double Total
+            {
+                get
+                {
+                    if (_total == null)
+                    {
+                        double x;
+                        if (Charges.TryGetValue("TOTAL", out x))
+                            _total = x;
+                        else
+                            return 0d;
+                    }
+                    return (double)_total;
+                }
+                set
+                {
+                    _total = value;
+                    // The presence check looks up "total" while the write uses "TOTAL"; both match
+                    // because Charges compares keys case-insensitively, so this setter either
+                    // overwrites or adds the single TOTAL entry.
+                    if (Charges.ContainsKey("total"))
+                        Charges["TOTAL"] = value;
+                    else
+                        Charges.Add("TOTAL", value);
+                }
+            }
+            public Dictionary<string, double> Charges;
+            public Rates()
+            {
+                // Keys compare case-insensitively, so "base", "Base" and "BASE" are one entry and
+                // ToXml can uppercase keys without producing duplicates.
+                Charges = new Dictionary<string, double>(StringComparer.OrdinalIgnoreCase);
+            }
+
+            public XElement[] ToXml()
+            {
+                List<XElement> r = new List<XElement>();
+                r.Add(new XElement("BASE", Base.ToString("0.00")));
+                r.Add(new XElement("TOTAL", Total.ToString("0.00")));
+                r.Add(new XElement("FUEL", Fuel.ToString("0.00")));
+                // BASE, TOTAL and FUEL are always written first, as 0.00 when absent, so they are
+                // skipped here to avoid writing them twice. Example: Charges {BASE=10, HAZMAT=2.5}
+                // gives BASE 10.00, TOTAL 0.00, FUEL 0.00, HAZMAT 2.50.
+                foreach (KeyValuePair<string, double> c in Charges.Where(X => !"BASE;FUEL;TOTAL".Split(';').Contains(X.Key)))
+                    r.Add(new XElement(c.Key.ToUpper(), c.Value.ToString("0.00")));
+                return r.ToArray();
+            }
+        }
+
+        public enum DocumentPrinterType
+        {
+            ThermalLabel
+            , PlainPaper
+        }
+        public class ShippingCharge
+        {
+            public string ID { get; set; }
+            public double Amount { get; set; }
+            public ShippingCharge()
+            {
+            }
+            public ShippingCharge(string ID, double Amount)
+            {
+                this.ID = ID;
+                this.Amount = Amount;
+            }
+        }
+
+        public enum RequestSourceType
+        {
+            Default
+            , Clippership
+            , Proship
+            , Flagship
+        }
+
+        /// <summary>
+        /// **X* Defines shipment party types
+        /// </summary>
+        public enum ShippingEntityType
+        {
+            Service
+            , Shipper
+            , Origin
+            , Consignee
+            , ThirdParty
+            , Unspecified
+        }
+
+        public enum DocumentFormat
+        {
+            Unspecified
+            , PDF
+            , ZPL
+            , EPL
+            , DPL
+            , PNG
+            , GIF
+        }
+
+        public enum ServerEnvironment
+        {
+            Test
+            , Production
+        }
+
+        public static RunningEnvironment[] ProshipEnvironments = new RunningEnvironment[] { RunningEnvironment.PS_ILS
+            , RunningEnvironment.PS_PST, RunningEnvironment.PS_PSE };
+    }
+}
