@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using TalvaTo.CustomForms;
 
 namespace TalvaTo
@@ -19,11 +20,15 @@ namespace TalvaTo
         }
         public static IFormDataGridView CreateFormDataGridView() { return new Form_DataGrid(); }
 
-        public interface IFormSpecialServices { }
+        public interface IFormSpecialServices
+        {
+            XElement Shipment { get; set; }
+        }
         public static IFormSpecialServices CreateFormSpecialServices() { return new Form_SpecialServices(); }
 
         public interface IFormSpecialServiceTextPrompt
         {
+            String Title { get; set; }
             String Prompt { get; set; }
             String Value { get; set; }
         }

@@ -125,6 +125,31 @@ namespace TalvaTo
                 return ftpResponse;
             }
 
+            /// <summary>
+            /// Uploads a local file. An empty Destination, or one ending in "/", is a folder and
+            /// keeps the local file name. Returns the FTP status code and description.
+            /// </summary>
+            public KeyValuePair<string, string> UploadFile(string LocalFilename, string Destination = "")
+            {
+                if (RemoteDirectory != null) Destination = RemoteDirectory + "/" + Destination;
+                if (Destination.Length == 0 || Destination.EndsWith("/")) Destination += Path.GetFileName(LocalFilename);
+
+                Uri uri = new Uri("ftp://" + this.Server + "/" + Destination, UriKind.Absolute);
+                System.Net.FtpWebRequest ftpRequest = (System.Net.FtpWebRequest)WebRequest.Create(uri.OriginalString);
+                ftpRequest.Method = WebRequestMethods.Ftp.UploadFile;
+                ftpRequest.Credentials = new NetworkCredential(this.Username, this.Password);
+
+                using (Stream requestStream = ftpRequest.GetRequestStream()) {
+                    using (Stream fileStream = File.OpenRead(LocalFilename)) {
+                        fileStream.CopyTo(requestStream);
+                    }
+                }
+
+                using (FtpWebResponse ftpResponse = (FtpWebResponse)ftpRequest.GetResponse()) {
+                    return new KeyValuePair<string, string>(((int)ftpResponse.StatusCode).ToString(), ftpResponse.StatusDescription.Trim());
+                }
+            }
+
             public FtpWebResponse CreateDirectory(string NewDirectory)
             {
                 List<string> fileNames = new List<string>();

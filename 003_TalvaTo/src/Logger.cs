@@ -13,7 +13,10 @@ namespace TalvaTo
     /// </summary>
     public class Logger
     {
-        public enum Level { None = 0, Fatal = 1, Error = 2, Info = 3, Warn = 4, Debug = 5, Trace = 6 }
+        public enum Level { None = 0, Fatal = 1, Error = 2, Info = 3, Warn = 4, Debug = 5, Trace = 6,
+            FATAL = Fatal, INFO = Info, DEBUG = Debug, DBG = Debug, FINE = Debug, Dump = Debug, TRACE = Trace, TRC = Trace }
+        /// <summary>Levels a message is written at; Optional messages show only at Trace.</summary>
+        public enum WriteLevel { Fatal = 1, Error = 2, Info = 3, Warn = 4, Debug = 5, Optional = 6 }
 
         private Level LogLevel;
         private StreamWriter SWLogFile;
@@ -41,9 +44,9 @@ namespace TalvaTo
         /// <summary>
         /// Standard constructor with filename and logging level specifications.
         /// </summary>
-        public Logger(string Filename, Level LoggingLevel = Level.Fatal, int MaxSize = -1)
+        public Logger(string Filename, Level LoggingLevel = Level.Fatal, int maxSize = -1)
         {
-            Initialize(Filename, LoggingLevel, MaxSize, true); 
+            Initialize(Filename, LoggingLevel, maxSize, true); 
         }
         /// <summary>
         /// Standard constructor with filename and logging level specifications.
@@ -68,6 +71,11 @@ namespace TalvaTo
         public Logger.Level GetLevel()
         {
             return LogLevel;
+        }
+
+        public string GetFilename()
+        {
+            return LogFilename;
         }
 
         /// <summary>
@@ -210,6 +218,13 @@ namespace TalvaTo
         public void LogTrace(string LogTxt, bool IncludePrefix = true)
         {
             Write(LogTxt, Level.Trace, IncludePrefix);
+        }
+        /// <summary>
+        /// Writes data to the log file at the given write level.
+        /// </summary>
+        public void Log(string LogTxt, WriteLevel LoggingLevel, bool IncludePrefix = true)
+        {
+            Write(LogTxt, (Level)LoggingLevel, IncludePrefix);
         }
         /// <summary>
         /// Writes data to the log file with no logging level.  Forces log to appear under all logging levels.

@@ -17,6 +17,9 @@ namespace TalvaTo
 	/// </summary>
 	public static class Misc
 	{
+		public const StringComparison CaseInsensitive = StringComparison.OrdinalIgnoreCase;
+		public static readonly StringComparer CaseInsensitive2 = StringComparer.OrdinalIgnoreCase;
+
 		/// <summary>
 		/// Adds one AssemblyResolve handler for each embedded resource ending in ".dll", matched
 		/// case-insensitively. Each handler ignores which assembly was requested and loads the

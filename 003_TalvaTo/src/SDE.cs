@@ -44,8 +44,8 @@ namespace TalvaTo
         [DllImport("C:\\Windows\\SysWOW64\\sde61.dll", EntryPoint = "sx_Use", CharSet = CharSet.Ansi)]
         internal static extern int sx_Use(string DbfName,
                                  string Alias,
-                                 Dbf.OpenMode OpenMode,
-                                 Dbf.RdeType RdeType);
+                                 int OpenMode,
+                                 int RdeType);
 
         /// <summary>
         /// 103.sx_Eof
@@ -217,7 +217,7 @@ namespace TalvaTo
         /// CTRLType_DBASE for some other database interoperability in back-end.
         /// </summary>
         [DllImport("C:\\Windows\\SysWOW64\\sde61.dll", EntryPoint = "sx_CreateNew", CharSet = CharSet.Ansi)]
-        internal static extern int sx_CreateNew(string DbfName, string Alias, Dbf.RdeType RdeType, int NumFields);
+        internal static extern int sx_CreateNew(string DbfName, string Alias, int RdeType, int NumFields);
 
 
         /// <summary>

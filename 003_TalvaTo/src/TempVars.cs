@@ -20,6 +20,8 @@ namespace TalvaTo
         /// Every array has Count slots, indexed from 0 to Count-1. The slots start at type
         /// defaults: 0, null, false and DateTime.MinValue.
         /// </summary>
+        public TempVars() : this(10) { }
+
         public TempVars(int Count)
         {
             Int = new int[Count];

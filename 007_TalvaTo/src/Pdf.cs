@@ -141,6 +141,11 @@ namespace TalvaTo
 
         public class PdfSharp
         {
+            static PdfSharp()
+            {
+                PdfFontResolver.Register();
+            }
+
             public PdfSharp()
             {
                 foreach (string s in Assembly.GetExecutingAssembly().GetManifestResourceNames())
@@ -190,7 +195,7 @@ namespace TalvaTo
                 float PosX = 0, PosY = 0, ColY = 0;
                 // ShipVia Banner
                 if (!StringTools.NullOrEmpty(TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, @"//SERVICE_DESC", ""))) {
-                    XGfx.DrawString(TV.Str[1], Font(20, XFontStyle.Bold), XBrushes.Black,
+                    XGfx.DrawString(TV.Str[1], Font(20, XFontStyleEx.Bold), XBrushes.Black,
                         new XRect(20, PosY - 2, Page.Width - 40, 0), StringAlignment(XStringAlignment.Center)
                     );
                     PosY += 24;
@@ -204,24 +209,24 @@ namespace TalvaTo
                 Dictionary<string, string> FromAddr = new Dictionary<string, string>();
                 TV.Str[0] = "COMPANY";
                 if (!StringTools.NullOrEmpty(TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, string.Format(@"//COMMON/SHIPFROM/{0}", TV.Str[0]), "")))
-                    FromAddr.Add(TV.Str[0], StringExt.CondenseSpaces(TV.Str[1]));
+                    FromAddr.Add(TV.Str[0], Misc.CondenseSpaces(TV.Str[1]));
                 TV.Str[0] = "CONTACT";
                 if (!StringTools.NullOrEmpty(TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, string.Format(@"//COMMON/SHIPFROM/{0}", TV.Str[0]), "")))
-                    FromAddr.Add(TV.Str[0], StringExt.CondenseSpaces(TV.Str[1]));
+                    FromAddr.Add(TV.Str[0], Misc.CondenseSpaces(TV.Str[1]));
                 TV.Str[0] = "ADDRESS1";
                 if (!StringTools.NullOrEmpty(TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, string.Format(@"//COMMON/SHIPFROM/{0}", TV.Str[0]), "")))
-                    FromAddr.Add(TV.Str[0], StringExt.CondenseSpaces(TV.Str[1]));
+                    FromAddr.Add(TV.Str[0], Misc.CondenseSpaces(TV.Str[1]));
                 TV.Str[0] = "ADDRESS2";
                 if (!StringTools.NullOrEmpty(TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, string.Format(@"//COMMON/SHIPFROM/{0}", TV.Str[0]), "")))
-                    FromAddr.Add(TV.Str[0], StringExt.CondenseSpaces(TV.Str[1]));
+                    FromAddr.Add(TV.Str[0], Misc.CondenseSpaces(TV.Str[1]));
                 TV.Str[0] = "ADDRESS3";
                 if (!StringTools.NullOrEmpty(TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, string.Format(@"//COMMON/SHIPFROM/{0}", TV.Str[0]), "")))
-                    FromAddr.Add(TV.Str[0], StringExt.CondenseSpaces(TV.Str[1]));
+                    FromAddr.Add(TV.Str[0], Misc.CondenseSpaces(TV.Str[1]));
                 TV.Str[0] = "CITY_STATE";
                 TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, string.Format(@"//COMMON/SHIPFROM/{0}", TV.Str[0]), "");
                 // ZIP is appended to CITY_STATE before the emptiness test, so a lone ZIP still
                 // yields a line.
-                if (!StringTools.NullOrEmpty(TV.Str[1] = StringExt.CondenseSpaces((TV.Str[1] + " " + XmlLinq.ReadXPath(XShipInfo, @"//COMMON/SHIPFROM/ZIP", "")).Trim())))
+                if (!StringTools.NullOrEmpty(TV.Str[1] = Misc.CondenseSpaces((TV.Str[1] + " " + XmlLinq.ReadXPath(XShipInfo, @"//COMMON/SHIPFROM/ZIP", "")).Trim())))
                     FromAddr.Add(TV.Str[0], TV.Str[1]);
                 // Trims to at most four lines, dropping the least important key first. COMPANY,
                 // ADDRESS1 and CITY_STATE are never removed. With all six keys filled, ADDRESS3
@@ -240,7 +245,7 @@ namespace TalvaTo
                     else
                         break;
                 }
-                TxtFormatter.DrawString("FROM:", Font(10, XFontStyle.Bold), XBrushes.Black, new XRect(0, PosY, 48, 36));
+                TxtFormatter.DrawString("FROM:", Font(10, XFontStyleEx.Bold), XBrushes.Black, new XRect(0, PosY, 48, 36));
                 XGfx.DrawString(XmlLinq.ReadXPath(XShipInfo, @"//COMMON/SHIPFROM/PHONE", ""), Font(10), XBrushes.Black,
                         new XRect(48, PosY, 92, 36), StrFormat
                 );
@@ -258,10 +263,10 @@ namespace TalvaTo
                     TV.Int[2] += TV.Int[1];
                 }
 
-                TxtFormatter.DrawString(XmlLinq.ReadXPath(XShipInfo, "//WEIGHT", "0") + " LB", Font(10, XFontStyle.Bold), XBrushes.Black, new XRect(164, ColY, 52, 12));
+                TxtFormatter.DrawString(XmlLinq.ReadXPath(XShipInfo, "//WEIGHT", "0") + " LB", Font(10, XFontStyleEx.Bold), XBrushes.Black, new XRect(164, ColY, 52, 12));
                 TV.Str[0] = XmlLinq.ReadXPath(XShipInfo, "//PACKAGE/XOFY", "");
                 if (!StringTools.NullOrEmpty(TV.Str[0])) {
-                    XGfx.DrawString(TV.Str[0], Font(10, XFontStyle.Bold), XBrushes.Black,
+                    XGfx.DrawString(TV.Str[0], Font(10, XFontStyleEx.Bold), XBrushes.Black,
                         new XRect(220, ColY, Page.Width - 220, 12), StrFormat
                     );
                 }
@@ -306,31 +311,31 @@ namespace TalvaTo
                 Dictionary<string, string> ToAddr = new Dictionary<string, string>();
                 TV.Str[0] = "COMPANY";
                 if (!StringTools.NullOrEmpty(TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, string.Format(@"//COMMON/SHIPTO/{0}", TV.Str[0]), "")))
-                    ToAddr.Add(TV.Str[0], StringExt.CondenseSpaces(TV.Str[1]));
+                    ToAddr.Add(TV.Str[0], Misc.CondenseSpaces(TV.Str[1]));
                 TV.Str[0] = "COMPANY2";
                 if (!StringTools.NullOrEmpty(TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, string.Format(@"//COMMON/SHIPTO/{0}", TV.Str[0]), "")))
-                    ToAddr.Add(TV.Str[0], StringExt.CondenseSpaces(TV.Str[1]));
+                    ToAddr.Add(TV.Str[0], Misc.CondenseSpaces(TV.Str[1]));
                 TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, @"//COMMON/SHIPTO/CONTACT", "");
                 TV.Str[0] = "CONTACT";
                 if (!StringTools.NullOrEmpty(TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, string.Format(@"//COMMON/SHIPTO/{0}", TV.Str[0]), "")))
-                    ToAddr.Add(TV.Str[0], StringExt.CondenseSpaces(TV.Str[1]));
+                    ToAddr.Add(TV.Str[0], Misc.CondenseSpaces(TV.Str[1]));
                 TV.Str[0] = "ADDRESS1";
                 if (!StringTools.NullOrEmpty(TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, string.Format(@"//COMMON/SHIPTO/{0}", TV.Str[0]), "")))
-                    ToAddr.Add(TV.Str[0], StringExt.CondenseSpaces(TV.Str[1]));
+                    ToAddr.Add(TV.Str[0], Misc.CondenseSpaces(TV.Str[1]));
                 TV.Str[0] = "ADDRESS2";
                 if (!StringTools.NullOrEmpty(TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, string.Format(@"//COMMON/SHIPTO/{0}", TV.Str[0]), "")))
-                    ToAddr.Add(TV.Str[0], StringExt.CondenseSpaces(TV.Str[1]));
+                    ToAddr.Add(TV.Str[0], Misc.CondenseSpaces(TV.Str[1]));
                 TV.Str[0] = "ADDRESS3";
                 if (!StringTools.NullOrEmpty(TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, string.Format(@"//COMMON/SHIPTO/{0}", TV.Str[0]), "")))
-                    ToAddr.Add(TV.Str[0], StringExt.CondenseSpaces(TV.Str[1]));
+                    ToAddr.Add(TV.Str[0], Misc.CondenseSpaces(TV.Str[1]));
                 TV.Str[0] = "ADDRESS4";
                 if (!StringTools.NullOrEmpty(TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, string.Format(@"//COMMON/SHIPTO/{0}", TV.Str[0]), "")))
-                    ToAddr.Add(TV.Str[0], StringExt.CondenseSpaces(TV.Str[1]));
+                    ToAddr.Add(TV.Str[0], Misc.CondenseSpaces(TV.Str[1]));
 
                 TV.Int[0] = 4;
                 TV.Int[1] = Math.Min(ToAddr.Count * 12, 12 * 6);
 
-                TxtFormatter.DrawString("SHIP TO:", Font(12, XFontStyle.Bold), XBrushes.Black, new XRect(0, PosY, 72, 12));
+                TxtFormatter.DrawString("SHIP TO:", Font(12, XFontStyleEx.Bold), XBrushes.Black, new XRect(0, PosY, 72, 12));
                 XGfx.DrawString(XmlLinq.ReadXPath(XShipInfo, @"//COMMON/SHIPTO/PHONE", ""), Font(12), XBrushes.Black,
                         new XRect(144, PosY, Page.Width - 144, 12), StrFormat
                 );
@@ -354,8 +359,8 @@ namespace TalvaTo
                 // condensed, so missing parts leave no gaps.
                 TV.Str[1] = (XmlLinq.ReadXPath(XShipInfo, string.Format(@"//COMMON/SHIPTO/{0}", TV.Str[0]), "") + " " +
                             XmlLinq.ReadXPath(XShipInfo, @"//COMMON/SHIPTO/COUNTRY", "")).Trim();
-                TV.Str[1] = StringExt.CondenseSpaces((TV.Str[1] + " " + XmlLinq.ReadXPath(XShipInfo, @"//COMMON/SHIPTO/ZIP", "")).Trim());
-                TxtFormatter.DrawString(TV.Str[1], Font(14, XFontStyle.Bold), XBrushes.Black, new XRect(TV.Int[0], PosY, Page.Width - (Page.TrimMargins.Left + Page.TrimMargins.Right), 12));
+                TV.Str[1] = Misc.CondenseSpaces((TV.Str[1] + " " + XmlLinq.ReadXPath(XShipInfo, @"//COMMON/SHIPTO/ZIP", "")).Trim());
+                TxtFormatter.DrawString(TV.Str[1], Font(14, XFontStyleEx.Bold), XBrushes.Black, new XRect(TV.Int[0], PosY, Page.Width - (Page.TrimMargins.Left + Page.TrimMargins.Right), 12));
                 PosY += 16;
 
                 XGfx.DrawLine(Pen(1), 0, PosY, Page.Width, PosY);
@@ -363,19 +368,19 @@ namespace TalvaTo
 
                 // Tracking
                 if (!StringTools.NullOrEmpty(TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, @"//TRACKING_NUMBER", ""))) {
-                    TxtFormatter.DrawString("TRACKING NUMBER:", Font(12, XFontStyle.Bold), XBrushes.Black, new XRect(0, PosY, 144, 12));
+                    TxtFormatter.DrawString("TRACKING NUMBER:", Font(12, XFontStyleEx.Bold), XBrushes.Black, new XRect(0, PosY, 144, 12));
                     PosY += 20;
 
                     BarCode BC = new BarCode(TV.Str[1]);
                     BC.Height = 150;
-                    global::PdfSharp.Drawing.XImage XIMG = global::PdfSharp.Drawing.XImage.FromGdiPlusImage(
-                        Image.FromStream(BC.GenerateImageStream())
+                    global::PdfSharp.Drawing.XImage XIMG = FromGdiPlusImage(
+                        BC.GenerateImage()
                     );
                     XGfx.DrawImage(XIMG, 16, PosY);
                     PosY += 60;
                     // The number is centred under the barcode, over a box as wide as the barcode
                     // image.
-                    XGfx.DrawString(TV.Str[1], Font(12, XFontStyle.Bold), XBrushes.Black,
+                    XGfx.DrawString(TV.Str[1], Font(12, XFontStyleEx.Bold), XBrushes.Black,
                         new XRect(16, PosY, XUnit.FromPoint(XIMG.PointWidth), 12), StringAlignment(XStringAlignment.Center)
                     );
                     PosY += 16;
@@ -422,7 +427,7 @@ namespace TalvaTo
                 foreach (XElement XElem in XShipInfo.Descendants("REMARK"))
                     RemarkList.Add(XElem.Value);
                 if (RemarkList.Count > 0) {
-                    TxtFormatter.DrawString("REMARKS", Font(8, XFontStyle.Bold), XBrushes.Black, new XRect(0, TV.Float[1], 72, 12));
+                    TxtFormatter.DrawString("REMARKS", Font(8, XFontStyleEx.Bold), XBrushes.Black, new XRect(0, TV.Float[1], 72, 12));
                     TV.Float[1] += 12;
                     // All remarks are joined one per line into a single box that runs to the page
                     // bottom.
@@ -444,7 +449,7 @@ namespace TalvaTo
 
             public static byte[] ImageToPdf(Image Image)
             {
-                return (ImageToPdf(global::PdfSharp.Drawing.XImage.FromGdiPlusImage(Image)));
+                return (ImageToPdf(FromGdiPlusImage(Image)));
             }
 
             /// <summary>
@@ -535,7 +540,7 @@ namespace TalvaTo
                     // skipped and only the box is drawn.
                     TV.Str[1] = XmlLinq.ReadXPath(XShipInfo, @"/SHIPMENT//PACKAGE/AUDIT_BARCODE", "");
                     if (!StringTools.NullOrEmpty(TV.Str[1])) {
-                        global::PdfSharp.Drawing.XImage XImg = global::PdfSharp.Drawing.XImage.FromGdiPlusImage(
+                        global::PdfSharp.Drawing.XImage XImg = FromGdiPlusImage(
                             Image.FromStream(new MemoryStream(Base64.Decode(TV.Str[1])))
                         );
                         Console.WriteLine("Barcode size: {0}x{1}", XImg.PixelWidth, XImg.PixelHeight);
@@ -558,7 +563,7 @@ namespace TalvaTo
                         XBmpG.FillRectangle(Brushes.Transparent, 0, 0, XBmp.Width, XBmp.Height);
                         XBmpG.DrawString("XXXX", new Font("Verdana", 12, FontStyle.Bold), Brushes.White, 0, 0);
 
-                        XGfx.DrawImage(global::PdfSharp.Drawing.XImage.FromGdiPlusImage(XBmp), XUnit.FromInch(3.375), CurY + XUnit.FromInch(0.025),
+                        XGfx.DrawImage(FromGdiPlusImage(XBmp), XUnit.FromInch(3.375), CurY + XUnit.FromInch(0.025),
                             XUnit.FromInch(0.5), XUnit.FromInch(0.3)
                         );
                     }
@@ -572,12 +577,55 @@ namespace TalvaTo
                 return (true);
             }
 
-            private static XFont Font(double Size, string Family = "Helvetica")
+            /// <summary>
+            /// PDFsharp reads images from streams, so the image is handed on as PNG. libgdiplus
+            /// writes no pHYs chunk, so it is added after IHDR to keep the image's resolution,
+            /// which sets its size on the page.
+            /// </summary>
+            private static XImage FromGdiPlusImage(Image Image)
             {
-                return (Font(Size, XFontStyle.Regular, Family));
+                byte[] png;
+                using (MemoryStream ms = new MemoryStream())
+                {
+                    Image.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                    png = ms.ToArray();
+                }
+                if (RawData.FindBytePattern(png, "pHYs") < 0)
+                {
+                    List<byte> chunk = new List<byte>();
+                    foreach (float dpi in new[] { Image.HorizontalResolution, Image.VerticalResolution })
+                        chunk.AddRange(BigEndian((uint)System.Math.Round(dpi / 0.0254)));
+                    chunk.Add(1); // unit: metre
+                    byte[] typed = System.Text.Encoding.ASCII.GetBytes("pHYs").Concat(chunk).ToArray();
+                    byte[] pHYs = BigEndian(9).Concat(typed).Concat(BigEndian(Crc32(typed))).ToArray();
+                    png = RawData.InsertBytes(png, pHYs, 33); // signature (8) + IHDR chunk (25)
+                }
+                return XImage.FromStream(new MemoryStream(png));
             }
 
-            private static XFont Font(double Size, XFontStyle Style, string Family = "Helvetica")
+            private static byte[] BigEndian(uint Value)
+            {
+                return new[] { (byte)(Value >> 24), (byte)(Value >> 16), (byte)(Value >> 8), (byte)Value };
+            }
+
+            private static uint Crc32(byte[] Data)
+            {
+                uint crc = 0xFFFFFFFF;
+                foreach (byte b in Data)
+                {
+                    crc ^= b;
+                    for (int k = 0; k < 8; k++)
+                        crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+                }
+                return ~crc;
+            }
+
+            private static XFont Font(double Size, string Family = "Helvetica")
+            {
+                return (Font(Size, XFontStyleEx.Regular, Family));
+            }
+
+            private static XFont Font(double Size, XFontStyleEx Style, string Family = "Helvetica")
             {
                 return (new XFont(Family, Size, Style));
             }
@@ -700,6 +748,9 @@ namespace TalvaTo
                 SumatraPdf = 1,
                 PdfXChange = 2,
                 External = 3,
+                // The engine's own printing to the named printer, and an external console program.
+                OleEngineDefaultPrinter = Internal,
+                ConsoleExe = External,
             }
 
             PrintMethod _printMethod;
@@ -779,7 +830,7 @@ namespace TalvaTo
                 Log.Log(LogMessage, LogLevel, IncludePrefix);
             }
 
-            Printing.PrinterSettings _printerSettings = new Printing.PrinterSettings() { PrintRange = Printing.PrintRange.AllPages };
+            System.Drawing.Printing.PrinterSettings _printerSettings = new System.Drawing.Printing.PrinterSettings() { PrintRange = System.Drawing.Printing.PrintRange.AllPages };
 
             public Printer(PrintMethod PrintMethod = PrintMethod.Internal)
             {
@@ -845,10 +896,10 @@ namespace TalvaTo
                         SpirePdfDoc.PrintSettings.PrinterName = PrinterName;
                         // StandardPrintController prints without the progress dialog that the
                         // default controller shows.
-                        SpirePdfDoc.PrintSettings.PrintController = new Printing.StandardPrintController();
+                        SpirePdfDoc.PrintSettings.PrintController = new System.Drawing.Printing.StandardPrintController();
                     }
                     SpirePdfDoc.PrintSettings.Copies = Copies;
-                    if (_printerSettings.PrintRange == Printing.PrintRange.SomePages)
+                    if (_printerSettings.PrintRange == System.Drawing.Printing.PrintRange.SomePages)
                         SpirePdfDoc.PrintSettings.SelectPageRange(_printerSettings.FromPage, _printerSettings.ToPage);
 
                     TryLog(Logger.WriteLevel.Optional, string.Format("FreeSpire.Print({0})", PrinterName));
@@ -905,7 +956,7 @@ namespace TalvaTo
                             else
                                 SInfo.Arguments += string.Format(@" -print-to ""{0}""", PrinterName);
                             List<string> PrSettings = new List<string>();
-                            if(_printerSettings.PrintRange == Printing.PrintRange.SomePages)
+                            if(_printerSettings.PrintRange == System.Drawing.Printing.PrintRange.SomePages)
                                 PrSettings.Add(string.Format(@"{0}-{1}", MinPage, MaxPage));
                             // SumatraPDF takes copies as "Nx" inside -print-settings. It is
                             // therefore launched once and _extPrCopies stays 1. Example: pages 3-5
@@ -918,7 +969,7 @@ namespace TalvaTo
                             List<string> SubArgs = new List<string>();
                             if (PrinterName != null)
                                 SubArgs.Add(string.Format(@"printer=""{0}""", PrinterName));
-                            if (_printerSettings.PrintRange == Printing.PrintRange.SomePages)
+                            if (_printerSettings.PrintRange == System.Drawing.Printing.PrintRange.SomePages)
                                 SubArgs.Add(string.Format(@"pages={0}", string.Format(@"{0}-{1}", MinPage, MaxPage)));
 
                             SInfo.Arguments = @"/print";
@@ -941,7 +992,7 @@ namespace TalvaTo
                         XPrintInfo.Add(new XElement("PDFFILE", PdfFile));
                         if (PrinterName != null)
                             XPrintInfo.Add(new XElement("PRINTER", PrinterName));
-                        if (_printerSettings.PrintRange == Printing.PrintRange.SomePages) {
+                        if (_printerSettings.PrintRange == System.Drawing.Printing.PrintRange.SomePages) {
                             XPrintInfo.Add(new XElement("MIN_PAGE", MinPage));
                             XPrintInfo.Add(new XElement("MAX_PAGE", MaxPage));
                         }

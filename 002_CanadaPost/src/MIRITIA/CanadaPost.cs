@@ -220,7 +220,7 @@ namespace MIRITIA
 					// example, 4.53592 kg becomes 45359, which rounds up to 45360 and then back
 					// down the scale to 4.536 kg. The cast to int drops any fraction first, and a
 					// weight above roughly 214748 kg overflows the int.
-					d = (decimal)TalvaTo.Math.RoundUp((int)(d * 10000), 10) / 10000;
+					d = (decimal)TalvaTo.MathTools.RoundUp((int)(d * 10000), 10) / 10000;
 					wtAndDims.weight = d;
 
 					Temp.Str[0] = XPkg.GetElementValueOrDefault("DIMENSION", XPkg.GetElementValueOrDefault("DIMENSIONS", "")).ToUpper();
@@ -624,7 +624,7 @@ namespace MIRITIA
 						shipmentservice.ParcelCharacteristicsType wtAndDims = new shipmentservice.ParcelCharacteristicsType();
 						// Uses the same thousandth-of-a-kilogram round-up as Rate, so 4.53592
 						// becomes 4.536.
-						d = (decimal)TalvaTo.Math.RoundUp((int)(d * 10000), 10) / 10000;
+						d = (decimal)TalvaTo.MathTools.RoundUp((int)(d * 10000), 10) / 10000;
 						wtAndDims.weight = d;
 
 						Temp.Str[0] = XPkg.GetElementValueOrDefault("DIMENSION", XPkg.GetElementValueOrDefault("DIMENSIONS", "")).ToUpper();

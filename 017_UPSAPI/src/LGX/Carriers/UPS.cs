@@ -715,7 +715,7 @@ namespace LGX.Carriers {
                 // extras 10.00 gives 6 / 50 = 0.12. If there is no applicable amount, the
                 // percentage stays 0.
                 if (dctTotalExtra > 0) actFuelPct = LS.ListRate.Fuel.Value / dctTotalExtra;
-                actFuelPct = TalvaTo.Math.Round(actFuelPct, 0.0025M);
+                actFuelPct = TalvaTo.MathTools.Round(actFuelPct, 0.0025M);
             }
             if (shipRate.NegotiatedRateCharges != null)
             {
@@ -751,7 +751,7 @@ namespace LGX.Carriers {
             }
             // Actual fuel is the actual fuel base times the list fuel percentage, rounded to the
             // cent. For example, 45.00 × 0.12 = 5.40. No FUEL charge is set when the base is zero.
-            if (actFuel > 0) LS.ActualRate.SetCharge("FUEL", TalvaTo.Math.Round(actFuel * actFuelPct, 0.01M));
+            if (actFuel > 0) LS.ActualRate.SetCharge("FUEL", TalvaTo.MathTools.Round(actFuel * actFuelPct, 0.01M));
 
             // Process all of the package rates...
             tmp.Int[0] = 0;  // For logging purposes, count the # of packages since those are 1:1

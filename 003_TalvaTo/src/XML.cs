@@ -1,0 +1,10 @@
+namespace TalvaTo
+{
+    public static class XML
+    {
+        public static string GetXmlFromObject(object Object)
+        {
+            return XmlLinq.ObjectToXElement(Object).ToString();
+        }
+    }
+}
