@@ -130,11 +130,11 @@ namespace TalvaTo
                 return DefaultValue;
             }
         }
-        public static void SetOrAddElementValue(this XElement XElement, XName ElementName, string DefaultValue = null)
+        public static void SetOrAddElementValue(this XElement XElement, XName ElementName, object DefaultValue = null)
         {
             try
             {
-                XElement.Element(ElementName).Value = DefaultValue;
+                XElement.Element(ElementName).ReplaceNodes(DefaultValue);
             }
             catch
             {

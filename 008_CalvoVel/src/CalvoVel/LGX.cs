@@ -7,7 +7,7 @@ using System.Xml.Linq;
 using System.Xml.XPath;
 
 using TalvaTo;
-using TalvaTo.Internet;
+using static TalvaTo.Internet;
 
 using static LGX.LgxCommon;
 

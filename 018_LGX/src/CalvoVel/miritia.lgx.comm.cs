@@ -999,36 +999,6 @@ namespace CalvoVel
             }
         }
 
-        public class ShipTransactionInfo
-        {
-            public ShippingService Service { get; set; }
-            public ShippingParty Shipper { get; set; }
-            public ShippingParty Origin { get; set; }
-            public ShippingParty Consignee { get; set; }
-            public ShippingParty ThirdParty { get; set; }
-            public ServerEnvironment ServerEnvironment { get; set; }
-
-            public XElement ToXml()
-            {
-                var r = new XElement("SHIPTRANSINFO");
-                // A null part throws and is skipped, so only the parts that are present appear.
-                try { r.Add(new XElement(Service.Xml)); }
-                catch {}
-                try { r.Add(new XElement(Shipper.Xml)); }
-                catch {}
-                try { r.Add(new XElement(Origin.Xml)); }
-                catch {}
-                try { r.Add(new XElement(Consignee.Xml)); }
-                catch {}
-                try { r.Add(new XElement(ThirdParty.Xml)); }
-                catch {}
-                try { r.Add(new XElement("ENVIRONMENT", this.ServerEnvironment.ToString())); }
-                catch {}
-
-                return r;
-            }
-        }
-
         public class ShippingService
         {
             public XElement Xml { get; set; }

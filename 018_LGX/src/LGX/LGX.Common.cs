@@ -424,8 +424,8 @@ namespace LGX
             public XElement GetShippingPartyDetails(ShippingParty PartyType, XElement Shipment, XElement Shipper)
             {
                 LOG.LogInfo($"LGX.GetShippingPartyDetails({PartyType}, <Shipment>, <Shippers>) start.");
-                LOG.LogDebug($"Shipment:\n{Shipment}", withOutput: false);
-                LOG.LogDebug($"Shipper:\n{Shipper}", withOutput: false);
+                LOG.LogDebug($"Shipment:\n{Shipment}", false);
+                LOG.LogDebug($"Shipper:\n{Shipper}", false);
 
                 string PartyEnumString = Enum.GetName(typeof(ShippingParty), PartyType);
 

@@ -4,7 +4,7 @@
 #pragma warning disable IDE0051 // Remove unused private members
 #pragma warning disable IDE0060 // Remove unused parameter
 
-using LgxCommon;
+using static LGX.LgxCommon;
 using TalvaTo;
 using Newtonsoft.Json;
 using RestSharp;
@@ -147,7 +147,7 @@ namespace LGX
 
                 // The ID falls back to the upper-case class name. It becomes the engine's XML node
                 // name and its key in LGXI.Carriers.
-                _carrEng.ID = _carrEng.Settings.GetSetting("carrier-id", null, defaultValue: _carrEng.Class.ToUpper());
+                _carrEng.ID = _carrEng.Settings.GetSetting("carrier-id", null, Default: _carrEng.Class.ToUpper());
                 _carrEng.Name = _carrEng.Settings.GetSetting("carrier-name", null, _carrEng.Class);
                 xEngine.Name = _carrEng.ID;
                 // Engine objects refer back to LGXI and the carriers, so reference loops are
@@ -440,7 +440,7 @@ namespace LGX
                     // XML is updated to match.
                     if (rtn.Country.Length > 2)
                     {
-                        rtn.Country = _carrEng.LGXI.Countries.GetCountryISO(rtn.Country);
+                        rtn.Country = LgxCommon.GetCountryISO(_carrEng.LGXI.Countries, rtn.Country);
                         rtn.Xml.SetOrAddElementValue("COUNTRY", rtn.Country);
                     }
                     // CITY_STATE is used only when both CITY and STATE are empty.

@@ -35,11 +35,10 @@ namespace LGX
 						// Every carrier must have a "service" entry in its Translations, otherwise
 						// the indexer throws KeyNotFoundException.
 						var t = carrier.Value.Translations["service"];
-						// The first carrier's list object is stored as is, so AddRange for later
-						// carriers appends into that carrier's own "service" list. Reading this
-						// property twice appends the same definitions again.
+						// The first carrier's list is copied, so AddRange for later carriers leaves
+						// every carrier's own "service" list as it is.
 						if (translations.ContainsKey("service")) translations["service"].AddRange(t);
-						else translations.Add("service", t);
+						else translations.Add("service", new List<ShippingServiceTranslationDefinition>(t));
 					}
 					return translations;
 				}
@@ -450,17 +449,28 @@ namespace LGX
 				}
 			}
 
+			public string Description
+			{
+				get { return GetString("description"); }
+				set { this["description"] = value; }
+			}
+
+			/// <summary>
+			/// The service XML, when one was set; otherwise built on each read by serializing the
+			/// whole settings set, so changes made after reading one element are not seen in it.
+			/// </summary>
 			[JsonIgnore]
 			public XElement Xml
 			{
 				get
 				{
-					// Built on each read by serializing the whole settings set, so changes made
-					// after reading one element are not seen in it.
+					if (_xml != null) return _xml;
 					string xml = TalvaTo.XML.GetXmlFromObject(this);
 					return XElement.Parse(xml);
 				}
+				set { _xml = value; }
 			}
+			private XElement _xml;
 		}
 
 		public class ShippingServiceTranslations : IDictionary<string, List<ShippingServiceTranslationDefinition>>
@@ -749,6 +759,35 @@ namespace LGX
 		public partial class ShipTransactionInfo
 		{
 			public XElement Transaction { get; set; }
+			public ShippingParty UltimateDestination { get; set; }
+			public RequestType RequestType { get; set; }
+			public CarrierEngine CarrierEngine { get; set; }
+			public ShippingService Service { get; set; }
+			public ShippingParty Shipper { get; set; }
+			public ShippingParty Origin { get; set; }
+			public ShippingParty Consignee { get; set; }
+			public ShippingParty ThirdParty { get; set; }
+			public ServerEnvironment ServerEnvironment { get; set; }
+
+			public XElement ToXml()
+			{
+				var r = new XElement("SHIPTRANSINFO");
+				// A null part throws and is skipped, so only the parts that are present appear.
+				try { r.Add(new XElement(Service.Xml)); }
+				catch {}
+				try { r.Add(new XElement(Shipper.Xml)); }
+				catch {}
+				try { r.Add(new XElement(Origin.Xml)); }
+				catch {}
+				try { r.Add(new XElement(Consignee.Xml)); }
+				catch {}
+				try { r.Add(new XElement(ThirdParty.Xml)); }
+				catch {}
+				try { r.Add(new XElement("ENVIRONMENT", this.ServerEnvironment.ToString())); }
+				catch {}
+
+				return r;
+			}
 		}
 	}
 }

@@ -220,7 +220,7 @@ namespace LGX {
 
 					string[] ss = new string[10];
 					string appPath = AppDomain.CurrentDomain.BaseDirectory;
-					string iniFile = Path.Combine(appPath, "Config.ini");
+					string iniFile = Path.Combine(appPath, "config.ini");
 
 					logConfig.LogDebug($"Config: {iniFile}", true);
 					if (!File.Exists(iniFile)) {
@@ -352,7 +352,7 @@ namespace LGX {
 							string loadedlib = null;
 							try {
 								logConfig.LogDebug($"Loading {en}...");
-								loadedlib = $"miritia.lgx.carrier.{en.ToLower()}.dll";
+								loadedlib = $"lormenia.carrier.{en.ToLower()}.dll";
 								// The DLL is first checked relative to the current directory, then
 								// again under the base directory. It must exist in both places,
 								// and any enabled engine that fails aborts the whole configuration

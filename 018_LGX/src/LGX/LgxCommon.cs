@@ -412,6 +412,10 @@ namespace LGX
 						Data2 = LGXI.ChargeTypes;
 						break;
 
+					case "SERVICES":
+						Data2 = LGXI.Services;
+						break;
+
 					default:
 						// The CarrierID element must already exist in Config. If it does not,
 						// Element returns null, and the exception is logged and false is returned.
@@ -641,7 +645,7 @@ namespace LGX
 										int fsize = 12;
 										int.TryParse(element.TryGetElementValue("FONT-SIZE", "12"),out fsize);
 
-										PdfSharp.Drawing.XFontStyle fstyle = 0;
+										PdfSharp.Drawing.XFontStyleEx fstyle = 0;
 										// FONT-STYLE is matched case-insensitively against
 										// XFontStyle names, and Regular is kept when it does not
 										// parse.

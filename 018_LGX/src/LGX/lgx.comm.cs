@@ -12,10 +12,10 @@ namespace LGX
     public partial class LgxCommon
     {
         public enum RequestType { Rate, Ship, Void, Close, Token };
-        public enum RequestSourceType { Default, Clippership, Proship, Flagship };
-        public enum RunningMode { Unspecified, Service, Application, ProshipILS, ProshipPSST, ProshipScriptedEngine };
+        public enum RequestSourceType { Default, Clippership, Proship, Flagship, Api, Web };
+        public enum RunningMode { Unspecified, Service, Application, ProshipILS, ProshipPSST, ProshipScriptedEngine, Default = Unspecified, Sis = ProshipILS, Proship = ProshipScriptedEngine };
         public enum ServerEnvironment { Test, Production };
-        public enum DocumentFormat { Unspecified, PDF, ZPL, EPL, DPL, PNG, GIF };
+        public enum DocumentFormat { Unspecified, PDF, ZPL, EPL, DPL, PNG, GIF, JPG, EZPL, SPL, None = Unspecified, Png = PNG };
         public enum DocumentPrinterType { ThermalLabel, PlainPaper };
         public enum Source { Clippership, Proship, Flagship };
         public enum ShippingEntityType
