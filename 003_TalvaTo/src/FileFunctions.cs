@@ -82,7 +82,7 @@ namespace TalvaTo
             // Probes "name.ext", then "name(1).ext", "name(2).ext" and so on, and returns the
             // first name not on disk. Nothing is created, so the name is free only at the moment
             // of the check.
-            while (File.Exists(Path + "\\" + FilenameOnly + suffix + Extension))
+            while (File.Exists(System.IO.Path.Combine(Path, FilenameOnly + suffix + Extension)))
             {
                 string paren = "(";
                 suffix = paren + (++i).ToString().Trim() + ")";

@@ -61,7 +61,11 @@ namespace Backend.Tests
         }
     }
 
-    public class LgxServiceTests : IClassFixture<LgxServiceFixture>
+    [CollectionDefinition("LGX service")]
+    public class LgxServiceCollection : ICollectionFixture<LgxServiceFixture> { }
+
+    [Collection("LGX service")]
+    public class LgxServiceTests
     {
         private readonly LgxServiceFixture lgx;
 
