@@ -130,6 +130,21 @@ namespace TalvaTo
                 return DefaultValue;
             }
         }
+        /// <summary>
+        /// The child's value converted to the type of DefaultValue (invariant culture), or
+        /// DefaultValue when the child is missing or does not convert.
+        /// </summary>
+        public static T GetElementValueOrDefault<T>(this XElement XElement, XName ElementName, T DefaultValue)
+        {
+            try
+            {
+                return (T)Convert.ChangeType(XElement.Element(ElementName).Value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+            }
+            catch
+            {
+                return DefaultValue;
+            }
+        }
         public static void SetOrAddElementValue(this XElement XElement, XName ElementName, object DefaultValue = null)
         {
             try

@@ -22,6 +22,7 @@ namespace Backend.Tests
         public readonly int Port;
         public readonly CalvoVel.LGX Service;
         public readonly XElement ConfigXml;
+        public readonly CarrierStub.StubServer Stub = new CarrierStub.StubServer().Start();
 
         public LgxServiceFixture()
         {
@@ -30,7 +31,9 @@ namespace Backend.Tests
             probe.Start();
             Port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            WriteConfig(Dir, $"LISTEN_PORT={Port}\nMONITOR_PATH={Path.Combine(Dir, "Monitor")}\n", "TFORCE=N\n");
+            WriteConfig(Dir, $"LISTEN_PORT={Port}\nMONITOR_PATH={Path.Combine(Dir, "Monitor")}\n", "TFORCE=Y\nDEMO=N\n");
+            // The service folder holds the engines it may load.
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "lormenia.carrier.tforce.dll"), Path.Combine(Dir, "lormenia.carrier.tforce.dll"));
             Environment.CurrentDirectory = Dir;
             Service = new CalvoVel.LGX(true, Path.Combine(Dir, "config.ini"));
             ConfigXml = XElement.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config.xml"));
@@ -79,7 +82,8 @@ namespace Backend.Tests
         {
             var config = lgx.ConfigXml;
             Assert.Equal(lgx.Port.ToString(), config.Element("GLOBAL").Element("LISTEN_PORT").Value);
-            Assert.Equal("NOT LOADED: Disabled in config.", config.Element("ENGINES").Element("TFORCE").Element("STATUS").Value);
+            Assert.Equal("NOT LOADED: Not enabled on license.", config.Element("ENGINES").Element("TFORCE").Element("STATUS").Value);
+            Assert.Equal("NOT LOADED: Disabled in config.", config.Element("ENGINES").Element("DEMO").Element("STATUS").Value);
             Assert.Equal("UNITED STATES", lgx.Service.LGXI.Countries.Elements("COUNTRY").Single(X => X.Attribute("ISO").Value == "US").Element("NAME").Value);
 
             Assert.Equal("<TESTRESULT>RUNNING</TESTRESULT>", lgx.Send("<TEST />"));

@@ -16,7 +16,7 @@ namespace LGX
         public enum RunningMode { Unspecified, Service, Application, ProshipILS, ProshipPSST, ProshipScriptedEngine, Default = Unspecified, Sis = ProshipILS, Proship = ProshipScriptedEngine };
         public enum ServerEnvironment { Test, Production };
         public enum DocumentFormat { Unspecified, PDF, ZPL, EPL, DPL, PNG, GIF, JPG, EZPL, SPL, None = Unspecified, Png = PNG };
-        public enum DocumentPrinterType { ThermalLabel, PlainPaper };
+        public enum DocumentPrinterType { ThermalLabel, PlainPaper, Lbl = ThermalLabel, Bol = PlainPaper };
         public enum Source { Clippership, Proship, Flagship };
         public enum ShippingEntityType
         {

@@ -10,7 +10,7 @@ using System.Xml.Linq;
 using System.Xml.Serialization;
 using System.Xml.XPath;
 using LGX.Carriers;
-using LgxCommon;
+using static LGX.LgxCommon;
 using TalvaTo;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -22,6 +22,7 @@ using Commodity = TForce.Models.Shipping.Commodity;
 using Entity = TForce.Models.Rating.Entity;
 using NMFC = TForce.Models.Rating.NMFC;
 using Weight = TForce.Models.Rating.Weight;
+using Shipment = LGX.LgxCommon.Shipment;
 
 namespace LGX.Carriers
 {
@@ -122,8 +123,9 @@ namespace LGX.Carriers
 			// INI section name: "TOKEN" for the default token, otherwise "TOKEN:<id>".
 			string sSection = string.Format("TOKEN{0}", string.IsNullOrEmpty(TokenID) ? "" : ":" + TokenID);
 
-			// token was just built with a null AccessToken, so this branch can never be taken as
-			// written.
+			// The token stored in the INI is used while it has more than 30 minutes left.
+			token.AccessToken = Ini.Read(CarrierIni, sSection, "AccessToken", null, 32767);
+			DateTime.TryParseExact(Ini.Read(CarrierIni, sSection, "AccessTokenExpires", ""), "yyyy-MM-ddTHH:mm:ssK", new CultureInfo("en-US"), DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out token.AccessTokenExpires);
 			if (!string.IsNullOrEmpty(token.AccessToken) && token.AccessTokenExpires > DateTime.Now.AddMinutes(30))
 			{
 				// still valid
@@ -253,7 +255,7 @@ namespace LGX.Carriers
 
 			try
 			{
-				TI = CreateTransactionInfo(XRq);
+				TI = this.CreateTransactionInfo(XRq);
 			}
 			catch (Exception ex)
 			{
@@ -264,7 +266,7 @@ namespace LGX.Carriers
 			}
 
 			// get token
-			Token token = RefreshToken(TI.Shipper.GetElement("TOKEN"));
+			Token token = RefreshToken(TI.Shipper.GetElement("TOKEN", null));
 
 			RatingRequest tfRateRq = null;
 
@@ -419,7 +421,7 @@ namespace LGX.Carriers
 					HttpStatusCode statusCode = 0;
 					RestResponse response = null;
 
-					using (RestClient client = CreateRestClient(TI))
+					using (RestClient client = TI.CreateRestClient())
 					{
 						RestRequest request = new RestRequest();
 						request.AddHeader("Content-Type", "application/json");
@@ -502,7 +504,7 @@ namespace LGX.Carriers
 
 			try
 			{
-				TI = CreateTransactionInfo(XRq);
+				TI = this.CreateTransactionInfo(XRq);
 			}
 			catch (Exception ex)
 			{
@@ -513,7 +515,7 @@ namespace LGX.Carriers
 			}
 
 			// get token
-			Token token = RefreshToken(TI.Shipper.GetElement("TOKEN"));
+			Token token = RefreshToken(TI.Shipper.GetElement("TOKEN", null));
 
 			ShipRequest tfRq = null;
 
@@ -784,7 +786,7 @@ namespace LGX.Carriers
 					HttpStatusCode statusCode = 0;
 					RestResponse response = null;
 
-					using (RestClient client = CreateRestClient(TI))
+					using (RestClient client = TI.CreateRestClient())
 					{
 						RestRequest request = new RestRequest();
 						request.AddHeader("Content-Type", "application/json");

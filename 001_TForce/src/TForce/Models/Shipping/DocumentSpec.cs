@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using TForce.Models.Pickup;
 using System.Xml.Serialization;
 
 namespace TForce.Models.Shipping
