@@ -22,6 +22,15 @@ namespace TalvaTo
 		}
 
 		/// <summary>
+		/// Decodes Base64 text into the UTF-8 string it encodes; null when it is not Base64.
+		/// </summary>
+		public static string DecodeToString(this string Base64String)
+		{
+			byte[] bytes = Decode(Base64String);
+			return bytes == null ? null : Encoding.UTF8.GetString(bytes);
+		}
+
+		/// <summary>
 		/// Encodes a byte array with Base64-encoding.
 		/// </summary>
 		/// <param name="DataToEncode">Input byte[] which contains the data to encode.</param>

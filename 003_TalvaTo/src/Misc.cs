@@ -184,7 +184,7 @@ namespace TalvaTo
 				return Color.FromName(sColor);
 		}//end GetColorFromString(string sColor)
 
-		public static string DigitsOnly(string sText)
+		public static string DigitsOnly(this string sText)
 		{
 			// \d also matches non-ASCII Unicode decimal digits.
 			System.Text.RegularExpressions.Regex Rgx = new System.Text.RegularExpressions.Regex(@"[^\d]");

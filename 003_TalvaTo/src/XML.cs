@@ -2,7 +2,7 @@ namespace TalvaTo
 {
     public static class XML
     {
-        public static string GetXmlFromObject(object Object)
+        public static string GetXmlFromObject(this object Object)
         {
             return XmlLinq.ObjectToXElement(Object).ToString();
         }

@@ -15,7 +15,7 @@ namespace TalvaTo
         /// Given an XElement and an XML child element name, If it exists, return the value. 
         /// If it doesn't exist, return the Default (or blank).
         /// </summary>
-        public static string ReadXElement(XElement Element, string ElementName, string Default = "")
+        public static string ReadXElement(this XElement Element, string ElementName, string Default = "")
         {
             string retval = Default;
 

@@ -7,7 +7,7 @@ using System.Reflection;
 using System.Xml;
 using System.Xml.Linq;
 using System.Xml.XPath;
-using CalvoVel.DotNetLibraries;
+using static LGX.LgxCommon;
 using TalvaTo;
 using EstesWSDL = global::Estes.EstesWSDL;
 

@@ -9,6 +9,7 @@ using System.Reflection;
 using RestSharp;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using static LGX.LgxCommon;
 
 namespace CalvoVel.Carriers
 {

@@ -12,7 +12,7 @@ namespace CarrierStub
             int port = 5780;
             var server = new StubServer(ReadPort(args, port));
             for (int i = 0; i < args.Length - 1; i++)
-                if (args[i] == "--token") server.TForce.Accept(args[i + 1]);
+                if (args[i] == "--token") foreach (var handler in server.Handlers) handler.Accept(args[i + 1]);
             server.Start();
             Console.WriteLine($"Carrier stand-in listening on {server.BaseUrl}");
             Thread.Sleep(Timeout.Infinite);

@@ -19,7 +19,10 @@ namespace CarrierStub
 
         public int Port { get; }
         public string BaseUrl => $"http://127.0.0.1:{Port}";
-        public TForceHandler TForce { get; } = new TForceHandler();
+        public IEnumerable<CarrierHandler> Handlers => handlers;
+
+        /// <summary>The handler of one carrier API.</summary>
+        public T Handler<T>() where T : CarrierHandler => handlers.OfType<T>().Single();
 
         /// <summary>Port 0 takes a free port.</summary>
         public StubServer(int Port = 0)
@@ -32,7 +35,9 @@ namespace CarrierStub
                 probe.Stop();
             }
             this.Port = Port;
-            handlers.Add(TForce);
+            // One handler file per carrier API: every CarrierHandler in this assembly is served.
+            foreach (Type type in typeof(StubServer).Assembly.GetTypes().Where(T => typeof(CarrierHandler).IsAssignableFrom(T) && !T.IsAbstract))
+                handlers.Add((CarrierHandler)Activator.CreateInstance(type));
             foreach (var handler in handlers) handler.BaseUrl = BaseUrl;
             listener.Prefixes.Add(BaseUrl + "/");
         }

@@ -23,7 +23,7 @@ namespace Backend.Tests
                 "[SHIPPER:S2]\nCOMPANY=Other\nADDRESS1=2 Main St\nCITY=Dayton\nSTATE=OH\nZIP=45402\nCOUNTRY=US\nTEST=Y\nTOKEN=OLD\n\n" +
                 $"[TOKEN]\nAccessToken=tf-test-token\nAccessTokenExpires={DateTime.UtcNow.AddDays(1):yyyy-MM-ddTHH:mm:ssZ}\n\n" +
                 $"[TOKEN:OLD]\nAccessToken=tf-old-token\nAccessTokenExpires={DateTime.UtcNow.AddMinutes(10):yyyy-MM-ddTHH:mm:ssZ}\n");
-            lgx.Stub.TForce.Accept("tf-test-token").Accept("tf-old-token");
+            lgx.Stub.Handler<CarrierStub.TForceHandler>().Accept("tf-test-token").Accept("tf-old-token");
             var lgxi = lgx.Service.LGXI;
             engine = new LGX.Carriers.TForce(ref lgxi);
             engine.Settings["Test"]["uri-host"] = lgx.Stub.BaseUrl;

@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Xml.Linq;
 using CalvoVel;
+using static LGX.LgxCommon;
 using System.Diagnostics;
 using System.Linq;
 using System.Xml.XPath;

@@ -597,7 +597,7 @@ namespace CalvoVel
 						XRq.ReadXPath("//SHIPMENT/SERVICE",             // second check XRq//SHIPMENT/SERVICE
 						XRq.ReadXPath("//SERVICE", null)));             // last chance, XRq//SERVICE
 					ShippingService ssService = null;
-					if (!Temp.Str[0].NullOrEmpty()) ssService = LGXI.CreateService(Temp.Str[0], null);
+					if (!Temp.Str[0].NullOrEmpty()) ssService = LGXI.GetService(Temp.Str[0], null);
 					XPrintRequest = new XElement("PRINTREQUEST");
 					XElement XPrintSettings = new XElement("PRINT_SETTINGS");
 					Dictionary<string, string> printSettingsOutput = new Dictionary<string, string>
@@ -637,7 +637,7 @@ namespace CalvoVel
 					string sCarrier = XRq.GetElementValueOrDefault("CARRIER");
 					if (sCarrier == null)
 					{
-						ShippingService TS = LGXI.CreateService(XRq.ReadXPath("//SERVICE", ""), null);
+						ShippingService TS = LGXI.GetService(XRq.ReadXPath("//SERVICE", ""), null);
 						LGXI.LOG.LogDebug($"Service:\n{TS.Xml}");
 						sCarrier = TS.CarrierID;
 					}
@@ -816,7 +816,7 @@ namespace CalvoVel
 							if (xeDocument.Element("SHIPMENT") != null)
 							{
 								Temp.Str[1] = xeDocument.ReadXPath("./SHIPMENT//SERVICE", "");
-								ShippingService shipServ = LGXI.CreateService(Temp.Str[1], null);
+								ShippingService shipServ = LGXI.GetService(Temp.Str[1], null);
 								Temp.Str[2] = xeDocument.ReadXPath("./SHIPMENT//PACKAGE/TRACKING_NUMBER", "");
 								if (!Temp.Str[2].NullOrEmpty()) PrintSearchDocList.Add($"{shipServ.CarrierID}_{Temp.Str[2]}");
 								Temp.Str[2] = xeDocument.ReadXPath("./SHIPMENT/COMMON/MASTER_TRACKING_NUMBER", "");

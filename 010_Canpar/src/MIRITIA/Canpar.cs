@@ -12,6 +12,7 @@ using CanparRatingService = global::Canpar.CanparRatingService;
 using CanparBusinessService = global::Canpar.CanparBusinessService;
 using TalvaTo;
 using CalvoVel;
+using static LGX.LgxCommon;
 
 namespace MIRITIA
 {

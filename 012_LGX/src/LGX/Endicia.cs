@@ -8,7 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using TalvaTo;
-using LgxCommon;
+using static LGX.LgxCommon;
 using System.Text.RegularExpressions;
 using CalvoVel;
 using EwsLabelService = Endicia.EwsLabelService;

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using System.Xml.XPath;
+using static LGX.LgxCommon;
 
 namespace CalvoVel
 {
@@ -718,16 +719,6 @@ namespace CalvoVel
             return s;
         }
 
-        public class ApiConfig
-        {
-            public class ServerInfo
-            {
-                public string uri { get; set; }
-                public Dictionary<string, string> settings { get; set; }
-            }
-            public Dictionary<ServerEnvironment, ServerInfo> servers { get; set; }
-        }
-
         public class Shipper
         {
             public XElement Xml {get; set;}
@@ -843,28 +834,6 @@ namespace CalvoVel
             public string Description { get; set; }
             public string CarrierID { get; set; }
             public string CarrierServiceID { get; set; }
-        }
-
-        public class RateResults
-        {
-            public XElement Xml { get; set; }
-            public Charges Actual { get; set; }
-            public Charges List { get; set; }
-            public RateResults()
-            {
-                Actual = null;
-                List = null;
-            }
-            public XElement[] ToXml()
-            {
-                var r = new List<XElement>();
-                // Null Actual or List is left out, but an empty Charges still writes an empty
-                // ACTUAL or LIST.
-                if (Actual != null) r.Add(new XElement("ACTUAL", Actual.ToXml()));
-                if (List != null) r.Add(new XElement("LIST", List.ToXml()));
-                return r.ToArray();
-
-            }
         }
 
         public enum ChargeType
@@ -1034,7 +1003,7 @@ namespace CalvoVel
             , Production
         }
 
-        public static RunningEnvironment[] ProshipEnvironments = new RunningEnvironment[] { RunningEnvironment.PS_ILS
-            , RunningEnvironment.PS_PST, RunningEnvironment.PS_PSE };
+        public static RunningMode[] ProshipEnvironments = new RunningMode[] { RunningMode.ProshipILS
+            , RunningMode.ProshipPSST, RunningMode.ProshipScriptedEngine };
     }
 }

@@ -75,7 +75,7 @@ namespace LGX
                 // instead of resolving it again.
                 if (IncludeParameters.Contains(ShippingEntityType.Service))
                 {
-                    r.Service = CreateService(Request.ReadXPath("//SERVICE", ""), Request);
+                    r.Service = GetService(Request.ReadXPath("//SERVICE", ""), Request);
                     if (r.Service is null)
                         throw new Exception("Unable to determine service.");
                 }
@@ -217,7 +217,7 @@ namespace LGX
                                 XParty = new XElement("SHIPPER");
 
                                 if (Service is null)
-                                    Service = CreateService(XRequest.ReadXPath("//SERVICE", ""), XRequest);
+                                    Service = GetService(XRequest.ReadXPath("//SERVICE", ""), XRequest);
 
                                 if (Service is null)
                                     throw new Exception($"Unable to determine carrier for {XRequest.ReadXPath("//SERVICE", "")}");

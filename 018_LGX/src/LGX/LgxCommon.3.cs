@@ -65,6 +65,15 @@ namespace LGX
 				((ICollection<KeyValuePair<string, CarrierEngine>>)_carriers).Add(item);
 			}
 
+			/// <summary>
+			/// Adds an ICarrierEngine's carrier info, so its services and translations are looked up
+			/// with those of the CarrierEngines.
+			/// </summary>
+			public void Add(CarrierInfo Info)
+			{
+				Add(Info.ID, new CarrierEngine { ID = Info.ID, Name = Info.Name, Settings = Info.Settings, Services = Info.Services, Translations = Info.Translations });
+			}
+
 			public void Clear()
 			{
 				((ICollection<KeyValuePair<string, CarrierEngine>>)_carriers).Clear();

@@ -7,6 +7,38 @@ namespace LGX
 {
     public partial class LgxCommon
     {
+        public class ApiConfig
+        {
+            public class ServerInfo
+            {
+                public string uri { get; set; }
+                public Dictionary<string, string> settings { get; set; }
+            }
+            public Dictionary<ServerEnvironment, ServerInfo> servers { get; set; }
+        }
+
+        public class RateResults
+        {
+            public XElement Xml { get; set; }
+            public Charges Actual { get; set; }
+            public Charges List { get; set; }
+            public RateResults()
+            {
+                Actual = null;
+                List = null;
+            }
+            public XElement[] ToXml()
+            {
+                var r = new List<XElement>();
+                // Null Actual or List is left out, but an empty Charges still writes an empty
+                // ACTUAL or LIST.
+                if (Actual != null) r.Add(new XElement("ACTUAL", Actual.ToXml()));
+                if (List != null) r.Add(new XElement("LIST", List.ToXml()));
+                return r.ToArray();
+
+            }
+        }
+
         public class Shipment
         {
             public Shipment()

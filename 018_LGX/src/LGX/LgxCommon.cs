@@ -808,6 +808,27 @@ namespace LGX
 			}
 
 
+			/// <summary>
+			/// The server of each environment: its uri-host, and every setting of the "default" set
+			/// overlaid with the environment's own set.
+			/// </summary>
+			[JsonIgnore]
+			public Dictionary<ServerEnvironment, ApiConfig.ServerInfo> Servers
+			{
+				get
+				{
+					var servers = new Dictionary<ServerEnvironment, ApiConfig.ServerInfo>();
+					foreach (ServerEnvironment environment in Enum.GetValues(typeof(ServerEnvironment)))
+					{
+						var settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+						foreach (string set in new[] { "default", environment.ToString() })
+							if (ContainsKey(set)) foreach (var setting in this[set]) settings[setting.Key] = setting.Value?.ToString();
+						servers[environment] = new ApiConfig.ServerInfo { uri = BaseURI(environment), settings = settings };
+					}
+					return servers;
+				}
+			}
+
 			public string GetSetting(string Setting, LgxCommon.ServerEnvironment ServerEnvironment, string Default = null)
 			{
 				return GetSetting(Setting, ServerEnvironment.ToString(), Default);

@@ -339,6 +339,41 @@ namespace LGX
             }
         }
 
+        /// <summary>
+        /// Sets up an ICarrierEngine as the carrier engines set themselves up: its carrier info from
+        /// the engine's embedded settings, its log, its ENGINES element with the settings and
+        /// shippers of its ini file, and its entry in Carriers. The values come back by type.
+        /// </summary>
+        public Dictionary<Type, object> InitializeCarrierEngine(ICarrierEngine Engine)
+        {
+            string carrierClass = Engine.GetType().Name;
+            Logger log = new Logger(Path.Combine(XmlLinq.TryGetElementValue(Config.Element("GLOBAL"), "LOG_DIR"), $"LGX-{carrierClass}.log"),
+                (Logger.Level)int.Parse(XmlLinq.TryGetElementValue(Config.Element("GLOBAL"), "LOG_LEVEL", "1")), 20000000);
+            log.LogInfo($"{carrierClass}.Initialize(): Start.");
+
+            CarrierInfo carrierInfo = LoadCarrierInfo(Engine.GetType().Assembly, carrierClass);
+            Carriers.Add(carrierInfo);
+
+            if (Config.Element("ENGINES") == null) Config.Add(new XElement("ENGINES"));
+            if (Config.Element("ENGINES").Element(carrierClass.ToUpper()) == null) Config.Element("ENGINES").Add(new XElement(carrierClass.ToUpper()));
+            XElement carrierConfig = Config.Element("ENGINES").Element(carrierClass.ToUpper());
+            carrierConfig.Add(new XElement("LOG", new XElement("LOGFILE", log.GetFilename()), new XElement("LOGLEVEL", log.GetLevel())));
+
+            string ini = Path.Combine(XmlLinq.TryGetElementValue(Config.Element("GLOBAL"), "SETTINGS_DIR", ""), $"{carrierClass}.ini");
+            List<XElement> settings = LoadCarrierSettings(ini);
+            if (settings != null) carrierConfig.Add(settings);
+            carrierConfig.Add(LoadShippers(ini));
+            carrierConfig.SetOrAddElementValue("STATUS", "INITIALIZED");
+            log.LogInfo($"{carrierClass}.Initialize(): End.");
+
+            return new Dictionary<Type, object> {
+                { typeof(string), carrierClass },
+                { typeof(XElement), carrierConfig },
+                { typeof(CarrierInfo), carrierInfo },
+                { typeof(Logger), log }
+            };
+        }
+
         public XElement GetService(string ServiceID)
         {
             LOG.LogInfo($"{this.GetType()}.GetService('{ServiceID}') started.");

@@ -1,6 +1,4 @@
-using LgxCommon;
-using MIRITIA;
-using MIRITIA.WebServices;
+using static LGX.LgxCommon;
 using LGX.ATSH;
 using PdfSharp.Drawing;
 using PdfSharp.Drawing.Layout;

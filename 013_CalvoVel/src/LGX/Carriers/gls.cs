@@ -1,4 +1,4 @@
-using LgxCommon;
+using static LGX.LgxCommon;
 using TalvaTo;
 using Newtonsoft.Json.Linq;
 using RestSharp;

@@ -6,7 +6,7 @@ using System.Net;
 using System.Xml.Linq;
 using System.Xml.XPath;
 
-using static LgxCommon;
+using static LGX.LgxCommon;
 using TalvaTo;
 
 namespace LGX.Carriers
