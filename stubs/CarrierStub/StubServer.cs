@@ -118,6 +118,18 @@ namespace CarrierStub
             Query = Request.QueryString;
         }
 
+        /// <summary>"user:password" of an "Authorization: Basic" header, else null.</summary>
+        public string BasicCredentials
+        {
+            get
+            {
+                string auth = Headers["Authorization"] ?? "";
+                if (!auth.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase)) return null;
+                try { return Encoding.UTF8.GetString(Convert.FromBase64String(auth.Substring(6).Trim())); }
+                catch (FormatException) { return null; }
+            }
+        }
+
         /// <summary>The token of an "Authorization: Bearer &lt;token&gt;" header, else null.</summary>
         public string BearerToken
         {
