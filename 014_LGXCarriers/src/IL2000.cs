@@ -356,9 +356,9 @@ namespace LGX.Carriers
                 var envar = $"Base_URL_{TI.ServerEnvironment}";
                 // The base host is chosen by the transaction's server environment; a missing
                 // setting named Base_URL_ plus that environment throws here and is returned as an
-                // error element.
+                // error element. A setting without a scheme is reached over https.
                 var service = global::IL2000.Properties.Settings.Default.Properties[envar].DefaultValue.ToString();
-                var options = new RestClientOptions($"https://{service}/nsync/shipments");
+                var options = new RestClientOptions($"{(service.Contains("://") ? "" : "https://")}{service}/nsync/shipments");
                 // -1 removes the client timeout, so the call blocks until the service answers or
                 // the connection fails.
                 options.MaxTimeout = -1;

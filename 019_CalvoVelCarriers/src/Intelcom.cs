@@ -7,9 +7,8 @@ using System.Xml.XPath;
 using System.Net;
 using System.Reflection;
 using System.Diagnostics;
-using MiritiaComm;
 using TalvaTo;
-using LGXCommon;
+using static LGX.LgxCommon;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
@@ -337,14 +336,14 @@ namespace CalvoVel.Carriers
                         log.LogInfo($"Generate {ClassName} api ship request...");
 
                         //Send ship request
-                        string shipRQUrl = "https://api.intelcomexpress.com/v2/packagelabel";
+                        string shipRQUrl = STI.Shipper.GetElement("API_URL", "https://api.intelcomexpress.com") + "/v2/packagelabel";
                         // ENVIRONMENT defaults to "1", which means production. Any other value
                         // selects the sandbox.
-                        if (STI.Shipper.GetElement("ENVIRONMENT", "1") != "1") shipRQUrl = "https://sandbox.api.intelcomexpress.com/v2/packagelabel";
+                        if (STI.Shipper.GetElement("ENVIRONMENT", "1") != "1") shipRQUrl = STI.Shipper.GetElement("SANDBOX_API_URL", "https://sandbox.api.intelcomexpress.com") + "/v2/packagelabel";
 
                         // requires using RestSharp;
                         var options = new RestSharp.RestClientOptions(shipRQUrl);
-                        options.Timeout = -1;
+                        options.MaxTimeout = -1;
                         if (LGX.Proxy != null) options.Proxy = LGX.Proxy;
                         var client = new RestSharp.RestClient(options);
                         var request = new RestSharp.RestRequest();
@@ -397,7 +396,7 @@ namespace CalvoVel.Carriers
                                 // stored base64-encoded as a PDF document.
                                 byte[] label = webClient.DownloadData(url);
                                 log.LogDebug($"Label downloaded ({label.Length} bytes).");
-                                Result_Package.Documents.Add(new Package.Document(TalvaTo.Base64.Encode(label), "PDF"));
+                                Result_Package.Documents.Add(new Document(TalvaTo.Base64.Encode(label), "PDF"));
                             }
 
                             // The shipment is created lazily when the first piece succeeds.
@@ -461,7 +460,7 @@ namespace CalvoVel.Carriers
             ShipTransactionInfo STI;
             try
             {
-                STI = LGX.InitializeTransactionInfo(XRq);
+                STI = LGX.InitializeTransactionInfo(XRq, ServerEnvironment.Production, ShippingEntityType.Shipper, ShippingEntityType.Origin);
             }
             catch (System.Exception ex)
             {
@@ -475,7 +474,7 @@ namespace CalvoVel.Carriers
             {
                 JObject rBookingRequest = new JObject();
                 rBookingRequest["client_code"] = STI.Shipper.GetElement("CLIENT_CODE", "");
-                rBookingRequest["client_booking_number"] = string.Format("{0}_{1}", STI.Shipper.GetElement("CLIENT_CODE", ""));
+                rBookingRequest["client_booking_number"] = string.Format("{0}_{1}", STI.Shipper.GetElement("CLIENT_CODE", ""), DateTime.Now.ToString("yyyyMMddHHmmss"));
                 
                 //Use shipment/packages
                 List<XElement> Shipments = XRq.Elements("SHIPMENT").ToList();
@@ -560,7 +559,7 @@ namespace CalvoVel.Carriers
                 JToken rShipment = new JObject();
                 rShipment["packages"] = Packages_For_Manifest;
                 rShipment["manifest_type"] = "shipment_manifest";
-                rShipment["client_manifest_number"] = string.Format("{0}_{1}", STI.Shipper.GetElement("CLIENT_CODE", ""));
+                rShipment["client_manifest_number"] = string.Format("{0}_{1}", STI.Shipper.GetElement("CLIENT_CODE", ""), DateTime.Now.ToString("yyyyMMddHHmmss"));
                 // The pieces count equals the number of PACKAGE elements, because QUANTITY is not
                 // expanded here.
                 rShipment["pieces"] = Packages_For_Manifest.Count;
@@ -591,12 +590,12 @@ namespace CalvoVel.Carriers
                 log.LogInfo($"Generate {ClassName} api ship request...");
 
                 //Send close request
-                string closeRQUrl = "https://api.intelcomexpress.com/v2/bookings";
-                if (STI.Shipper.GetElement("ENVIRONMENT", "1") != "1") closeRQUrl = "https://sandbox.api.intelcomexpress.com/v2/bookings";
+                string closeRQUrl = STI.Shipper.GetElement("API_URL", "https://api.intelcomexpress.com") + "/v2/bookings";
+                if (STI.Shipper.GetElement("ENVIRONMENT", "1") != "1") closeRQUrl = STI.Shipper.GetElement("SANDBOX_API_URL", "https://sandbox.api.intelcomexpress.com") + "/v2/bookings";
 
                 // requires using RestSharp;
                 var options = new RestSharp.RestClientOptions(closeRQUrl);
-                options.Timeout = -1;
+                options.MaxTimeout = -1;
                 if (LGX.Proxy != null) options.Proxy = LGX.Proxy;
                 var client = new RestSharp.RestClient(options);
                 var request = new RestSharp.RestRequest();

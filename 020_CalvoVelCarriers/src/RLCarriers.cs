@@ -13,7 +13,7 @@ using static LGX.LgxCommon;
 
 namespace CalvoVel.Carriers
 {
-    public class RLCarriers
+    public class RL
     {
         /// <summary>True if the initialize function has successfully completed.</summary>
         public static bool Initialized = false;
@@ -29,7 +29,7 @@ namespace CalvoVel.Carriers
         public XElement XServices;
 
         /// <summary>Create an instance of the RL carrier class.</summary>
-        public RLCarriers(ref LgxInterface LGXI)
+        public RL(ref LgxInterface LGXI)
         {
             ClassName = GetType().Name;
             LGX = LGXI;
@@ -128,7 +128,7 @@ namespace CalvoVel.Carriers
         /// <summary>Return a collection of XML responses get one or more rates from RL.</summary>
         public List<XElement> Rate(XElement XRq)
         {
-            LGXCommon.ShipTransactionInfo TI;
+            ShipTransactionInfo TI;
             log.LogInfo(string.Format("{0}.Rate() start...", ClassName), true);
             log.LogDebug(string.Format("{0}", XRq), false);
             List<XElement> Answers = new List<XElement>();
@@ -265,8 +265,8 @@ namespace CalvoVel.Carriers
                         //Build Rate request
                         log.LogInfo(string.Format("Generate {0} api rate request...", ClassName), true);
 
-                        RestClientOptions restOptions = new RestClientOptions("https://api.rlc.com/RateQuote");
-                        restOptions.Timeout = -1;
+                        RestClientOptions restOptions = new RestClientOptions(TI.Shipper.GetElement("RATEQUOTE_URL", "https://api.rlc.com/RateQuote"));
+                        restOptions.MaxTimeout = -1;
                         if (LGX.Proxy != null)
                             restOptions.Proxy = LGX.Proxy;
 
@@ -320,15 +320,15 @@ namespace CalvoVel.Carriers
                         else
                         {
                             //Rate results object provides serialization to xml
-                            LGXCommon.RateResults RRet = new LGXCommon.RateResults();
-                            RRet.Actual = new LGXCommon.Rates();
-                            RRet.List = new LGXCommon.Rates();
+                            RateResults RRet = new RateResults();
+                            RRet.Actual = new Charges();
+                            RRet.List = new Charges();
 
                             JArray chargesList = (JArray)rate_Response["RateQuote"]["Charges"];
 
                             log.LogDebug(string.Format("Rate info: {0}", chargesList), true);
                             XElement Xtype_or_null = null;
-                            RRet.List.Total = 0.00;
+                            RRet.List.Total = 0m;
                             foreach (var charge in chargesList)
                             {
                                 log.LogDebug(string.Format("{0}={1}", charge["Type"], charge["Amount"]), true);
@@ -344,14 +344,14 @@ namespace CalvoVel.Carriers
                                             // Only GROSS and default-case charges, plus the
                                             // derived list fuel, build List.Total. Actual.Total
                                             // comes solely from NET.
-                                            RRet.List.Base = Temp.Dbl[1];
-                                            RRet.List.Total += Temp.Dbl[1];
+                                            RRet.List.Base = (decimal)Temp.Dbl[1];
+                                            RRet.List.Total += (decimal)Temp.Dbl[1];
                                             break;
                                         case "DISCNF":
-                                            RRet.Actual.Base = Temp.Dbl[1];
+                                            RRet.Actual.Base = (decimal)Temp.Dbl[1];
                                             break;
                                         case "FUEL":
-                                            RRet.Actual.Fuel = Temp.Dbl[1];
+                                            RRet.Actual.Fuel = (decimal)Temp.Dbl[1];
                                             Temp.Dbl[2] = 0.00;
                                             // The list fuel is rebuilt from the fuel percentage
                                             // applied to List.Base, so it depends on a GROSS entry
@@ -361,31 +361,31 @@ namespace CalvoVel.Carriers
                                             // total.
                                             double.TryParse(charge["Rate"].ToString().Replace("%", ""), out Temp.Dbl[2]);
                                             Temp.Dbl[2] = Temp.Dbl[2] / 100;
-                                            Temp.Dbl[3] = RRet.List.Base * Temp.Dbl[2];
-                                            RRet.List.Fuel = Temp.Dbl[3];
-                                            RRet.List.Total += Temp.Dbl[3];
+                                            Temp.Dbl[3] = (double)RRet.List.Base * Temp.Dbl[2];
+                                            RRet.List.Fuel = (decimal)Temp.Dbl[3];
+                                            RRet.List.Total += (decimal)Temp.Dbl[3];
                                             break;
                                         case "NET":
-                                            RRet.Actual.Total = Temp.Dbl[1];
+                                            RRet.Actual.Total = (decimal)Temp.Dbl[1];
                                             break;
                                         case "DISCNT":
                                             // The discount is stored as a negative actual charge,
                                             // so an amount of 150 becomes -150.
-                                            RRet.Actual.Charges.Add("DISCOUNT", Temp.Dbl[1] * -1);
+                                            RRet.Actual.Add("DISCOUNT", (decimal)Temp.Dbl[1] * -1);
                                             break;
                                         case "DEFICIT":
                                             // The deficit is listed as a list charge but, unlike
                                             // the default case, is not added to List.Total.
-                                            RRet.List.Charges.Add("DEFICIT", Temp.Dbl[1]);
+                                            RRet.List.Add("DEFICIT", (decimal)Temp.Dbl[1]);
                                             break;
                                         default:                                            
                                             // Any unrecognised charge type is treated as a
                                             // surcharge. It is added to both actual and list
                                             // charges and to the list total, and it is reported
                                             // under CHARGE_TYPES with its Title.
-                                            RRet.Actual.Charges.Add(charge["Type"].ToString(), Temp.Dbl[1]);
-                                            RRet.List.Charges.Add(charge["Type"].ToString(), Temp.Dbl[1]);
-                                            RRet.List.Total += Temp.Dbl[1];
+                                            RRet.Actual.Add(charge["Type"].ToString(), (decimal)Temp.Dbl[1]);
+                                            RRet.List.Add(charge["Type"].ToString(), (decimal)Temp.Dbl[1]);
+                                            RRet.List.Total += (decimal)Temp.Dbl[1];
                                             if (Xtype_or_null == null)
                                                 Xtype_or_null = new XElement("CHARGE_TYPES");
                                             Xtype_or_null.Add(new XElement("CHARGE_TYPE",

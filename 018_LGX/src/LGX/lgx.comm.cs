@@ -14,9 +14,12 @@ namespace LGX
         public enum RequestType { Rate, Ship, Void, Close, Token };
         public enum RequestSourceType { Default, Clippership, Proship, Flagship, Api, Web };
         public enum RunningMode { Unspecified, Service, Application, ProshipILS, ProshipPSST, ProshipScriptedEngine, Default = Unspecified, Sis = ProshipILS, Proship = ProshipScriptedEngine };
-        public enum ServerEnvironment { Test, Production, TEST = Test, test = Test, PRODUCTION = Production };
+        // ServerEnvironment and DocumentPrinterType names are written out and read back (settings
+        // names, file names, XML), so each value keeps one name: code spelling them otherwise is
+        // mended to these names.
+        public enum ServerEnvironment { Test, Production };
         public enum DocumentFormat { Unspecified, PDF, ZPL, EPL, DPL, PNG, GIF, JPG, EZPL, SPL, None = Unspecified, Png = PNG };
-        public enum DocumentPrinterType { ThermalLabel, PlainPaper, Lbl = ThermalLabel, Bol = PlainPaper, Label = ThermalLabel, Thermal = ThermalLabel, SHIPPING_LABEL = ThermalLabel, PAPER = PlainPaper, Default = PlainPaper };
+        public enum DocumentPrinterType { ThermalLabel, PlainPaper };
         public enum Source { Clippership, Proship, Flagship };
         public enum ShippingEntityType
         {

@@ -844,11 +844,11 @@ namespace LGX.Carriers
 
 								if (image.type == "20")
 								{
-									doc.DocumentType = DocumentPrinterType.Bol;
+									doc.DocumentType = DocumentPrinterType.PlainPaper;
 								}
 								else if (image.type == "30")
 								{
-									doc.DocumentType = DocumentPrinterType.Lbl;
+									doc.DocumentType = DocumentPrinterType.ThermalLabel;
 								}
 								ship.Packages[0].Documents.Add(doc);
 							}
