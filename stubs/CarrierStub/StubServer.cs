@@ -75,6 +75,7 @@ namespace CarrierStub
                 StubResponse response = handler == null ? StubResponse.Text(404, "No carrier API at " + path) : handler.Handle(request);
                 Context.Response.StatusCode = response.Status;
                 Context.Response.ContentType = response.ContentType;
+                foreach (var header in response.Headers) Context.Response.AddHeader(header.Key, header.Value);
                 byte[] data = response.Body;
                 Context.Response.ContentLength64 = data.Length;
                 Context.Response.OutputStream.Write(data, 0, data.Length);
@@ -146,6 +147,7 @@ namespace CarrierStub
         public int Status;
         public string ContentType;
         public byte[] Body;
+        public Dictionary<string, string> Headers = new Dictionary<string, string>();
 
         public static StubResponse Json(int Status, object Value) =>
             new StubResponse { Status = Status, ContentType = "application/json", Body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(Value)) };

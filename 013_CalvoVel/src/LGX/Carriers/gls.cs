@@ -1,4 +1,6 @@
 using static LGX.LgxCommon;
+using CarrierFunctions = LGX.LgxCommon;
+using LogLevel = TalvaTo.Logger.Level;
 using TalvaTo;
 using Newtonsoft.Json.Linq;
 using RestSharp;
@@ -42,6 +44,7 @@ namespace LGX.Carriers
         /// </summary>
         public XElement XCarrierConfig { get; }
         public Logger Log { get; }
+        public LgxInterface LGXI { get { return LGX; } }
 
         /// <summary>
         /// Need to initialize the LGX system and get our configs.
@@ -99,10 +102,10 @@ namespace LGX.Carriers
                 Log.LogDebug($"Build new token request...");
                 try
                 {
-                    ServerEnvironment env = ServerEnvironment.PRODUCTION;
+                    ServerEnvironment env = ServerEnvironment.Production;
                     // Any APITEST value that starts with "Y" or "y", such as "Yes", selects the
                     // test server. Anything else, including an empty value, selects production.
-                    if ((Shipper.GetElement("APITEST", "")).StartsWith("Y", StringComparison.OrdinalIgnoreCase)) env = ServerEnvironment.TEST;
+                    if ((Shipper.GetElement("APITEST", "")).StartsWith("Y", StringComparison.OrdinalIgnoreCase)) env = ServerEnvironment.Test;
 
                     RestClient client = new RestClient($"{CarrierInfo.Settings.Servers[env].uri}/Rest/v1/token");
                     RestRequest request = new RestRequest();
@@ -248,9 +251,9 @@ namespace LGX.Carriers
                 // and "REQUIRED", which beat "RELEASE" or "R". No match keeps SIG_STANDARD.
                 Temp.Str[0] = "SIG_STANDARD"; // default
                 Temp.Str[1] = XRq.ReadXPath("//COMMON//SIGNATURE_OPTION", "N");
-                if (Temp.Str[1].CheckSpecialServiceFlag("A", "ADULT")) Temp.Str[0] = "ADULT_SIG_REQD";
-                else if (Temp.Str[1].CheckSpecialServiceFlag(CarrierFunctions.YesValues) || Temp.Str[1].CheckSpecialServiceFlag("REQUIRED")) Temp.Str[0] = "SIG_REQD";
-                else if (Temp.Str[1].CheckSpecialServiceFlag("RELEASE", "R")) Temp.Str[0] = "SIG_NOT_REQD";
+                if (CheckSpecialServiceFlag(Temp.Str[1], "A", "ADULT")) Temp.Str[0] = "ADULT_SIG_REQD";
+                else if (CheckSpecialServiceFlag(Temp.Str[1], CarrierFunctions.YesValues) || CheckSpecialServiceFlag(Temp.Str[1], "REQUIRED")) Temp.Str[0] = "SIG_REQD";
+                else if (CheckSpecialServiceFlag(Temp.Str[1], "RELEASE", "R")) Temp.Str[0] = "SIG_NOT_REQD";
 
                 json["SignatureCode"] = Temp.Str[0];
 
@@ -427,7 +430,7 @@ namespace LGX.Carriers
                                     // no translation is added as "OTHER_OTHER_XYZ".
                                     String desc = "OTHER_" + oc["Code"].ToString().ToUpper();
                                     Translations t = CarrierInfo.GetLgxTranslations("charge-type", oc["Code"].ToString().ToUpper());
-                                    if (t != null) t.TryGetValue("lgx-charge-type", ref desc);
+                                    if (t != null && t.TryGetValue("lgx-charge-type", out String lgxType)) desc = lgxType;
                                     p.ActualRate.Add($"OTHER_{desc}", amt);
                                 }
                             }
@@ -601,9 +604,9 @@ namespace LGX.Carriers
 
                 Temp.Str[0] = "SIG_STANDARD"; // default
                 Temp.Str[1] = XRq.ReadXPath("//COMMON//SIGNATURE_OPTION", "N");
-                if (Temp.Str[1].CheckSpecialServiceFlag("A", "ADULT")) Temp.Str[0] = "ADULT_SIG_REQD";
-                else if (Temp.Str[1].CheckSpecialServiceFlag(CarrierFunctions.YesValues) || Temp.Str[1].CheckSpecialServiceFlag("REQUIRED")) Temp.Str[0] = "SIG_REQD";
-                else if (Temp.Str[1].CheckSpecialServiceFlag("RELEASE", "R")) Temp.Str[0] = "SIG_NOT_REQD";
+                if (CheckSpecialServiceFlag(Temp.Str[1], "A", "ADULT")) Temp.Str[0] = "ADULT_SIG_REQD";
+                else if (CheckSpecialServiceFlag(Temp.Str[1], CarrierFunctions.YesValues) || CheckSpecialServiceFlag(Temp.Str[1], "REQUIRED")) Temp.Str[0] = "SIG_REQD";
+                else if (CheckSpecialServiceFlag(Temp.Str[1], "RELEASE", "R")) Temp.Str[0] = "SIG_NOT_REQD";
 
                 json["Shipment"]["SignatureCode"] = Temp.Str[0];
 
@@ -810,7 +813,7 @@ namespace LGX.Carriers
                                 {
                                     String desc = "OTHER_" + oc["Code"].ToString().ToUpper();
                                     Translations t = CarrierInfo.GetLgxTranslations("charge-type", oc["Code"].ToString().ToUpper());
-                                    if (t != null) t.TryGetValue("lgx-charge-type", ref desc);
+                                    if (t != null && t.TryGetValue("lgx-charge-type", out String lgxType)) desc = lgxType;
                                     p.ActualRate.Add($"OTHER_{desc}", amt);
                                 }
                             }
@@ -831,7 +834,7 @@ namespace LGX.Carriers
                                 case "PAPER_LABEL":
                                     p.Documents.Last().ImageType = "PNG";
                                     p.Documents.Last().ImageData = rs["PaperLabel"].ToString();
-                                    p.Documents.Last().DocumentType = DocumentPrinterType.PAPER;
+                                    p.Documents.Last().DocumentType = DocumentPrinterType.PlainPaper;
                                     break;
                                 default: // default is PDF
                                     p.Documents.Last().ImageType = "PDF";
