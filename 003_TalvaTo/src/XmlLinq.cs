@@ -145,11 +145,16 @@ namespace TalvaTo
                 return DefaultValue;
             }
         }
+        /// <summary>
+        /// Sets the child's value, or adds the child when it is missing. A value that is an element
+        /// is added beside the child's other elements, so RATES can hold both ACTUAL and LIST.
+        /// </summary>
         public static void SetOrAddElementValue(this XElement XElement, XName ElementName, object DefaultValue = null)
         {
             try
             {
-                XElement.Element(ElementName).ReplaceNodes(DefaultValue);
+                if (DefaultValue is XElement) XElement.Element(ElementName).Add(DefaultValue);
+                else XElement.Element(ElementName).ReplaceNodes(DefaultValue);
             }
             catch
             {

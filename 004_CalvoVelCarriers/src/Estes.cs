@@ -88,7 +88,7 @@ namespace CalvoVel.Carriers
             var Rslt = new List<XElement>();
             if (!Initialized) { Rslt.Add(new XElement("ERROR", string.Format("{0} not initialized.", CarrierName))); return Rslt; }
 
-            LGXCommon.ShipTransactionInfo TI;
+            ShipTransactionInfo TI;
             try { TI = LGX.InitializeTransactionInfo(XRq); }
             catch (Exception e) { log.LogError(e.Message, true); log.LogDebug(string.Format("{0}", e), false); Rslt.Add(new XElement("ERROR", new XElement("MESSAGE", e.Message))); return Rslt; }
 
@@ -144,30 +144,31 @@ namespace CalvoVel.Carriers
                 ServicePointManager.Expect100Continue = true;
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 var WS = new EstesWSDL.RateQuoteService();
+                WS.Url = TI.Shipper.Xml.GetElementValueOrDefault("RATEQUOTE_URL", WS.Url);
                 WS.auth = new EstesWSDL.AuthenticationType();
                 WS.auth.user = TI.Shipper.Xml.GetElementValueOrDefault("APIUSERNAME");
                 WS.auth.password = TI.Shipper.Xml.GetElementValueOrDefault("APIPASSWORD");
                 var Quote = WS.getQuote(RateRq);
                 if (log.GetLevel() >= TalvaTo.Logger.Level.DEBUG)
                     log.LogDebug(string.Format("Rate response:\n{0}", TalvaTo.XML.GetXmlFromObject(Quote)), true);
-                var ServiceRate = Quote.quoteInfo.Where(x => x.serviceLevel.id.Equals(TI.Service.CarrierServiceID)).FirstOrDefault();
+                var ServiceRate = Quote.quoteInfo.Where(x => x.serviceLevel.id.Equals(TI.Service.CarrierServiceId)).FirstOrDefault();
                 if (log.GetLevel() >= TalvaTo.Logger.Level.DEBUG)
                     log.LogDebug(string.Format("Service rate:\n{0}", TalvaTo.XML.GetXmlFromObject(ServiceRate)), true);
 
-                var RateResult = new LGXCommon.RateResults();
-                RateResult.Actual = new LGXCommon.Rates();
-                RateResult.List = new LGXCommon.Rates();
+                var RateResult = new RateResults();
+                RateResult.Actual = new Charges();
+                RateResult.List = new Charges();
 
                 Tmp.Dec[1] = 1 - ServiceRate.pricing.discount;
 
                 RateResult.List.Base = 0;
                 foreach(var c in ServiceRate.commodityInfo)
                 {
-                    RateResult.List.Base += (double)c.charge;
-                    RateResult.Actual.Base += (double)(c.charge * Tmp.Dec[1]);
+                    RateResult.List.Base += c.charge;
+                    RateResult.Actual.Base += c.charge * Tmp.Dec[1];
                 }
-                RateResult.List.Total = (double)(ServiceRate.pricing.totalPrice + ServiceRate.pricing.totalDiscount);
-                RateResult.Actual.Total = (double)ServiceRate.pricing.totalPrice;
+                RateResult.List.Total = ServiceRate.pricing.totalPrice + ServiceRate.pricing.totalDiscount;
+                RateResult.Actual.Total = ServiceRate.pricing.totalPrice;
 
 
                 XElement Unmapped = null;
@@ -184,8 +185,8 @@ namespace CalvoVel.Carriers
                     }
                     else
                         Tmp.Str[1] = XCharge.GetElementValueOrDefault("LGX_ID", "OTHER");
-                    RateResult.Actual.Charges.Add(Tmp.Str[1], Tmp.Dbl[1]);
-                    RateResult.List.Charges.Add(Tmp.Str[1], Tmp.Dbl[1]);
+                    RateResult.Actual.Add(Tmp.Str[1], (decimal)Tmp.Dbl[1]);
+                    RateResult.List.Add(Tmp.Str[1], (decimal)Tmp.Dbl[1]);
                     Tmp.Dbl[0] -= Tmp.Dbl[1];
                 }
 

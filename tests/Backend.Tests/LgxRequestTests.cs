@@ -137,14 +137,14 @@ namespace Backend.Tests
         public void ShipResult_LabelModThenPrintSavesTheModifiedLabels()
         {
             var lgxi = lgx.Service.LGXI;
-            var services = "<SERVICES><CARRIER><ID>IL2000</ID><NAME>IL2000</NAME><SERVICE><SOURCES><CS><ID>IL-LTL</ID></CS></SOURCES>" +
+            var services = "<SERVICES><CARRIER><ID>XLTL</ID><NAME>Example LTL</NAME><SERVICE><SOURCES><CS><ID>XLTL-STD</ID></CS></SOURCES>" +
                 "<CARRIER_ELEMENTS><SERVICE_ID>LTL</SERVICE_ID></CARRIER_ELEMENTS></SERVICE></CARRIER></SERVICES>";
             LGX.LgxCommon.LoadXmlResourceStream(ref lgxi, new MemoryStream(Encoding.UTF8.GetBytes(services)));
             var blank = new PdfSharp.Pdf.PdfDocument();
             blank.AddPage().Width = PdfSharp.Drawing.XUnit.FromInch(8.5);
             var ms = new MemoryStream();
             blank.Save(ms);
-            var request = XElement.Parse(@"<SHIPREQUEST><SHIPMENT><SERVICE>CS.IL-LTL</SERVICE><COMMON><SHIPPER>S1</SHIPPER></COMMON></SHIPMENT>
+            var request = XElement.Parse(@"<SHIPREQUEST><SHIPMENT><SERVICE>CS.XLTL-STD</SERVICE><COMMON><SHIPPER>S1</SHIPPER></COMMON></SHIPMENT>
                 <PRINT_OPTIONS><LABELMODS type='PDF'><ELEMENTS><STRING><X>0.5</X><Y>1</Y><TEXT>Shipper {{//COMMON/SHIPPER}}</TEXT></STRING></ELEMENTS>
                 <RESIZE><SIZE>4X6</SIZE></RESIZE></LABELMODS></PRINT_OPTIONS></SHIPREQUEST>");
             var response = XElement.Parse($@"<SHIPRESULT><SHIPMENT><COMMON><MASTER_TRACKING_NUMBER>M1</MASTER_TRACKING_NUMBER></COMMON><PACKAGES>
@@ -168,12 +168,12 @@ namespace Backend.Tests
                 lgxi.Config.Element("GLOBAL").Add(labelDir);
                 var saved = (System.Collections.Generic.List<XElement>)print.Invoke(lgx.Service, new object[] { request, response });
                 Assert.Null(saved.FirstOrDefault(X => X.Name == "ERROR"));
-                Assert.True(File.Exists(Path.Combine(labelDir.Value, "IL2000_M1-P1.pdf")));
+                Assert.True(File.Exists(Path.Combine(labelDir.Value, "XLTL_M1-P1.pdf")));
             }
             finally
             {
                 if (labelDir.Parent == null) lgxi.Config.Element("GLOBAL").Add(labelDir);
-                lgxi.Services.RemoveNodes();
+                lgxi.Services.Elements("CARRIER").Where(X => X.Element("ID").Value == "XLTL").Remove();
             }
         }
 

@@ -128,12 +128,12 @@ namespace Backend.Tests
 
             // A carrier's SERVICES data, loaded as a carrier engine loads it.
             var lgxi = lgx.Service.LGXI;
-            var services = "<SERVICES><CARRIER><ID>IL2000</ID><NAME>IL2000</NAME><SERVICE><DESCRIPTION>LTL</DESCRIPTION>" +
-                "<SOURCES><CS><ID>IL-LTL</ID></CS></SOURCES><CARRIER_ELEMENTS><SERVICE_ID>LTL</SERVICE_ID></CARRIER_ELEMENTS></SERVICE></CARRIER></SERVICES>";
+            var services = "<SERVICES><CARRIER><ID>XLTL</ID><NAME>Example LTL</NAME><SERVICE><DESCRIPTION>LTL</DESCRIPTION>" +
+                "<SOURCES><CS><ID>XLTL-STD</ID></CS></SOURCES><CARRIER_ELEMENTS><SERVICE_ID>LTL</SERVICE_ID></CARRIER_ELEMENTS></SERVICE></CARRIER></SERVICES>";
             Assert.True(LGX.LgxCommon.LoadXmlResourceStream(ref lgxi, new MemoryStream(Encoding.UTF8.GetBytes(services))));
-            Assert.Equal("Engine[IL2000] not loaded.",
-                lgx.Service.ProcessRequest(XElement.Parse("<RATEREQUEST><SHIPMENT><SERVICE>CS.IL-LTL</SERVICE></SHIPMENT></RATEREQUEST>")).Element("ERROR").Value);
-            lgxi.Services.RemoveNodes();
+            Assert.Equal("Engine[XLTL] not loaded.",
+                lgx.Service.ProcessRequest(XElement.Parse("<RATEREQUEST><SHIPMENT><SERVICE>CS.XLTL-STD</SERVICE></SHIPMENT></RATEREQUEST>")).Element("ERROR").Value);
+            lgxi.Services.Elements("CARRIER").Where(X => X.Element("ID").Value == "XLTL").Remove();
         }
 
         [Fact]

@@ -57,10 +57,12 @@ namespace LGX
                 ActualRate = new Charges();
                 ListRate = new Charges();
                 Other = new List<KeyValuePair<XName, object>>();
+                Documents = new List<Document>();
             }
 
             public string MasterTrackingNumber { get; set; }
             public List<Package> Packages { get; set; }
+            public List<Document> Documents { get; set; }
             public double? BilledWeight { get; set; }
             public string Zone { get; set; }
             public Charges ListRate { get; set; }
@@ -86,6 +88,8 @@ namespace LGX
                     Charges = ListRate.ToXml();
                     if (Charges.Count() > 0) TalvaTo.XmlLinq.SetOrAddElementValue(r.Element("COMMON"), "RATES", new XElement("LIST", Charges));
                     foreach (var el in Other) r.Element("COMMON").Add(new XElement(el.Key, el.Value));
+                    // Shipment documents go under COMMON/DOCUMENTS as LABEL/DOCUMENT elements, written as a package writes its own.
+                    if (Documents != null && Documents.Count > 0) r.Element("COMMON").Add(new XElement("DOCUMENTS", new Package { Documents = Documents }.Xml.Elements()));
                     if (Packages != null)
                         foreach (Package P in Packages) r.Element("PACKAGES").Add(P.Xml);
                     return r;
@@ -211,6 +215,16 @@ namespace LGX
         public class Charges : ICollection<Charge>
         {
             private List<Charge> _charges;
+            private List<string> _info;
+
+            /// <summary>
+            /// A note on the charges (such as a rate type the carrier did not return), written by ToXml as INFO.
+            /// </summary>
+            public void AddInfo(string Message)
+            {
+                if (_info == null) _info = new List<string>();
+                _info.Add(Message);
+            }
 
             public decimal? Base
             {
@@ -370,6 +384,9 @@ namespace LGX
                 if (_charges != null)
                     foreach (Charge E in _charges)
                         r.Add(new XElement(E.Type.ToUpper(), E.Amount));
+                if (_info != null)
+                    foreach (string I in _info)
+                        r.Add(new XElement("INFO", I));
 
                 return r.ToArray();
             }

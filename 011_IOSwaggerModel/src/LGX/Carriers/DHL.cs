@@ -36,6 +36,7 @@ namespace LGX.Carriers
 		public LgxCommon.CarrierInfo CarrierInfo { get; }
 		public XElement XCarrierConfig { get; }
 		public TalvaTo.Logger Log { get; }
+		public LgxCommon.LgxInterface LGXI { get { return LGX; } }
 
 		/// <summary>
 		/// Required constructor for carrier engine.
@@ -851,7 +852,7 @@ namespace LGX.Carriers
 				tmp.Str[1] = "N";
 				// Dutiable is a service setting that defaults to "N". Only yes values turn on the
 				// customs declaration.
-				STI.Service.TryGetValue("dutiable", ref tmp.Str[1]);
+				if (STI.Service.TryGetValue("dutiable", out object Dutiable)) tmp.Str[1] = Dutiable.ToString();
 				if (LgxCommon.CheckFlag(tmp.Str[1], LgxCommon.YesValues) == true)
 				{
 					dhlShipRq.Content.IsCustomsDeclarable = true;
@@ -1166,7 +1167,7 @@ namespace LGX.Carriers
 							if (Dox.TypeCode.Equals("label", StringComparison.InvariantCultureIgnoreCase))
 							{
 								LgxCommon.Document LD = new LgxCommon.Document();
-								LD.DocumentType = LgxCommon.DocumentPrinterType.Label;
+								LD.DocumentType = LgxCommon.DocumentPrinterType.ThermalLabel;
 								LD.ImageData = Dox.Content;
 								LD.ImageType = Dox.ImageFormat.ToString();
 								Log.LogDebug($"Add label to pkg:\n{JsonConvert.SerializeObject(LD)}");
@@ -1201,7 +1202,7 @@ namespace LGX.Carriers
 						LgxCommon.Document LD = new LgxCommon.Document();
 						LD.ImageData = Dox.Content;
 						LD.ImageType = Dox.ImageFormat;
-						LD.DocumentType = LgxCommon.DocumentPrinterType.Label;
+						LD.DocumentType = LgxCommon.DocumentPrinterType.ThermalLabel;
 						// Whether this assignment works depends on the package's Documents list
 						// having been created earlier from Pkg.Documents.
 						if (S.Packages.Count > PkgNum) S.Packages[PkgNum].Documents.Add(LD);
@@ -1217,7 +1218,7 @@ namespace LGX.Carriers
 						LgxCommon.Document LD = new LgxCommon.Document();
 						LD.ImageData = Dox.Content;
 						LD.ImageType = Dox.ImageFormat;
-						LD.DocumentType = LgxCommon.DocumentPrinterType.Default;
+						LD.DocumentType = LgxCommon.DocumentPrinterType.PlainPaper;
 						LD.Description = "Commercial Invoice";
 						S.Documents.Add(LD);
 					}

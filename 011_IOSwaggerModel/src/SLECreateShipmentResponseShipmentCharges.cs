@@ -1,0 +1,36 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using System.ComponentModel.DataAnnotations;
+using Newtonsoft.Json;
+
+namespace IO.Swagger.Model
+{
+    /// <summary>
+    /// SLECreateShipmentResponseShipmentCharges
+    /// </summary>
+    [DataContract]
+    public class SLECreateShipmentResponseShipmentCharges
+    {
+        /// <summary>
+        /// Gets or Sets CurrencyType
+        /// </summary>
+        [DataMember(Name="currencyType", EmitDefaultValue=false)]
+        public string CurrencyType { get; set; }
+
+        /// <summary>
+        /// Gets or Sets Price
+        /// </summary>
+        [DataMember(Name="price", EmitDefaultValue=false)]
+        public decimal? Price { get; set; }
+
+        /// <summary>
+        /// Gets or Sets ServiceBreakdown
+        /// </summary>
+        [DataMember(Name="serviceBreakdown", EmitDefaultValue=false)]
+        public List<SLECreateShipmentResponseServiceBreakdown> ServiceBreakdown { get; set; }
+    }
+}
