@@ -10,6 +10,8 @@ using System.Reflection;
 using global::Canpar.CanparBusinessService;
 using CanparRatingService = global::Canpar.CanparRatingService;
 using CanparBusinessService = global::Canpar.CanparBusinessService;
+using Shipment = global::Canpar.CanparBusinessService.Shipment;
+using Package = global::Canpar.CanparBusinessService.Package;
 using TalvaTo;
 using CalvoVel;
 using static LGX.LgxCommon;
@@ -26,7 +28,7 @@ namespace MIRITIA
 
         public string ClassName;
         private TalvaTo.Logger log;
-        private CalvoVel.LgxInterface LGX;
+        private LgxInterface LGX;
         private static string Ini;
         public static List<ChargeType> ChargeTypes;
         public static List<PackageType> PackageTypes;
@@ -71,7 +73,7 @@ namespace MIRITIA
         /// Constructor - adds to and initializes the configuration
         /// </summary>
         /// <param name="LGXI">LGX interface holding the configuration</param>
-        public Canpar(ref CalvoVel.LgxInterface LGXI)
+        public Canpar(ref LgxInterface LGXI)
         {
             ClassName = this.GetType().Name;
             this.LGX = LGXI;
@@ -147,7 +149,7 @@ namespace MIRITIA
 
             #region GET SHIPMENT INFO
 
-            CalvoVel.LGXCommon.ShipTransactionInfo TI;
+            ShipTransactionInfo TI;
             try
             {
                 TI = LGX.InitializeTransactionInfo(XRq);
@@ -194,7 +196,7 @@ namespace MIRITIA
                     RSrq.apply_invoice_discountSpecified = true;
                     RSrq.shipment = new CanparRatingService.Shipment();
                     RSrq.shipment.shipper_num = TI.Shipper.Account;
-                    RSrq.shipment.service_type = TI.Service.CarrierServiceID;
+                    RSrq.shipment.service_type = TI.Service.CarrierServiceId;
                     RSrq.shipment.dimention_unit = "I";
                     RSrq.shipment.reported_weight_unit = "L";
 
@@ -210,7 +212,7 @@ namespace MIRITIA
                     RSrq.shipment.pickup_address.province = TI.Origin.State;
                     RSrq.shipment.pickup_address.postal_code = TI.Origin.Zip;
                     RSrq.shipment.pickup_address.country = TI.Origin.Country;
-                    RSrq.shipment.pickup_address.phone = StringTools.DigitsOnly(TI.Origin.Phone);
+                    RSrq.shipment.pickup_address.phone = Misc.DigitsOnly(TI.Origin.Phone);
                     RSrq.shipment.pickup_address.residential = TI.Origin.Residential;
                     // set destination info
                     log.LogDebug("Setting consignee address...");
@@ -224,7 +226,7 @@ namespace MIRITIA
                     RSrq.shipment.delivery_address.province = TI.Consignee.State;
                     RSrq.shipment.delivery_address.postal_code = TI.Consignee.Zip;
                     RSrq.shipment.delivery_address.country = TI.Consignee.Country;
-                    RSrq.shipment.delivery_address.phone = StringTools.DigitsOnly(TI.Consignee.Phone);
+                    RSrq.shipment.delivery_address.phone = Misc.DigitsOnly(TI.Consignee.Phone);
                     RSrq.shipment.delivery_address.residential = TI.Consignee.Residential;
                     RSrq.shipment.delivery_address.residentialSpecified = true;
                     //set other info
@@ -341,7 +343,7 @@ namespace MIRITIA
                     var Quote = RSrs.processShipmentResult.shipment;
 
                     // create response object
-                    LGXCommon.Shipment ship = new LGXCommon.Shipment();
+                    global::LGX.LgxCommon.Shipment ship = new global::LGX.LgxCommon.Shipment();
 
                     // create shipment xml and add actual and list nodes
                     XElement XEShipment = new XElement("SHIPMENT", new XElement("COMMON", new XElement("RATES")), new XElement("PACKAGES"));
@@ -349,9 +351,9 @@ namespace MIRITIA
                     XElement list = new XElement("LIST");
                     XEShipment.Add(new XElement("SERVICE", new XElement("CODE", Quote.service_type)));
                     // base charges is the base charge with COD fees, we don't want that.
-                    ship.ActualRate.Base = (double)Quote.freight_charge;
-                    ship.ActualRate.Fuel = (double)Quote.fuel_surcharge;
-                    ship.ActualRate.Total = (double)Quote.total;
+                    ship.ActualRate.Base = (decimal)Quote.freight_charge;
+                    ship.ActualRate.Fuel = (decimal)Quote.fuel_surcharge;
+                    ship.ActualRate.Total = (decimal)Quote.total;
 
                     // iterate through the float properties of the quote and create the charges
                     foreach (var PI in Quote.GetType().GetProperties().Where(X => X.PropertyType == typeof(float)))
@@ -367,9 +369,9 @@ namespace MIRITIA
                                 Temp.Str[1] = XmlLinq.GetElementValueOrDefault(ChargeType, "LGX_ID", PI.Name.ToUpper());
                                 Temp.Float[1] = (float)PI.GetValue(Quote, null);
                                 log.LogDebug(string.Format("{0}={1}", Temp.Str[1], Temp.Float[1]));
-                                // Adding a duplicate key to Charges is caught and logged, so one
-                                // bad mapping does not lose the quote.
-                                ship.ActualRate.Charges.Add(Temp.Str[1], Temp.Float[1]);
+                                // A charge type added twice keeps the later amount; any error here
+                                // is caught and logged, so one bad mapping does not lose the quote.
+                                ship.ActualRate.Add(Temp.Str[1], (decimal)Temp.Float[1]);
                             }
                             catch (Exception exception)
                             {
@@ -390,7 +392,7 @@ namespace MIRITIA
                             // name is used. Only positive amounts are recorded and summed into
                             // TAX_TOTAL.
                             if (StringTools.NullOrEmpty(Temp.Str[1])) Temp.Str[1] = "TAX_CHARGE_1"; else Temp.Str[1] += "_TAX";
-                            ship.ActualRate.Charges.Add(Temp.Str[1], Temp.Float[1]);
+                            ship.ActualRate.Add(Temp.Str[1], (decimal)Temp.Float[1]);
                             Temp.Float[0] += Temp.Float[1];
                         }
                     }
@@ -402,12 +404,12 @@ namespace MIRITIA
                         {
                             Temp.Str[2] = Quote.tax_code_2;
                             if (TalvaTo.StringTools.NullOrEmpty(Temp.Str[2])) Temp.Str[2] = "TAX_CHARGE_2"; else Temp.Str[2] += "_TAX";
-                            ship.ActualRate.Charges.Add(Temp.Str[2], Temp.Float[2]);
+                            ship.ActualRate.Add(Temp.Str[2], (decimal)Temp.Float[2]);
                             Temp.Float[0] += Temp.Float[2];
                         }
                     }
                     // add tax total if any
-                    if (Temp.Float[0] > 0) ship.ActualRate.Charges.Add("TAX_TOTAL", Temp.Float[0]);
+                    if (Temp.Float[0] > 0) ship.ActualRate.Add("TAX_TOTAL", (decimal)Temp.Float[0]);
 
                     // add the list to the charges node and add the charges to the common rates node
                     XEShipment.Element("COMMON").Element("RATES").Add(actual);
@@ -446,7 +448,7 @@ namespace MIRITIA
             if (!Initialized) { results.Add(new XElement("ERROR", string.Format("{0} not initialized.", CarrierName))); return results; }
 
             #region GET SHIPMENT INFO
-            CalvoVel.LGXCommon.ShipTransactionInfo TI;
+            ShipTransactionInfo TI;
             try
             {
                 TI = LGX.InitializeTransactionInfo(XRq);
@@ -479,7 +481,7 @@ namespace MIRITIA
                     SRq.password = TI.Shipper.GetElement("APIPASSWORD", "");
                     SRq.shipment = new Shipment();
                     SRq.shipment.shipper_num = TI.Shipper.Account;
-                    SRq.shipment.service_type = TI.Service.CarrierServiceID;
+                    SRq.shipment.service_type = TI.Service.CarrierServiceId;
 
                     // Shipping date defaults to today and is only replaced when SHIPDATE parses.
                     SRq.shipment.shipping_date = DateTime.Today;
@@ -499,7 +501,7 @@ namespace MIRITIA
                     // Spaces are stripped from postal codes here but not in Rate.
                     SRq.shipment.delivery_address.postal_code = TI.Consignee.Zip.Replace(" ", "");
                     SRq.shipment.delivery_address.country = TI.Consignee.Country;
-                    SRq.shipment.delivery_address.phone = StringTools.DigitsOnly(TI.Consignee.Phone);
+                    SRq.shipment.delivery_address.phone = Misc.DigitsOnly(TI.Consignee.Phone);
                     SRq.shipment.delivery_address.residential = TI.Consignee.Residential;
                     SRq.shipment.delivery_address.residentialSpecified = true;
                     // When the company is empty the contact is moved into name, because the
@@ -520,7 +522,7 @@ namespace MIRITIA
                     SRq.shipment.pickup_address.province = TI.Origin.State;
                     SRq.shipment.pickup_address.postal_code = TI.Origin.Zip.Replace(" ", "");
                     SRq.shipment.pickup_address.country = TI.Origin.Country;
-                    SRq.shipment.pickup_address.phone = StringTools.DigitsOnly(TI.Origin.Phone);
+                    SRq.shipment.pickup_address.phone = Misc.DigitsOnly(TI.Origin.Phone);
                     SRq.shipment.pickup_address.residential = TI.Origin.Residential;
                     SRq.shipment.pickup_address.residentialSpecified = true;
                     if (StringTools.NullOrEmpty(SRq.shipment.pickup_address.name))
@@ -685,10 +687,10 @@ namespace MIRITIA
 
 
                     // process the results
-                    CalvoVel.LGXCommon.Shipment s = new CalvoVel.LGXCommon.Shipment(SRs.processShipmentResult.shipment.id.ToString());
+                    global::LGX.LgxCommon.Shipment s = new global::LGX.LgxCommon.Shipment(SRs.processShipmentResult.shipment.id.ToString());
                     foreach (var bag in SRs.processShipmentResult.shipment.packages)
                     {
-                        s.Packages.Add(new CalvoVel.LGXCommon.Package(bag.barcode));
+                        s.Packages.Add(new global::LGX.LgxCommon.Package(bag.barcode));
                         s.Packages.Last().ID = bag.id.ToString();
                     }
 
@@ -739,7 +741,7 @@ namespace MIRITIA
                             // label still has a home.
                             if (s.Packages.Count <= Temp.Int[1])
                                 s.Packages.Add();
-                            s.Packages.ElementAt(Temp.Int[1]).Documents.Add(new CalvoVel.LGXCommon.Package.Document(L, Temp.Str[1]));
+                            s.Packages.ElementAt(Temp.Int[1]).Documents.Add(new Document(L, Temp.Str[1]));
                             if(Temp.Str[1] == "PNG")
                                 s.Packages.ElementAt(Temp.Int[1]).Documents.Last().Resolution = 300;
                         }
@@ -780,7 +782,7 @@ namespace MIRITIA
             if (!Initialized) { results.Add(new XElement("ERROR", string.Format("{0} not initialized.", CarrierName))); return results; }
 
             #region GET SHIPMENT INFO
-            CalvoVel.LGXCommon.ShipTransactionInfo TI;
+            ShipTransactionInfo TI;
             try
             {
                 TI = LGX.InitializeTransactionInfo(XRq);
@@ -860,7 +862,7 @@ namespace MIRITIA
             if (!Initialized) { results.Add(new XElement("ERROR", string.Format("{0} not initialized.", CarrierName))); return results; }
 
             #region GET SHIPMENT INFO
-            CalvoVel.LGXCommon.ShipTransactionInfo TI;
+            ShipTransactionInfo TI;
             try
             {
                 TI = LGX.InitializeTransactionInfo(XRq);
@@ -978,7 +980,7 @@ namespace MIRITIA
             try
             {
 
-                XEOrigin = LGX.GetShippingPartyDetails(CalvoVel.LgxInterface.ShippingParty.Shipper, XERq.Element("SHIPMENT"), ShipmentSettings["shipper"]);
+                XEOrigin = LGX.GetShippingPartyDetails(LgxInterface.ShippingParty.Shipper, XERq.Element("SHIPMENT"), ShipmentSettings["shipper"]);
                 log.LogDebug(string.Format("Origin:\n{0}", XEOrigin));
 
             }
@@ -992,7 +994,7 @@ namespace MIRITIA
             try
             {
                 XEConsignee = null;
-                XEConsignee = LGX.GetShippingPartyDetails(CalvoVel.LgxInterface.ShippingParty.Consignee, XERq.Element("SHIPMENT"), ShipmentSettings["shipper"]);
+                XEConsignee = LGX.GetShippingPartyDetails(LgxInterface.ShippingParty.Consignee, XERq.Element("SHIPMENT"), ShipmentSettings["shipper"]);
                 log.LogDebug(string.Format("Consignee:\n{0}", XEConsignee));
             }
             catch

@@ -1,0 +1,17 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Xml.Serialization;
+
+namespace Canpar.CanparBusinessService {
+    
+    
+    [GeneratedCodeAttribute("System.Xml", "4.7.3062.0")]
+    [SerializableAttribute()]
+    [DebuggerStepThroughAttribute()]
+    [DesignerCategoryAttribute("code")]
+    [XmlTypeAttribute(Namespace="http://dto.canshipws.canpar.com/xsd")]
+    public partial class Box {
+    }
+}

@@ -1,0 +1,82 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Xml.Serialization;
+
+namespace Canpar.CanparBusinessService {
+    
+    
+    [GeneratedCodeAttribute("System.Xml", "4.7.3062.0")]
+    [SerializableAttribute()]
+    [DebuggerStepThroughAttribute()]
+    [DesignerCategoryAttribute("code")]
+    [XmlTypeAttribute(Namespace="http://ws.dto.canshipws.canpar.com/xsd")]
+    public partial class GetManifestRq {
+        
+        private string manifest_numField;
+        
+        private string passwordField;
+        
+        private string shipper_numField;
+        
+        private string typeField;
+        
+        private string user_idField;
+        
+        /// <remarks/>
+        [XmlElementAttribute(IsNullable=true)]
+        public string manifest_num {
+            get {
+                return this.manifest_numField;
+            }
+            set {
+                this.manifest_numField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElementAttribute(IsNullable=true)]
+        public string password {
+            get {
+                return this.passwordField;
+            }
+            set {
+                this.passwordField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElementAttribute(IsNullable=true)]
+        public string shipper_num {
+            get {
+                return this.shipper_numField;
+            }
+            set {
+                this.shipper_numField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElementAttribute(IsNullable=true)]
+        public string type {
+            get {
+                return this.typeField;
+            }
+            set {
+                this.typeField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElementAttribute(IsNullable=true)]
+        public string user_id {
+            get {
+                return this.user_idField;
+            }
+            set {
+                this.user_idField = value;
+            }
+        }
+    }
+}
