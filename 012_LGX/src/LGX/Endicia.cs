@@ -17,7 +17,7 @@ namespace LGX
 {
     namespace Carriers
     {
-        public class Endicia : LgxCommon.ICarrierEngine
+        public partial class Endicia : LgxCommon.ICarrierEngine
         {
             Logger log;
             LgxInterface LGX;
@@ -26,6 +26,7 @@ namespace LGX
             public CarrierInfo CarrierInfo { get; }
             public XElement XCarrierConfig { get; }
             public Logger Log { get; }
+            public LgxInterface LGXI { get { return LGX; } }
             private enum ContentsTypes
             {
                 Documents,
@@ -295,7 +296,7 @@ namespace LGX
 
             public List<XElement> Rate(XElement XRq)
             {
-                if (log.GetLevel() < Logger.DEBUG) log.LogInfo($"{CarrierClass}.Rate() start...");
+                if (log.GetLevel() < Logger.Level.DEBUG) log.LogInfo($"{CarrierClass}.Rate() start...");
                 else log.LogDebug($"{CarrierClass}.Rate() start:\n{XRq.ToString()}");
                 List<XElement> result = new List<XElement>();
                 if (!Initialized)
@@ -545,7 +546,7 @@ namespace LGX
             }
             public List<XElement> Ship(XElement XRq)
             {
-                if (log.GetLevel() < Logger.DEBUG) log.LogInfo($"{CarrierClass}.Ship() start...");
+                if (log.GetLevel() < Logger.Level.DEBUG) log.LogInfo($"{CarrierClass}.Ship() start...");
                 else log.LogDebug($"{CarrierClass}.Ship() start:\n{XRq.ToString()}");
                 List<XElement> result = new List<XElement>();
                 if (!Initialized)
@@ -1135,9 +1136,9 @@ namespace LGX
                         {
                             try
                             {
-                                if (log.GetLevel() >= Logger.DEBUG) log.LogDebug($"Request:\n{HidePassPhrase(XML.GetXmlFromObject(STInfo.ShipRequest))}");
+                                if (log.GetLevel() >= Logger.Level.DEBUG) log.LogDebug($"Request:\n{HidePassPhrase(XML.GetXmlFromObject(STInfo.ShipRequest))}");
                                 STInfo.ShipResponse = endiciaService.GetPostageLabel(STInfo.ShipRequest);
-                                if (log.GetLevel() >= Logger.DEBUG) log.LogDebug($"Response:\n{XML.GetXmlFromObject(STInfo.ShipResponse)}");
+                                if (log.GetLevel() >= Logger.Level.DEBUG) log.LogDebug($"Response:\n{XML.GetXmlFromObject(STInfo.ShipResponse)}");
                             }
                             catch (System.ServiceModel.FaultException fx)
                             {
@@ -1226,7 +1227,7 @@ namespace LGX
                                     ImageData = img.Value,
                                     ImageType = t["save-type"],
                                     Resolution = int.Parse(STInfo.ShipRequest.ImageResolution),
-                                    DocumentType = DocumentPrinterType.SHIPPING_LABEL
+                                    DocumentType = DocumentPrinterType.ThermalLabel
                                 });
                             }
                             if (!String.IsNullOrEmpty(ShipResponse.Base64LabelImage))
@@ -1236,7 +1237,7 @@ namespace LGX
                                     ImageData = ShipResponse.Base64LabelImage,
                                     ImageType = t["save-type"],
                                     Resolution = int.Parse(STInfo.ShipRequest.ImageResolution),
-                                    DocumentType = DocumentPrinterType.SHIPPING_LABEL
+                                    DocumentType = DocumentPrinterType.ThermalLabel
                                 });
                             }
                             shp.Packages.Add(pkg);
@@ -1317,7 +1318,7 @@ namespace LGX
             }
             public List<XElement> Void(XElement XRq)
             {
-                if (log.GetLevel() < Logger.DEBUG) log.LogInfo($"{CarrierClass}.Void() start...");
+                if (log.GetLevel() < Logger.Level.DEBUG) log.LogInfo($"{CarrierClass}.Void() start...");
                 else log.LogDebug($"{CarrierClass}.Void() start:\n{XRq.ToString()}");
                 List<XElement> result = new List<XElement>();
                 if (!Initialized)
@@ -1403,7 +1404,7 @@ namespace LGX
             }
             public List<XElement> Close(XElement XRq)
             {
-                if (log.GetLevel() < Logger.DEBUG) log.LogInfo($"{CarrierClass}.Close() start...");
+                if (log.GetLevel() < Logger.Level.DEBUG) log.LogInfo($"{CarrierClass}.Close() start...");
                 else log.LogDebug($"{CarrierClass}.Close() start:\n{XRq.ToString()}");
                 List<XElement> result = new List<XElement>();
                 if (!Initialized)
@@ -1442,7 +1443,7 @@ namespace LGX
                         foreach (XElement xPkg in XRq.Descendants(TRACKING_NUMBER)) lPicNums.Add(xPkg.Value);
                         EndiciaRequest.PicNumbers = lPicNums.ToArray();
 
-                        if (!(log.GetLevel() < Logger.DEBUG))
+                        if (!(log.GetLevel() < Logger.Level.DEBUG))
                         {
                             tmp.Str[1] = HidePassPhrase(XML.GetXmlFromObject(EndiciaRequest));
                             log.LogDebug($"Response:\n{tmp.Str[1]}");
@@ -1461,7 +1462,7 @@ namespace LGX
                             endiciaService.Url = global::Endicia.Properties.Settings.Default.Properties[$"{CarrierClass}_AllServices_URL_{stInfo.ServerEnvironment}"].DefaultValue.ToString();
                             log.LogDebug($"URL: {endiciaService.Url}");
                             EwsLabelService.SCANResponse EndiciaResponse = endiciaService.GetSCAN(EndiciaRequest);
-                            if (!(log.GetLevel() < Logger.DEBUG))
+                            if (!(log.GetLevel() < Logger.Level.DEBUG))
                             {
                                 tmp.Str[1] = XML.GetXmlFromObject(EndiciaResponse);
                                 log.LogDebug($"Response:\n{tmp.Str[1]}");
@@ -1498,7 +1499,7 @@ namespace LGX
             }
             public List<XElement> Validate(XElement XRq)
             {
-                if (log.GetLevel() < Logger.DEBUG) log.LogInfo($"{CarrierClass}.Validate() start...");
+                if (log.GetLevel() < Logger.Level.DEBUG) log.LogInfo($"{CarrierClass}.Validate() start...");
                 else log.LogDebug($"{CarrierClass}.Validate() start:\n{XRq.ToString()}");
                 List<XElement> result = new List<XElement>();
                 if (!Initialized)
@@ -1541,7 +1542,7 @@ namespace LGX
                     EndiciaRequest.Address.State = stInfo.Consignee.State;
                     EndiciaRequest.Address.PostalCode = stInfo.Consignee.Zip;
                     EndiciaRequest.Address.CountryCode = stInfo.Consignee.Country;
-                    if (log.GetLevel() >= Logger.DEBUG)
+                    if (log.GetLevel() >= Logger.Level.DEBUG)
                         log.LogDebug($"Request:\n{HidePassPhrase(XML.GetXmlFromObject(EndiciaRequest))}");
                     using (var endiciaService = new EwsLabelService.EwsLabelService())
                     {
@@ -1550,7 +1551,7 @@ namespace LGX
                             endiciaService.Url = global::Endicia.Properties.Settings.Default.Properties[$"{CarrierClass}_AllServices_URL_{sTest}"].DefaultValue.ToString();
                             log.LogDebug($"URL: {endiciaService.Url}");
                             EwsLabelService.ValidateAddressInfoResponse EndiciaResponse = endiciaService.ValidateAddress(EndiciaRequest);
-                            if (log.GetLevel() >= Logger.DEBUG)
+                            if (log.GetLevel() >= Logger.Level.DEBUG)
                                 log.LogDebug($"Response:\n{XML.GetXmlFromObject(EndiciaResponse)}");
                             // The service response is returned whole as XML, unmapped.
                             result.Add(XElement.Parse(XML.GetXmlFromObject(EndiciaResponse)));
@@ -1573,7 +1574,7 @@ namespace LGX
             }
             public List<XElement> BuyPostage(XElement XRq)
             {
-                if (log.GetLevel() < Logger.DEBUG) log.LogInfo($"{CarrierClass}.BuyPostage() start...");
+                if (log.GetLevel() < Logger.Level.DEBUG) log.LogInfo($"{CarrierClass}.BuyPostage() start...");
                 else log.LogDebug($"{CarrierClass}.BuyPostage() start:\n{XRq.ToString()}");
                 List<XElement> result = new List<XElement>();
                 if (!Initialized)

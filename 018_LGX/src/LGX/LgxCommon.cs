@@ -829,6 +829,21 @@ namespace LGX
 				}
 			}
 
+			/// <summary>
+			/// The named lists of the "lists" set (JSON arrays of codes, such as "us-territory"), each
+			/// as a string array.
+			/// </summary>
+			[JsonIgnore]
+			public Dictionary<string, string[]> Lists
+			{
+				get
+				{
+					var lists = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
+					if (ContainsKey("lists")) foreach (var list in this["lists"]) lists[list.Key] = this["lists"].GetList(list.Key)?.ToArray() ?? new string[0];
+					return lists;
+				}
+			}
+
 			public string GetSetting(string Setting, LgxCommon.ServerEnvironment ServerEnvironment, string Default = null)
 			{
 				return GetSetting(Setting, ServerEnvironment.ToString(), Default);
