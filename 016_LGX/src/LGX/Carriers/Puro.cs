@@ -56,7 +56,7 @@ namespace LGX.Carriers
 
 		public override List<XElement> Rate(XElement XRq)
 		{
-			if (this.Log.GetLevel() >= LogMan.LogLevel.Trace) this.Log.LogDebug($"{this.Class}.Rate() start:\n{XRq}", true);
+			if (this.Log.GetLevel() >= Logger.Level.Trace) this.Log.LogDebug($"{this.Class}.Rate() start:\n{XRq}", true);
 			else this.Log.LogInfo($"{this.Class}.Rate() start...", true);
 
 			List<XElement> xml_RESPONSE = new List<XElement>();
@@ -134,7 +134,7 @@ namespace LGX.Carriers
 							shortAddress.PostalCode = TI.Consignee.Zip;
 							shortAddress.Country = TI.Consignee.Country;
 							oRequest_VALIDATE.Addresses = new Purolator.ServiceAvailabilityServiceV2_0.ShortAddress[] { shortAddress };
-							if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+							if (this.Log.GetLevel() >= Logger.Level.Trace)
 							{
 								this.Log.LogDebug($"Request context:\n{ssWS_RATING.RequestContextValue.GetXmlFromObject()}", true);
 								this.Log.LogDebug($"Request:\n{oRequest_VALIDATE.GetXmlFromObject()}", true);
@@ -146,7 +146,7 @@ namespace LGX.Carriers
 							var oResponse_VALIDATE = ssWS_SERVICEAVAIL.ValidateCityPostalCodeZip(oRequest_VALIDATE);
 							SW.Stop();
 							this.Log.LogDebug($"Response received in {SW.ElapsedMilliseconds}-ms.", true);
-							if (this.Log.GetLevel() >= LogMan.LogLevel.Trace) this.Log.LogDebug($"Response:\n{oResponse_VALIDATE.GetXmlFromObject()}", true);
+							if (this.Log.GetLevel() >= Logger.Level.Trace) this.Log.LogDebug($"Response:\n{oResponse_VALIDATE.GetXmlFromObject()}", true);
 
 							// Only the first suggestion is used. No suggestion leaves the
 							// consignee unchanged.
@@ -185,7 +185,7 @@ namespace LGX.Carriers
 							addressShipper.Country = TI.Origin.Country;
 							requestOptions.SenderAddress = addressShipper;
 
-							if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+							if (this.Log.GetLevel() >= Logger.Level.Trace)
 							{
 								this.Log.LogDebug($"Request:\n{requestOptions.GetXmlFromObject()}", true);
 							}
@@ -195,7 +195,7 @@ namespace LGX.Carriers
 							var optionsResponse = ssWS_SERVICEAVAIL.GetServicesOptions(requestOptions);
 							SW.Stop();
 							this.Log.LogDebug($"Response received in {SW.ElapsedMilliseconds}-ms.", true);
-							if (this.Log.GetLevel() >= LogMan.LogLevel.Trace) this.Log.LogDebug($"Response:\n{optionsResponse.GetXmlFromObject()}", true);
+							if (this.Log.GetLevel() >= Logger.Level.Trace) this.Log.LogDebug($"Response:\n{optionsResponse.GetXmlFromObject()}", true);
 
 							var services = new List<string>();
 							foreach (var service in optionsResponse.Services)
@@ -233,7 +233,7 @@ namespace LGX.Carriers
 									validateRequest.TotalWeight.Value += (Temp.Dec[1] * qty);
 							}
 
-							if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+							if (this.Log.GetLevel() >= Logger.Level.Trace)
 							{
 								this.Log.LogDebug($"Request:\n{validateRequest.GetXmlFromObject()}", true);
 							}
@@ -243,7 +243,7 @@ namespace LGX.Carriers
 							var validateResponse = ssWS_RATING.GetQuickEstimate(validateRequest);
 							SW.Stop();
 							this.Log.LogDebug($"Response received in {SW.ElapsedMilliseconds}-ms.", true);
-							if (this.Log.GetLevel() >= LogMan.LogLevel.Trace) this.Log.LogDebug($"Response:\n{validateResponse.GetXmlFromObject()}", true);
+							if (this.Log.GetLevel() >= Logger.Level.Trace) this.Log.LogDebug($"Response:\n{validateResponse.GetXmlFromObject()}", true);
 						}
 					}
 				}
@@ -384,14 +384,14 @@ namespace LGX.Carriers
 						doRetry = false;
 						attemptNum++;
 
-						if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+						if (this.Log.GetLevel() >= Logger.Level.Trace)
 						{
 							this.Log.LogDebug($"Request:\n{request.GetXmlFromObject()}", true);
 						}
 
 						response = ssSVC.GetFullEstimate(request);
 
-						if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+						if (this.Log.GetLevel() >= Logger.Level.Trace)
 						{
 							this.Log.LogDebug($"Response:\n{response.GetXmlFromObject()}", true);
 						}
@@ -530,7 +530,7 @@ namespace LGX.Carriers
 			}
 
 			this.Log.LogInfo($"{this.Class}.Rate() end.", true);
-			if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+			if (this.Log.GetLevel() >= Logger.Level.Trace)
 			{
 				foreach (var response in xml_RESPONSE) this.Log.LogDebug(response.ToString(), false);
 			}
@@ -540,7 +540,7 @@ namespace LGX.Carriers
 
 		public override List<XElement> Ship(XElement XRq)
 		{
-			if (this.Log.GetLevel() >= LogMan.LogLevel.Trace) this.Log.LogDebug($"{this.Class}.Ship() start:\n{XRq}", true);
+			if (this.Log.GetLevel() >= Logger.Level.Trace) this.Log.LogDebug($"{this.Class}.Ship() start:\n{XRq}", true);
 			else this.Log.LogInfo($"{this.Class}.Ship() start...", true);
 
 			List<XElement> xml_RESPONSE = new List<XElement>();
@@ -580,10 +580,10 @@ namespace LGX.Carriers
 				senderAddress.Name = Temp.Str[1].NullOrEmpty() ? Temp.Str[2] : Temp.Str[1];
 				senderAddress.Company = Temp.Str[1].NullOrEmpty() ? "" : Temp.Str[2];
 				senderAddress.StreetNumber = "";
-				senderAddress.StreetName = TI.Shipper.Address.TryGet(0).Truncate(30);
+				senderAddress.StreetName = TI.Shipper.Address.TryGet(0, "").Truncate(30);
 				senderAddress.StreetType = "";
-				senderAddress.StreetAddress2 = TI.Shipper.Address.TryGet(1).Truncate(25);
-				senderAddress.StreetAddress3 = TI.Shipper.Address.TryGet(2).Truncate(25);
+				senderAddress.StreetAddress2 = TI.Shipper.Address.TryGet(1, "").Truncate(25);
+				senderAddress.StreetAddress3 = TI.Shipper.Address.TryGet(2, "").Truncate(25);
 				senderAddress.City = TI.Shipper.City.Truncate(30);
 				senderAddress.Province = TI.Shipper.State;
 				senderAddress.PostalCode = TI.Shipper.Zip;
@@ -603,10 +603,10 @@ namespace LGX.Carriers
 				originAddress.Name = Temp.Str[1].NullOrEmpty() ? Temp.Str[2] : Temp.Str[1];
 				originAddress.Company = Temp.Str[1].NullOrEmpty() ? "" : Temp.Str[2];
 				originAddress.StreetNumber = "";
-				originAddress.StreetName = TI.Origin.Address.TryGet(0).Truncate(30);
+				originAddress.StreetName = TI.Origin.Address.TryGet(0, "").Truncate(30);
 				originAddress.StreetType = "";
-				originAddress.StreetAddress2 = TI.Origin.Address.TryGet(1).Truncate(25);
-				originAddress.StreetAddress3 = TI.Origin.Address.TryGet(2).Truncate(25);
+				originAddress.StreetAddress2 = TI.Origin.Address.TryGet(1, "").Truncate(25);
+				originAddress.StreetAddress3 = TI.Origin.Address.TryGet(2, "").Truncate(25);
 				originAddress.City = TI.Origin.City.Truncate(30);
 				originAddress.Province = TI.Origin.State;
 				originAddress.PostalCode = TI.Origin.Zip;
@@ -627,9 +627,9 @@ namespace LGX.Carriers
 				Temp.Str[2] = TI.Consignee.Company.Truncate(30);
 				receiverAddress.Name = Temp.Str[1].NullOrEmpty() ? Temp.Str[2] : Temp.Str[1];
 				receiverAddress.Company = Temp.Str[1].NullOrEmpty() ? "" : Temp.Str[2];
-				receiverAddress.StreetName = TI.Consignee.Address.TryGet(0).Truncate(35);
-				receiverAddress.StreetAddress2 = TI.Consignee.Address.TryGet(1).Truncate(25);
-				receiverAddress.StreetAddress3 = TI.Consignee.Address.TryGet(2).Truncate(25);
+				receiverAddress.StreetName = TI.Consignee.Address.TryGet(0, "").Truncate(35);
+				receiverAddress.StreetAddress2 = TI.Consignee.Address.TryGet(1, "").Truncate(25);
+				receiverAddress.StreetAddress3 = TI.Consignee.Address.TryGet(2, "").Truncate(25);
 				receiverAddress.City = TI.Consignee.City.Truncate(30);
 				receiverAddress.Province = TI.Consignee.State;
 				receiverAddress.PostalCode = TI.Consignee.Zip;
@@ -791,14 +791,14 @@ namespace LGX.Carriers
 						doRetry = false;
 						attemptNum++;
 
-						if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+						if (this.Log.GetLevel() >= Logger.Level.Trace)
 						{
 							this.Log.LogDebug($"Request:\n{request.GetXmlFromObject()}", true);
 						}
 
 						response = ssSVC.CreateShipment(request);
 
-						if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+						if (this.Log.GetLevel() >= Logger.Level.Trace)
 						{
 							this.Log.LogDebug($"Response:\n{response.GetXmlFromObject()}", true);
 						}
@@ -894,14 +894,14 @@ namespace LGX.Carriers
 							DocumentCriteria.Last().DocumentTypes = new string[] { TI.Service.Xml.ReadXPath("//LABEL_TYPE", "DomesticBillOfLadingThermal") };
 							request_DOC.DocumentCriterium = DocumentCriteria.ToArray();
 
-							if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+							if (this.Log.GetLevel() >= Logger.Level.Trace)
 							{
 								this.Log.LogDebug($"Request:\n{request_DOC.GetXmlFromObject()}", true);
 							}
 
 							var response_DOC = ssDOC.GetDocuments(request_DOC);
 
-							if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+							if (this.Log.GetLevel() >= Logger.Level.Trace)
 							{
 								this.Log.LogDebug($"Response:\n{response_DOC.GetXmlFromObject()}", true);
 							}
@@ -942,7 +942,7 @@ namespace LGX.Carriers
 			}
 
 			this.Log.LogInfo($"{this.Class}.Ship() end.", true);
-			if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+			if (this.Log.GetLevel() >= Logger.Level.Trace)
 			{
 				foreach (var response in xml_RESPONSE) this.Log.LogDebug(response.ToString(), false);
 			}
@@ -952,7 +952,7 @@ namespace LGX.Carriers
 
 		public override List<XElement> Close(XElement XRq)
 		{
-			if (this.Log.GetLevel() >= LogMan.LogLevel.Trace) this.Log.LogDebug($"{this.Class}.Close() start:\n{XRq}", true);
+			if (this.Log.GetLevel() >= Logger.Level.Trace) this.Log.LogDebug($"{this.Class}.Close() start:\n{XRq}", true);
 			else this.Log.LogInfo($"{this.Class}.Close() start...", true);
 
 			List<XElement> xml_RESPONSE = new List<XElement>();
@@ -1000,7 +1000,7 @@ namespace LGX.Carriers
 					// but do not stop the manifest fetch below.
 					var requestMFST = new Purolator.ShippingServiceV2_2.ConsolidateRequestContainer();
 
-					if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+					if (this.Log.GetLevel() >= Logger.Level.Trace)
 					{
 						this.Log.LogDebug($"Request context:\n{ssSVC.RequestContextValue.GetXmlFromObject()}", true);
 						this.Log.LogDebug($"Request:\n{requestMFST.GetXmlFromObject()}", true);
@@ -1008,7 +1008,7 @@ namespace LGX.Carriers
 
 					var responseMFST = ssSVC.Consolidate(requestMFST);
 
-					if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+					if (this.Log.GetLevel() >= Logger.Level.Trace)
 					{
 						this.Log.LogDebug($"Response:\n{responseMFST.GetXmlFromObject()}", true);
 					}
@@ -1056,14 +1056,14 @@ namespace LGX.Carriers
 					ManifestDocument.Last().ManifestDate = Temp.DateTime[1].ToString("yyyy-MM-dd");
 					requestMFSTDOC.ShipmentManifestDocumentCriterium = ManifestDocument.ToArray();
 
-					if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+					if (this.Log.GetLevel() >= Logger.Level.Trace)
 					{
 						this.Log.LogDebug($"Request:\n{requestMFSTDOC.GetXmlFromObject()}", true);
 					}
 
 					responseMFSTDOC = ssDOC.GetShipmentManifestDocument(requestMFSTDOC);
 
-					if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+					if (this.Log.GetLevel() >= Logger.Level.Trace)
 					{
 						this.Log.LogDebug($"Response:\n{responseMFSTDOC.GetXmlFromObject()}", true);
 					}
@@ -1122,7 +1122,7 @@ namespace LGX.Carriers
 
 		public override List<XElement> Void(XElement XRq)
 		{
-			if (this.Log.GetLevel() >= LogMan.LogLevel.Trace) this.Log.LogDebug($"{this.Class}.Void() start:\n{XRq}", true);
+			if (this.Log.GetLevel() >= Logger.Level.Trace) this.Log.LogDebug($"{this.Class}.Void() start:\n{XRq}", true);
 			else this.Log.LogInfo($"{this.Class}.Void() start...", true);
 
 			var xml_RESPONSE = new List<XElement>();
@@ -1167,13 +1167,13 @@ namespace LGX.Carriers
 					// An empty MASTER_TRACKING_NUMBER is still sent, and the service's error is
 					// then returned.
 					reqVOID.PIN.Value = XRq.ReadXPath("//MASTER_TRACKING_NUMBER", "");
-					if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+					if (this.Log.GetLevel() >= Logger.Level.Trace)
 					{
 						this.Log.LogDebug($"Request:\n{reqVOID.GetXmlFromObject()}", true);
 					}
 					var reqVOIDResponse = ssSVC.VoidShipment(reqVOID);
 
-					if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+					if (this.Log.GetLevel() >= Logger.Level.Trace)
 					{
 						this.Log.LogDebug($"Response:\n{reqVOIDResponse.GetXmlFromObject()}", true);
 					}
@@ -1207,7 +1207,7 @@ namespace LGX.Carriers
 			}
 
 			this.Log.LogInfo($"{this.Class}.Void() end.", true);
-			if (this.Log.GetLevel() >= LogMan.LogLevel.Trace)
+			if (this.Log.GetLevel() >= Logger.Level.Trace)
 			{
 				foreach (var response in xml_RESPONSE) this.Log.LogDebug(response.ToString(), false);
 			}
@@ -1345,7 +1345,7 @@ namespace LGX.Carriers
 						if (!Temp.Str[2].NullOrEmpty()) addresses.Add(Temp.Str[2]);
 						if (!Temp.Str[3].NullOrEmpty()) addresses.Add(Temp.Str[3]);
 
-						codAddress = new LgxCommon.ShippingParty(LgxCommon.ShippingEntityType.Rate);
+						codAddress = new LgxCommon.ShippingParty(LgxCommon.ShippingEntityType.Shipper);
 						codAddress.Company = TI.Shipper.GetElement("CODRETURNCOMPANY", "");
 						codAddress.Contact = TI.Shipper.GetElement("CODRETURNCONTACT", "");
 						codAddress.Address = addresses.ToArray();
@@ -1572,7 +1572,7 @@ namespace LGX.Carriers
 			}
 
 			this.Log.LogInfo($"{this.Class}.CreatePhoneNumber({PhoneNumber}, {PuroPhoneObj?.GetType()}) done.", true);
-			if (this.Log.GetLevel() >= LogMan.LogLevel.Trace && PuroPhoneObj != null) this.Log.LogDebug($"Phone:\n{PuroPhoneObj}", true);
+			if (this.Log.GetLevel() >= Logger.Level.Trace && PuroPhoneObj != null) this.Log.LogDebug($"Phone:\n{PuroPhoneObj}", true);
 
 			return PuroPhoneObj != null;
 		}
@@ -1659,7 +1659,7 @@ namespace LGX.Carriers
 					// The nested if has no braces, so the fallback applies only when credentials
 					// are still missing and the environment is test.
 					if (strUser.NullOrEmpty() || strKey.NullOrEmpty())
-						if (ShipTI.ServerEnvironment == LgxCommon.ServerEnvironment.test)
+						if (ShipTI.ServerEnvironment == LgxCommon.ServerEnvironment.Test)
 					{
 						this.Log.LogDebug($"No credentials found, use MIRITIA dev credentials...", true);
 						strUser = "YOUR_DEV_API_KEY";
