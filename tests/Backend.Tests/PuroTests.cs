@@ -70,6 +70,13 @@ namespace Backend.Tests
             Assert.StartsWith("%PDF", labels[0]);
             Assert.Contains("PIN " + packages[1].Element("TRACKING_NUMBER").Value, labels[1]);
             Assert.Contains("DomesticBillOfLadingThermal", labels[0]);
+            // A service's own LABEL_TYPE is the document asked for.
+            var request = Request("SHIPREQUEST");
+            request.Descendants("SERVICE").Single().Value = "CS.XPEUS";
+            var shipTo = request.Descendants("SHIPTO").Single();
+            foreach (var (name, value) in new[] { ("CITY", "Buffalo"), ("STATE", "NY"), ("ZIP", "14202"), ("COUNTRY", "US") }) shipTo.SetElementValue(name, value);
+            var us = engine.Ship(request).Single();
+            Assert.Contains("InternationalBillOfLadingThermal", Pdf(us.Element("PACKAGES").Element("PACKAGE").Element("LABEL")));
         }
 
         [Fact]
