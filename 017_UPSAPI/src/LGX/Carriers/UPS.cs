@@ -30,6 +30,7 @@ namespace LGX.Carriers {
         public string CarrierName { get; }
         public LgxCommon.CarrierInfo CarrierInfo { get; }
         private LgxInterface LGX; 
+        public LgxInterface LGXI { get { return LGX; } }
         private List<Token> Tokens = new List<Token>();
         
         /// <summary>
@@ -103,12 +104,12 @@ namespace LGX.Carriers {
             }
             XCarrierConfig.Add(LGX.LoadShippers(Ini));
             // The carrier settings section is optional and is added to the config only when
-            // LoadCarrierSettings returns an element.
-            if ((XElement)(tmp.Obj[0] = LGX.LoadCarrierSettings(Ini)) != null) XCarrierConfig.Add(tmp.Obj[0]);
+            // LoadCarrierSettings returns any settings elements.
+            if ((tmp.Obj[0] = LGX.LoadCarrierSettings(Ini)) != null) XCarrierConfig.Add(tmp.Obj[0]);
 
             var tokensElement = new XElement("TOKENS");
             foreach (var shipperElement in XCarrierConfig.Element("SHIPPERS").Elements("SHIPPER")) {
-                var sTokenId = shipperElement.TryGetElementValue("TOKEN", null);
+                var sTokenId = shipperElement.GetElementValueOrDefault("TOKEN", null);
                 // One Token entry exists per distinct TOKEN value. A null ID (no TOKEN element) is
                 // a valid key of its own, and later shippers with the same ID reuse the entry.
                 if (Tokens.Where(x => x.ID == sTokenId).Count() == 0)
@@ -254,12 +255,12 @@ namespace LGX.Carriers {
             }
 
             int TokenIdx; { 
-                var STokenID = STI.Shipper.GetElement("TOKEN");
+                var STokenID = STI.Shipper.GetElement("TOKEN", null);
                 // The shipper's TOKEN must match an ID loaded at startup. An unknown ID gives -1,
                 // and the indexer then throws outside of any catch.
                 TokenIdx = Tokens.FindIndex(x => x.ID == STokenID);
                 log.LogDebug($"AccessToken[{TokenIdx}]: {(string.IsNullOrEmpty(Tokens[TokenIdx].AccessToken) ? "<none>" : "<set>")}.");
-                RefreshToken(STI.Shipper.GetElement("TOKEN"));
+                RefreshToken(STI.Shipper.GetElement("TOKEN", null));
                 log.LogDebug($"AccessToken[{TokenIdx}]: {(string.IsNullOrEmpty(Tokens[TokenIdx].AccessToken) ? "<none>" : "<set>")}.");
                 log.LogDebug(
                     $"AccessToken[{TokenIdx}] expires: {Tokens[TokenIdx].AccessTokenExpires}.");
@@ -686,7 +687,7 @@ namespace LGX.Carriers {
                     var UpsChargeTrans = CarrierInfo.GetLgxTranslations("charge-type", extraCharge.Code);
                     if (UpsChargeTrans != null)
                     {
-                        UpsChargeTrans.TryGetValue("lgx-charge-type", ref sSurcharge);
+                        if (UpsChargeTrans.TryGetValue("lgx-charge-type", out tmp.Str[1])) sSurcharge = tmp.Str[1];
 
                         // If this is a fuel charge then it needs to be adjusted later with the rest of the other applicable charges
                         tmp.Str[1] = "false";
@@ -728,7 +729,7 @@ namespace LGX.Carriers {
                             var IT = CarrierInfo.GetLgxTranslations("charge-type", extraCharge.Code);
                             if (IT != null)
                             {
-                                IT.TryGetValue("lgx-charge-type", ref sSurcharge);
+                                if (IT.TryGetValue("lgx-charge-type", out tmp.Str[1])) sSurcharge = tmp.Str[1];
 
                                 // If this is a fuel charge then it needs to be adjusted later with the rest of the other applicable charges
                                 tmp.Str[1] = "false";
@@ -1359,9 +1360,9 @@ namespace LGX.Carriers {
             LgxType.ListRate.Total = tmp.Dec[0];
             tmp.Dec[0] = 0; try { tmp.Dec[0] = decimal.Parse(shipmentResponse.ShipmentResults.ShipmentCharges.BaseServiceCharge.MonetaryValue); } catch { }
             LgxType.ListRate.Base = tmp.Dec[0];
-            if (shipmentResponse.ShipmentResults.ShipmentCharges.ItemizedCharges != null)
+            if (shipmentResponse.ShipmentResults.ShipmentCharges.ItemizedChargesList != null)
             {
-                foreach (var it in shipmentResponse.ShipmentResults.ShipmentCharges.ItemizedCharges)
+                foreach (var it in shipmentResponse.ShipmentResults.ShipmentCharges.ItemizedChargesList)
                 {
                     var IT = this.LGX.GetChargeType(CarrierClass, it.Code);
                     if (decimal.TryParse(it.MonetaryValue, out tmp.Dec[1])) LgxType.ListRate.Add(CarrierInfo.GetLgxChargeType(it.Code, $"OTHER_{it.Code}"), tmp.Dec[1]);
@@ -1425,7 +1426,8 @@ namespace LGX.Carriers {
                         // exact "PDF" wraps the image into a PDF document; otherwise the raw image
                         // bytes are returned with the format name.
                         if (labelType == "PDF") { 
-                            tmp.Str[0] = TalvaTo.Base64.Encode(TalvaTo.Pdf.PdfSharp.ImageToPdf(ms2));
+                            // PDFsharp reads no GIF stream, so the image is handed over decoded.
+                            tmp.Str[0] = TalvaTo.Base64.Encode(TalvaTo.Pdf.PdfSharp.ImageToPdf(Image.FromStream(ms2)));
                             tmp.Str[1] = "PDF";
                         } else {
                             tmp.Str[0] = TalvaTo.Base64.Encode(ms2.ToArray());
@@ -1436,7 +1438,7 @@ namespace LGX.Carriers {
                 // Each label document is attached to the package that was just added, in response
                 // order.
                 LgxType.Packages[LgxType.Packages.Count() - 1].TrackingNumber = pkg.TrackingNumber;
-                LgxType.Packages[LgxType.Packages.Count() - 1].Documents.Add(new LgxCommon.Package.Document(tmp.Str[0], tmp.Str[1]));
+                LgxType.Packages[LgxType.Packages.Count() - 1].Documents.Add(new LgxCommon.Document(tmp.Str[0], tmp.Str[1]));
             }
             // If the shipment charges carry no base, it is summed from the packages. A package
             // whose base is null makes .Value throw, and the outer catch then returns an error

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace UPSAPI.Model.Rating
+{
+    /// <summary>
+    /// NegotiatedRateChargesBaseServiceCharge
+    /// </summary>
+    [DataContract]
+    public class NegotiatedRateChargesBaseServiceCharge
+    {
+        /// <summary>
+        /// Gets or Sets MonetaryValue
+        /// </summary>
+        [DataMember(Name="MonetaryValue", EmitDefaultValue=false)]
+        public string MonetaryValue { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace UPSAPI.Model.Rating
+{
+    /// <summary>
+    /// RatedShipmentBaseServiceCharge
+    /// </summary>
+    [DataContract]
+    public class RatedShipmentBaseServiceCharge
+    {
+        /// <summary>
+        /// Gets or Sets MonetaryValue
+        /// </summary>
+        [DataMember(Name="MonetaryValue", EmitDefaultValue=false)]
+        public string MonetaryValue { get; set; }
+    }
+}

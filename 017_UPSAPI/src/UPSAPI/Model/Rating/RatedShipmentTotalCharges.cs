@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace UPSAPI.Model.Rating
+{
+    /// <summary>
+    /// RatedShipmentTotalCharges
+    /// </summary>
+    [DataContract]
+    public class RatedShipmentTotalCharges
+    {
+        /// <summary>
+        /// Gets or Sets MonetaryValue
+        /// </summary>
+        [DataMember(Name="MonetaryValue", EmitDefaultValue=false)]
+        public string MonetaryValue { get; set; }
+    }
+}

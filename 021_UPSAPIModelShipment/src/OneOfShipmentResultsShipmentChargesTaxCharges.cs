@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace UPSAPI.Model.Shipment
+{
+    /// <summary>
+    /// OneOfShipmentResultsShipmentChargesTaxCharges
+    /// </summary>
+    public interface OneOfShipmentResultsShipmentChargesTaxCharges
+    {
+    }
+}

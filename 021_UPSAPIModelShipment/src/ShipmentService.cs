@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace UPSAPI.Model.Shipment
+{
+    /// <summary>
+    /// ShipmentService
+    /// </summary>
+    [DataContract]
+    public class ShipmentService
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ShipmentService" /> class.
+        /// </summary>
+        /// <param name="code">code.</param>
+        /// <param name="description">description (not used here).</param>
+        public ShipmentService(string code = null, object description = null)
+        {
+            // Only the members this engine uses are kept; the other parameters hold their places.
+            this.Code = code;
+        }
+
+        /// <summary>
+        /// Gets or Sets Code
+        /// </summary>
+        [DataMember(Name="Code", EmitDefaultValue=false)]
+        public string Code { get; set; }
+    }
+}
