@@ -21,7 +21,7 @@ using Properties = CanadaPost.Properties;
 
 namespace MIRITIA
 {
-	public class CanadaPost
+	public class CANPOST
 	{
 		public const string CarrierID = "CANPOST";
 		public const string CarrierName = "Canada Post";
@@ -35,7 +35,7 @@ namespace MIRITIA
 		public const System.Net.SecurityProtocolType Tls12 = System.Net.SecurityProtocolType.Tls12;
 		public static XDocument XDCountries;
 
-		public CanadaPost(ref LgxInterface LGXI)
+		public CANPOST(ref LgxInterface LGXI)
 		{
 			ClassName = GetType().Name;
 			LGX = LGXI;
@@ -137,7 +137,7 @@ namespace MIRITIA
 				return XRs;
 			}
 
-			LGXCommon.ShipTransactionInfo TI = null;
+			ShipTransactionInfo TI = null;
 			try { TI = LGX.InitializeTransactionInfo(XRq); }
 			catch (Exception ex)
 			{
@@ -283,7 +283,7 @@ namespace MIRITIA
 				foreach (XElement X in XRq.Descendants("SERVICE"))
 				{
 					((object[])Temp.Obj)[1] = LGX.CreateService(X.Value, XRq);
-					Temp.Str[1] = ((LGXCommon.ShippingService)((object[])Temp.Obj)[1]).CarrierServiceID;
+					Temp.Str[1] = ((ShippingService)((object[])Temp.Obj)[1]).CarrierServiceId;
 					if (!Services.Contains(Temp.Str[1]))
 						Services.Add(Temp.Str[1]);
 				}
@@ -331,7 +331,7 @@ namespace MIRITIA
 						if (log.GetLevel() >= Logger.Level.DEBUG)
 							log.LogDebug($"Response:\n{XML.GetXmlFromObject(RateRs)}", true);
 
-						LGXCommon.Shipment shp = new LGXCommon.Shipment();
+						Shipment shp = new Shipment();
 						// The response Item is either price quotes or messages. Any other type
 						// would fail the cast in the else branch, and that error is reported
 						// through the generic catch.
@@ -341,9 +341,8 @@ namespace MIRITIA
 							getratesresponsePricequotes rsPriceQuotes = (getratesresponsePricequotes)RateRs.Item;
 							// Each quote's values go into the same Shipment. Totals overwrite on
 							// every pass, so only the last quote's Total and Base remain. A second
-							// quote also throws on the repeated GST_TAX key, if Charges rejects
-							// duplicates, and the outer catch then turns the whole rate into an
-							// error.
+							// quote's taxes, adjustments and options overwrite the same keys, as
+							// Charges keeps one amount per charge type.
 							foreach (getratesresponsePricequotesPricequote rsPriceQuote in rsPriceQuotes.pricequote)
 							{
 								if (log.GetLevel() >= Logger.Level.DEBUG)
@@ -351,7 +350,7 @@ namespace MIRITIA
 
 								try
 								{
-									shp.ActualRate.Total = (double)rsPriceQuote.pricedetails.due;
+									shp.ActualRate.Total = rsPriceQuote.pricedetails.due;
 								}
 								catch (Exception ex)
 								{
@@ -361,7 +360,7 @@ namespace MIRITIA
 
 								try
 								{
-									shp.ActualRate.Base = (double)rsPriceQuote.pricedetails.@base;
+									shp.ActualRate.Base = rsPriceQuote.pricedetails.@base;
 								}
 								catch (Exception ex)
 								{
@@ -372,12 +371,12 @@ namespace MIRITIA
 								log.LogDebug("Read in taxes...", true);
 								// Taxes are always recorded, even when they are zero. TAX_TOTAL is
 								// added only when the sum is positive.
-								shp.ActualRate.Charges.Add("GST_TAX", (double)rsPriceQuote.pricedetails.taxes.gst.Value);
-								shp.ActualRate.Charges.Add("PST_TAX", (double)rsPriceQuote.pricedetails.taxes.pst.Value);
-								shp.ActualRate.Charges.Add("HST_TAX", (double)rsPriceQuote.pricedetails.taxes.hst.Value);
+								shp.ActualRate.Add("GST_TAX", rsPriceQuote.pricedetails.taxes.gst.Value);
+								shp.ActualRate.Add("PST_TAX", rsPriceQuote.pricedetails.taxes.pst.Value);
+								shp.ActualRate.Add("HST_TAX", rsPriceQuote.pricedetails.taxes.hst.Value);
 								Temp.Dec[0] = (rsPriceQuote.pricedetails.taxes.gst.Value + rsPriceQuote.pricedetails.taxes.pst.Value + rsPriceQuote.pricedetails.taxes.hst.Value);
 								if (Temp.Dec[0] > 0)
-									shp.ActualRate.Charges.Add("TAX_TOTAL", (double)Temp.Dec[0]);
+									shp.ActualRate.Add("TAX_TOTAL", Temp.Dec[0]);
 
 								if (rsPriceQuote.pricedetails.adjustments != null)
 								{
@@ -394,7 +393,7 @@ namespace MIRITIA
 											// the carrier's own code is kept when no LGX_ID
 											// exists. A failure for one adjustment is logged and
 											// skipped, so the rest are still read.
-											shp.ActualRate.Charges.Add(Temp.Xml[1].GetElementValueOrDefault("LGX_ID", rsAdjustment.adjustmentcode), (double)rsAdjustment.adjustmentcost);
+											shp.ActualRate.Add(Temp.Xml[1].GetElementValueOrDefault("LGX_ID", rsAdjustment.adjustmentcode), rsAdjustment.adjustmentcost);
 										}
 										catch (Exception ex)
 										{
@@ -415,7 +414,7 @@ namespace MIRITIA
 										{
 											log.LogDebug($"Get charge type for {rsOption.optioncode}", true);
 											Temp.Xml[1] = LGX.GetChargeType(CarrierID, rsOption.optioncode);
-											shp.ActualRate.Charges.Add(Temp.Xml[1].GetElementValueOrDefault("LGX_ID", rsOption.optioncode), (double)rsOption.optionprice);
+											shp.ActualRate.Add(Temp.Xml[1].GetElementValueOrDefault("LGX_ID", rsOption.optioncode), rsOption.optionprice);
 										}
 										catch (Exception ex)
 										{
@@ -483,7 +482,7 @@ namespace MIRITIA
 				return XRs;
 			}
 
-			LGXCommon.ShipTransactionInfo TI = null;
+			ShipTransactionInfo TI = null;
 			try { TI = LGX.InitializeTransactionInfo(XRq); }
 			catch (Exception ex)
 			{
@@ -729,10 +728,10 @@ namespace MIRITIA
 						if (ShipRs.Item.GetType() == typeof(shipmentservice.ShipmentInfoDetailType))
 						{
 							shipmentservice.ShipmentInfoDetailType siDetail = (shipmentservice.ShipmentInfoDetailType)ShipRs.Item;
-							LGXCommon.Shipment OShp = new LGXCommon.Shipment(siDetail.shipmentid);
+							Shipment OShp = new Shipment(siDetail.shipmentid);
 							LGXCommon.Add(OShp.Other, "CARRIER_SHIPMENT_ID", siDetail.shipmentid);
 							LGXCommon.Add(OShp.Other, "PICKUP_NUMBER", siDetail.groupid);
-							OShp.Packages.Add(new LGXCommon.Package(siDetail.trackingpin));
+							OShp.Packages.Add(new Package(siDetail.trackingpin));
 							// The first artifact that fails to download adds an error and voids
 							// the whole shipment, but the loop keeps going over the other
 							// artifacts. So one failure can void the shipment once for each
@@ -746,7 +745,7 @@ namespace MIRITIA
 									artifactservice.getartifactresponseArtifactdata RsDoc = GetArtifact(Doc.artifactid, TI);
 									// The document type is the part of the MIME type after the
 									// slash, in upper case, so "application/pdf" becomes "PDF".
-									OShp.Packages[0].Documents.Add(new LGXCommon.Package.Document(RsDoc.image, RsDoc.mimetype.ToUpper().Split('/').Last()));
+									OShp.Packages[0].Documents.Add(new Document(RsDoc.image, RsDoc.mimetype.ToUpper().Split('/').Last()));
 								}
 								catch (Exception ex)
 								{
@@ -754,7 +753,7 @@ namespace MIRITIA
 									XRs.Add(new XElement("ERROR", new XElement("MESSAGE", "There was a problem retrieving the label.")));
 									XElement VoidRq = new XElement("VOIDREQUEST");
 									VoidRq.Add(new XElement("SHIPPER", TI.Shipper.ID));
-									VoidRq.Add(new XElement("SERVICE", TI.Service.ID));
+									VoidRq.Add(new XElement("SERVICE", TI.Service.LgxId));
 									VoidRq.Add(new XElement("TRACKING_NUMBER", siDetail.trackingpin));
 									VoidRq.Add(new XElement("MASTER_TRACKING_NUMBER", siDetail.shipmentid));
 									XRs.Add(new XElement("VOID_RESPONSE", Void(VoidRq)));
@@ -808,7 +807,7 @@ namespace MIRITIA
 				return XRs;
 			}
 
-			LGXCommon.ShipTransactionInfo TI = null;
+			ShipTransactionInfo TI = null;
 			try { TI = LGX.InitializeTransactionInfo(XRq); }
 			catch (Exception ex)
 			{
@@ -907,7 +906,7 @@ namespace MIRITIA
 				return XRs;
 			}
 
-			LGXCommon.ShipTransactionInfo TI = null;
+			ShipTransactionInfo TI = null;
 			try { TI = LGX.InitializeTransactionInfo(XRq); }
 			catch (Exception ex)
 			{
@@ -1159,7 +1158,7 @@ namespace MIRITIA
 			return XRs;
 		}
 
-		artifactservice.getartifactresponseArtifactdata GetArtifact(string ArtifactID, LGXCommon.ShipTransactionInfo TI)
+		artifactservice.getartifactresponseArtifactdata GetArtifact(string ArtifactID, ShipTransactionInfo TI)
 		{
 			log.LogInfo($"{ClassName}.GetArtifact({ArtifactID}, {TI.Shipper.ID}) started.", true);
 

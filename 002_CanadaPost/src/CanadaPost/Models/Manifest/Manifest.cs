@@ -462,6 +462,36 @@ namespace CanadaPost.Models.Manifest
             }
         }
     }
+
+    [System.Serializable]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.canadapost.ca/ws/manifest-v8")]
+    public class ManifestPricingInfoType
+    {
+    }
+
+    [System.Serializable]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.canadapost.ca/ws/manifest-v8")]
+    public class ManifestAddressType
+    {
+    }
+
+    [System.Serializable]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.canadapost.ca/ws/manifest-v8")]
+    public enum CcType
+    {
+        VIS,
+
+        MC,
+
+        AME,
+    }
 }
 
 #pragma warning restore 1591
