@@ -1,6 +1,7 @@
 // Stand-in helpers for the SOAP 1.1 carrier APIs: reading the call out of the envelope and
 // answering with an envelope or a fault.
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
@@ -18,6 +19,17 @@ namespace CarrierStub
         /// <summary>The soap:Header element with this local name, else null.</summary>
         public static XElement Header(StubRequest Request, string LocalName) =>
             XDocument.Parse(Request.Body).Root.Element(Env + "Header")?.Elements().FirstOrDefault(X => X.Name.LocalName == LocalName);
+
+        /// <summary>The child element with this local name, whatever its namespace, else null.</summary>
+        public static XElement Child(XElement Parent, string Name) => Parent?.Elements().FirstOrDefault(X => X.Name.LocalName == Name);
+
+        public static string Value(XElement Parent, string Name, string Default = "") => Child(Parent, Name)?.Value ?? Default;
+
+        public static decimal Number(XElement Parent, string Name) =>
+            decimal.TryParse(Value(Parent, Name), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal d) ? d : 0m;
+
+        /// <summary>An amount as the carriers' XML gives it: two decimals.</summary>
+        public static string Money(decimal Amount) => Amount.ToString("0.00", CultureInfo.InvariantCulture);
 
         public static StubResponse Envelope(XElement Content, int Status = 200) =>
             new StubResponse

@@ -9,6 +9,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
+using static CarrierStub.StubSoap;
 
 namespace CarrierStub
 {
@@ -77,8 +78,6 @@ namespace CarrierStub
 
         private static decimal Number(XElement Parent, string Path) =>
             decimal.TryParse(Value(Parent, Path), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal d) ? d : 0m;
-
-        private static string Money(decimal Amount) => Amount.ToString("0.00", CultureInfo.InvariantCulture);
 
         private static StubResponse Answer(XNamespace Ns, string Name, params object[] Content) =>
             StubSoap.Envelope(new XElement(Ns + Name, Content));

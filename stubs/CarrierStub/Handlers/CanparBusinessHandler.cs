@@ -13,6 +13,7 @@ using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using static CarrierStub.CanparRatingHandler;
+using static CarrierStub.StubSoap;
 
 namespace CarrierStub
 {

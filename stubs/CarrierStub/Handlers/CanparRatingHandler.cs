@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
+using static CarrierStub.StubSoap;
 
 namespace CarrierStub
 {
@@ -52,18 +53,9 @@ namespace CarrierStub
             return StubSoap.Envelope(new XElement(Ws + "rateShipmentResponse", new XElement(Ws + "return", answer)));
         }
 
-        public static XElement Child(XElement Parent, string Name) => Parent?.Elements().FirstOrDefault(X => X.Name.LocalName == Name);
-
-        public static string Value(XElement Parent, string Name, string Default = "") => Child(Parent, Name)?.Value ?? Default;
-
         /// <summary>Whether the element is sent and not xsi:nil (the clients send unset objects as nil).</summary>
         public static bool Given(XElement Parent, string Name) =>
             Child(Parent, Name) != null && (string)Child(Parent, Name).Attribute(XNamespace.Get("http://www.w3.org/2001/XMLSchema-instance") + "nil") != "true";
-
-        public static decimal Number(XElement Parent, string Name) =>
-            decimal.TryParse(Value(Parent, Name), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal d) ? d : 0m;
-
-        public static string Text(decimal Amount) => Amount.ToString("0.00", CultureInfo.InvariantCulture);
 
         /// <summary>The error the service gives for a shipment it cannot take, else null.</summary>
         public static string Validate(XElement Shipment)
@@ -116,27 +108,27 @@ namespace CarrierStub
             }
             var r = new List<XElement>
             {
-                new XElement(Dto + "billed_weight", Text(billed)),
+                new XElement(Dto + "billed_weight", Money(billed)),
                 new XElement(Dto + "billed_weight_unit", "L"),
-                new XElement(Dto + "cod_charge", Text(cod)),
-                new XElement(Dto + "dv_charge", Text(dv)),
-                new XElement(Dto + "freight_charge", Text(freight)),
-                new XElement(Dto + "fuel_surcharge", Text(fuel)),
-                new XElement(Dto + "ra_charge", Text(ra)),
+                new XElement(Dto + "cod_charge", Money(cod)),
+                new XElement(Dto + "dv_charge", Money(dv)),
+                new XElement(Dto + "freight_charge", Money(freight)),
+                new XElement(Dto + "fuel_surcharge", Money(fuel)),
+                new XElement(Dto + "ra_charge", Money(ra)),
                 new XElement(Dto + "service_type", service),
-                new XElement(Dto + "subtotal", Text(subtotal)),
+                new XElement(Dto + "subtotal", Money(subtotal)),
             };
             decimal total = subtotal;
             for (int i = 0; i < taxes.Count; i++)
             {
                 decimal tax = Math.Round(subtotal * taxes[i].Rate, 2);
                 total += tax;
-                r.Add(new XElement(Dto + $"tax_charge_{i + 1}", Text(tax)));
+                r.Add(new XElement(Dto + $"tax_charge_{i + 1}", Money(tax)));
                 r.Add(new XElement(Dto + $"tax_code_{i + 1}", taxes[i].Code));
             }
-            r.Add(new XElement(Dto + "total", Text(total)));
+            r.Add(new XElement(Dto + "total", Money(total)));
             r.Add(new XElement(Dto + "transit_time", Services[service].Days + band / 3));
-            r.Add(new XElement(Dto + "xc_charge", Text(xc)));
+            r.Add(new XElement(Dto + "xc_charge", Money(xc)));
             r.Add(new XElement(Dto + "zone", band));
             return r;
         }

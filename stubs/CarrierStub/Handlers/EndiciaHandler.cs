@@ -19,6 +19,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml.Linq;
+using static CarrierStub.StubSoap;
 
 namespace CarrierStub
 {
@@ -100,7 +101,6 @@ namespace CarrierStub
         private static string V(XElement Parent, string Name) => Parent?.Element(Ns + Name)?.Value ?? "";
         private static string A(XElement Element, string Name) => Element?.Attribute(Name)?.Value ?? "";
         private static XElement X(string Name, params object[] Content) => new XElement(Ns + Name, Content);
-        private static string Money(decimal Value) => Value.ToString("0.00", CultureInfo.InvariantCulture);
         private static decimal Number(string Text) =>
             decimal.TryParse(Text, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal value) ? value : 0m;
 

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
+using static CarrierStub.StubSoap;
 
 namespace CarrierStub
 {
@@ -72,16 +73,16 @@ namespace CarrierStub
             return new XElement(Rq + "quote",
                 new XElement(Rq + "serviceLevel", new XElement(Rq + "id", Level), new XElement(Rq + "name", Levels[Level].Name), new XElement(Rq + "lane", days)),
                 new XElement(Rq + "pricing",
-                    new XElement(Rq + "discount", Text(Discount)),
-                    new XElement(Rq + "totalDiscount", Text(discount)),
-                    new XElement(Rq + "totalPrice", Text(gross - discount + accessorials.Sum(a => Number(a, "charge"))))),
+                    new XElement(Rq + "discount", Money(Discount)),
+                    new XElement(Rq + "totalDiscount", Money(discount)),
+                    new XElement(Rq + "totalPrice", Money(gross - discount + accessorials.Sum(a => Number(a, "charge"))))),
                 new XElement(Rq + "delivery", new XElement(Rq + "date", BusinessDays(DateTime.Today, days).ToString("yyyy-MM-dd"))),
-                new XElement(Rq + "commodityInfo", charges.Select(c => new XElement(Rq + "commodity", new XElement(Rq + "charge", Text(c))))),
+                new XElement(Rq + "commodityInfo", charges.Select(c => new XElement(Rq + "commodity", new XElement(Rq + "charge", Money(c))))),
                 new XElement(Rq + "accessorialInfo", accessorials));
         }
 
         private static XElement Accessorial(string Code, string Description, decimal Charge) =>
-            new XElement(Rq + "accessorial", new XElement(Rq + "code", Code), new XElement(Rq + "description", Description), new XElement(Rq + "charge", Text(Charge)));
+            new XElement(Rq + "accessorial", new XElement(Rq + "code", Code), new XElement(Rq + "description", Description), new XElement(Rq + "charge", Money(Charge)));
 
         /// <summary>The difference of the postal codes' first digits (the national areas), 0 to 9.</summary>
         public static int Band(string From, string To) =>
@@ -101,14 +102,5 @@ namespace CarrierStub
         private static StubResponse Fault(string Code, string Message, string ErrorCode) =>
             StubSoap.Envelope(new XElement(StubSoap.Env + "Fault", new XElement("faultcode", "soap:" + Code), new XElement("faultstring", Message),
                 new XElement("detail", new XElement(Rq + "error", new XElement(Rq + "code", ErrorCode), new XElement(Rq + "message", Message)))), 500);
-
-        private static XElement Child(XElement Parent, string Name) => Parent?.Elements().FirstOrDefault(X => X.Name.LocalName == Name);
-
-        private static string Value(XElement Parent, string Name) => Child(Parent, Name)?.Value ?? "";
-
-        private static decimal Number(XElement Parent, string Name) =>
-            decimal.TryParse(Value(Parent, Name), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal d) ? d : 0m;
-
-        private static string Text(decimal Amount) => Amount.ToString("0.00", CultureInfo.InvariantCulture);
     }
 }
