@@ -27,19 +27,22 @@ namespace CarrierStub
         /// <summary>Port 0 takes a free port.</summary>
         public StubServer(int Port = 0)
         {
-            if (Port == 0)
-            {
-                var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
-            this.Port = Port;
+            this.Port = Port == 0 ? FreePort() : Port;
             // One handler file per carrier API: every CarrierHandler in this assembly is served.
             foreach (Type type in typeof(StubServer).Assembly.GetTypes().Where(T => typeof(CarrierHandler).IsAssignableFrom(T) && !T.IsAbstract))
                 handlers.Add((CarrierHandler)Activator.CreateInstance(type));
             foreach (var handler in handlers) handler.BaseUrl = BaseUrl;
             listener.Prefixes.Add(BaseUrl + "/");
+        }
+
+        /// <summary>A port on 127.0.0.1 that nothing listens on now.</summary>
+        public static int FreePort()
+        {
+            var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         public StubServer Start()

@@ -83,7 +83,7 @@ namespace Backend.Tests
             Directory.CreateDirectory(moveTo);
             File.WriteAllText(Path.Combine(source, "a.txt"), "first");
             File.WriteAllText(Path.Combine(source, "b.txt"), "second");
-            int port = FreePort();
+            int port = CarrierStub.StubServer.FreePort();
             using (var server = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"-m pyftpdlib -i 127.0.0.1 -p {port} -w -d {root} -u lgx -P secret") { UseShellExecute = false, RedirectStandardError = true }))
             {
                 try
@@ -175,15 +175,6 @@ namespace Backend.Tests
                 if (labelDir.Parent == null) lgxi.Config.Element("GLOBAL").Add(labelDir);
                 lgxi.Services.Elements("CARRIER").Where(X => X.Element("ID").Value == "XLTL").Remove();
             }
-        }
-
-        private static int FreePort()
-        {
-            var probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
 
         private static void WaitForPort(int Port)

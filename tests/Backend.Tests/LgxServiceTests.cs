@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -27,10 +26,7 @@ namespace Backend.Tests
         public LgxServiceFixture()
         {
             Directory.CreateDirectory(Dir);
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            Port = CarrierStub.StubServer.FreePort();
             WriteConfig(Dir, $"LISTEN_PORT={Port}\nMONITOR_PATH={Path.Combine(Dir, "Monitor")}\n", "TFORCE=Y\nDEMO=N\n");
             // The service folder holds the engines it may load.
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "lormenia.carrier.tforce.dll"), Path.Combine(Dir, "lormenia.carrier.tforce.dll"));
