@@ -140,8 +140,18 @@ namespace Backend.Tests
             Assert.Equal("Unable to parse shippers XML.", Assert.Throws<Exception>(() => service.InitializeFromProshipConfig("<CONFIG />", "<SHIPPERS>")).Message);
 
             string logDir = Path.Combine(lgx.Dir, "HostLogs");
-            service.InitializeFromProshipConfig($"<CONFIG><LOG_DIR>{logDir}</LOG_DIR><LOG_LEVEL>3</LOG_LEVEL><LICENSE>1111-2222</LICENSE></CONFIG>",
-                "<SHIPPERS><SHIPPER><SYMBOL>S1</SYMBOL></SHIPPER></SHIPPERS>");
+            // The host's engines come from config.ini; UPS reads its ENGINES element as it loads.
+            string ini = Path.Combine(lgx.Dir, "config.ini"), fixtureIni = File.ReadAllText(ini);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "lormenia.carrier.ups.dll"), Path.Combine(lgx.Dir, "lormenia.carrier.ups.dll"), true);
+            File.WriteAllText(ini, fixtureIni + "UPS=Y\n");
+            try
+            {
+                service.InitializeFromProshipConfig($"<CONFIG><LOG_DIR>{logDir}</LOG_DIR><LOG_LEVEL>3</LOG_LEVEL><LICENSE>1111-2222</LICENSE></CONFIG>",
+                    "<SHIPPERS><SHIPPER><SYMBOL>S1</SYMBOL></SHIPPER></SHIPPERS>");
+            }
+            finally { File.WriteAllText(ini, fixtureIni); }
+            Assert.Equal(new[] { "TFORCE", "UPS" }, service.LGXI.Config.Element("ENGINES").Elements().Select(X => X.Name.LocalName));
+            Assert.Equal("INITIALIZED", service.LGXI.Config.Element("ENGINES").Element("UPS").Element("STATUS").Value);
             Assert.Equal("1111-2222", service.LGXI.Config.Element("GLOBAL").Element("LICENSE").Value);
             Assert.Equal(Path.Combine(logDir, "LGX.log"), service.LGXI.LOG.GetFilename());
             Assert.Equal("<TESTRESULT>RUNNING</TESTRESULT>", service.ProcessRequest("<TEST />"));

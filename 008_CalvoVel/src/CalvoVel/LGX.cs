@@ -165,6 +165,7 @@ namespace CalvoVel
 			LGXI.LOG.LogDebug($"Configs:\n{LGXI.Config}");
 			LGXI.LoadCountries();
 			engine = new Dictionary<string, Engine>();
+			LGXI.Config.Add(new XElement("ENGINES", LGXI.Config.Element("GLOBAL").Element("ENGINES").Elements()));
 			foreach (XElement xeEngine in LGXI.Config.Element("GLOBAL").Element("ENGINES").Elements())
 			{
 				LGXI.LOG.LogDebug($"Load:\n{xeEngine}");
