@@ -83,6 +83,7 @@ namespace Backend.Tests
             Directory.CreateDirectory(moveTo);
             File.WriteAllText(Path.Combine(source, "a.txt"), "first");
             File.WriteAllText(Path.Combine(source, "b.txt"), "second");
+            File.WriteAllText(Path.Combine(source, "NOTES"), "no extension");
             int port = CarrierStub.StubServer.FreePort();
             using (var server = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"-m pyftpdlib -i 127.0.0.1 -p {port} -w -d {root} -u lgx -P secret") { UseShellExecute = false, RedirectStandardError = true }))
             {
@@ -94,10 +95,11 @@ namespace Backend.Tests
                         <FTP_UPLOAD><SOURCEDIR>{source}</SOURCEDIR><DESTINATION>in/</DESTINATION><MOVETO>{moveTo}</MOVETO></FTP_UPLOAD>
                         </FTP_REQUEST>")).Element("FTP_RESPONSE");
 
-                    Assert.Equal(new[] { "226", "226" }, answer.Elements("UPLOAD_RESULT").Select(X => X.Element("RESULT_CODE").Value));
+                    Assert.Equal(new[] { "226", "226", "226" }, answer.Elements("UPLOAD_RESULT").Select(X => X.Element("RESULT_CODE").Value));
                     Assert.Equal("second", File.ReadAllText(Path.Combine(root, "in", "b.txt")));
                     Assert.Empty(Directory.GetFiles(source));
                     Assert.True(File.Exists(Path.Combine(moveTo, "a.txt")));
+                    Assert.True(File.Exists(Path.Combine(moveTo, "NOTES")));
 
                     File.WriteAllText(Path.Combine(source, "c.txt"), "third");
                     var refused = lgx.Service.ProcessRequest(XElement.Parse($@"<FTP_REQUEST>
@@ -145,7 +147,8 @@ namespace Backend.Tests
             var ms = new MemoryStream();
             blank.Save(ms);
             var request = XElement.Parse(@"<SHIPREQUEST><SHIPMENT><SERVICE>CS.XLTL-STD</SERVICE><COMMON><SHIPPER>S1</SHIPPER></COMMON></SHIPMENT>
-                <PRINT_OPTIONS><LABELMODS type='PDF'><ELEMENTS><STRING><X>0.5</X><Y>1</Y><TEXT>Shipper {{//COMMON/SHIPPER}}</TEXT></STRING></ELEMENTS>
+                <PRINT_OPTIONS><LABELMODS type='PDF'><ELEMENTS><STRING><X>0.5</X><Y>1</Y><TEXT>Shipper {{//COMMON/SHIPPER}}</TEXT></STRING>
+                <STRING><X>2</X><Y>2</Y><ALIGNMENT>Center</ALIGNMENT><TEXT>MMMM</TEXT></STRING></ELEMENTS>
                 <RESIZE><SIZE>4X6</SIZE></RESIZE></LABELMODS></PRINT_OPTIONS></SHIPREQUEST>");
             var response = XElement.Parse($@"<SHIPRESULT><SHIPMENT><COMMON><MASTER_TRACKING_NUMBER>M1</MASTER_TRACKING_NUMBER></COMMON><PACKAGES>
                 <PACKAGE><TRACKING_NUMBER>P1</TRACKING_NUMBER><LABEL><DATA>{Convert.ToBase64String(ms.ToArray())}</DATA><IMAGETYPE>PDF</IMAGETYPE></LABEL></PACKAGE>
@@ -159,6 +162,9 @@ namespace Backend.Tests
                 {
                     Assert.Equal(288, label.Pages[0].MediaBox.Width, 1);
                     Assert.NotNull(label.Pages[0].Resources.Elements.GetDictionary("/Font"));
+                    // The second string moves 108 pt right of the first to X = 2 in, less half its width when centred.
+                    var moves = PdfSharp.Pdf.Content.ContentReader.ReadContent(label.Pages[0]).OfType<PdfSharp.Pdf.Content.Objects.COperator>().Where(X => X.OpCode.Name == "Td").ToList();
+                    Assert.InRange(double.Parse(moves[1].Operands[0].ToString(), System.Globalization.CultureInfo.InvariantCulture), 60, 100);
                 }
 
                 labelDir.Remove();
@@ -169,9 +175,16 @@ namespace Backend.Tests
                 var saved = (System.Collections.Generic.List<XElement>)print.Invoke(lgx.Service, new object[] { request, response });
                 Assert.Null(saved.FirstOrDefault(X => X.Name == "ERROR"));
                 Assert.True(File.Exists(Path.Combine(labelDir.Value, "XLTL_M1-P1.pdf")));
+
+                // The shipper's own AUTOPRINTLABELS, kept with its engine, outweighs the global one.
+                lgxi.Config.Element("ENGINES").Add(XElement.Parse("<XLTL><SHIPPERS><SHIPPER><ID>S1</ID><AUTOPRINTLABELS>N</AUTOPRINTLABELS></SHIPPER></SHIPPERS></XLTL>"));
+                int files = Directory.GetFiles(labelDir.Value).Length;
+                print.Invoke(lgx.Service, new object[] { request, response });
+                Assert.Equal(files, Directory.GetFiles(labelDir.Value).Length);
             }
             finally
             {
+                lgxi.Config.Element("ENGINES").Elements("XLTL").Remove();
                 if (labelDir.Parent == null) lgxi.Config.Element("GLOBAL").Add(labelDir);
                 lgxi.Services.Elements("CARRIER").Where(X => X.Element("ID").Value == "XLTL").Remove();
             }

@@ -550,7 +550,7 @@ namespace CalvoVel
 								{
 									if (System.IO.Directory.Exists(xe.ReadXPath("MOVETO", "")))
 									{
-										System.IO.File.Move(fileName, FileFunctions.GetNextFileName(xe.ReadXPath("MOVETO", ""), System.IO.Path.GetFileNameWithoutExtension(fileName), System.IO.Path.GetExtension(fileName).Substring(1), true, true));
+										System.IO.File.Move(fileName, FileFunctions.GetNextFileName(xe.ReadXPath("MOVETO", ""), System.IO.Path.GetFileNameWithoutExtension(fileName), System.IO.Path.GetExtension(fileName), true, System.IO.Path.HasExtension(fileName)));
 									}
 								}
 								catch (Exception xcp)
@@ -644,11 +644,11 @@ namespace CalvoVel
 					}
 					LGXI.LOG.LogTrace($"Carrier: {sCarrier}");
 					List<string> PrintList = new List<string>();
-					if (CheckFlag(LGXI.Config.ReadXPath($"/SYSTEM/{ssService.CarrierID}/SHIPPERS/SHIPPER[ID='{XRq.ReadXPath("//COMMON/SHIPPER", "")}']/AUTOPRINTLABELS", LGXI.Config.ReadXPath($"/SYSTEM/GLOBAL/AUTOPRINTLABELS", "Y"))))
+					if (CheckFlag(LGXI.Config.ReadXPath($"//{ssService.CarrierID}/SHIPPERS/SHIPPER[ID='{XRq.ReadXPath("//COMMON/SHIPPER", "")}']/AUTOPRINTLABELS", LGXI.Config.ReadXPath($"/SYSTEM/GLOBAL/AUTOPRINTLABELS", "Y"))))
 						PrintList.Add("LABEL");
-					if (CheckFlag(LGXI.Config.ReadXPath($"/SYSTEM/{ssService.CarrierID}/SHIPPERS/SHIPPER[ID='{XRq.ReadXPath("//COMMON/SHIPPER", "")}']/AUTOPRINTDOCS", LGXI.Config.ReadXPath($"/SYSTEM/GLOBAL/AUTOPRINTDOCS", "Y"))))
+					if (CheckFlag(LGXI.Config.ReadXPath($"//{ssService.CarrierID}/SHIPPERS/SHIPPER[ID='{XRq.ReadXPath("//COMMON/SHIPPER", "")}']/AUTOPRINTDOCS", LGXI.Config.ReadXPath($"/SYSTEM/GLOBAL/AUTOPRINTDOCS", "Y"))))
 						PrintList.Add("DOCUMENT");
-					if (CheckFlag(LGXI.Config.ReadXPath($"/SYSTEM/{ssService.CarrierID}/SHIPPERS/SHIPPER[ID='{XRq.ReadXPath("//COMMON/SHIPPER", "")}']/AUTOPRINTMANIFEST", LGXI.Config.ReadXPath($"/SYSTEM/GLOBAL/AUTOPRINTMANIFEST", "Y"))))
+					if (CheckFlag(LGXI.Config.ReadXPath($"//{ssService.CarrierID}/SHIPPERS/SHIPPER[ID='{XRq.ReadXPath("//COMMON/SHIPPER", "")}']/AUTOPRINTMANIFEST", LGXI.Config.ReadXPath($"/SYSTEM/GLOBAL/AUTOPRINTMANIFEST", "Y"))))
 						PrintList.Add("MANIFEST");
 					int package = 0;
 					foreach (XElement xePackage in XRs.XPathSelectElements("//PACKAGE"))

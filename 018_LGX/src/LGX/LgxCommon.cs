@@ -657,9 +657,9 @@ namespace LGX
 
 										try
 										{
-											// ALIGNMENT names are parsed against XStringFormat.
+											// ALIGNMENT names one of the XStringFormats, such as Center.
 											// Any failure keeps the baseline-left default.
-											if (element.Element("ALIGNMENT") != null) Format = (PdfSharp.Drawing.XStringFormat)(Enum.Parse(typeof(PdfSharp.Drawing.XStringFormat), element.Element("ALIGNMENT").Value));
+											if (element.Element("ALIGNMENT") != null) Format = (PdfSharp.Drawing.XStringFormat)typeof(PdfSharp.Drawing.XStringFormats).GetProperty(element.Element("ALIGNMENT").Value).GetValue(null);
 										}
 										catch { }
 
