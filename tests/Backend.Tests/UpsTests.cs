@@ -54,6 +54,12 @@ namespace Backend.Tests
             Assert.Equal(5.55m, (decimal)actual.Element("RESIDENTIAL"));
             Assert.Equal(4.26m, (decimal)actual.Element("FUEL"));
             Assert.Equal(32.69m, (decimal)actual.Element("TOTAL"));
+
+            // A package's insurance (5.40 on 450) is counted once: the ACTUAL parts add up to its total.
+            actual = engine.Rate(Request("RATEREQUEST", "U1", "<PACKAGE><WEIGHT>5</WEIGHT><INSURED>Y</INSURED><INSURED_AMOUNT>450</INSURED_AMOUNT></PACKAGE>"))
+                .Single(X => X.Name == "SHIPMENT").Element("COMMON").Element("RATES").Element("ACTUAL");
+            Assert.Equal(5.40m, (decimal)actual.Element("INSURANCE"));
+            Assert.Equal((decimal)actual.Element("TOTAL"), actual.Elements().Where(E => E.Name != "TOTAL").Sum(E => (decimal)E));
         }
 
         [Fact]

@@ -782,8 +782,8 @@ namespace LGX.Carriers {
                                     tmp.Str[1] = CarrierInfo.GetLgxChargeType(charge.Code, $"OTHER_{charge.Code}");
                                     LS.Packages.Last().ActualRate.SetCharge(tmp.Str[1], tmp.Dec[1]);
                                     // Package charges are also accumulated into the shipment
-                                    // actual rate. Both negotiated and list itemized package
-                                    // charges add to it.
+                                    // actual rate; the list ones below stand in only for a
+                                    // package without negotiated charges.
                                     LS.ActualRate.Accumulate(tmp.Str[1], tmp.Dec[1]);
                                 }
                             }
@@ -803,7 +803,7 @@ namespace LGX.Carriers {
                         {
                             tmp.Str[1] = CarrierInfo.GetLgxChargeType(charge.Code, $"OTHER_{charge.Code}");
                             LS.Packages.Last().ListRate.SetCharge(tmp.Str[1], tmp.Dec[1]);
-                            LS.ActualRate.Accumulate(tmp.Str[1], tmp.Dec[1]);
+                            if (pkgRate.NegotiatedCharges?.ItemizedCharges == null) LS.ActualRate.Accumulate(tmp.Str[1], tmp.Dec[1]);
                         }
                     }
                 }
