@@ -57,6 +57,11 @@ namespace Backend.Tests
             Assert.Equal(3.65m, (decimal)actual.Element("SIGNATURE"));
             Assert.Equal(5.50m, (decimal)actual.Element("INSURANCE"));
             Assert.Equal(19.05m, (decimal)actual.Element("TOTAL"));
+
+            // Each package is priced by its own packaging: a 1 lb box 8.00, then a medium flat rate box 17.60.
+            var mixed = engine.Rate(Request("RATEREQUEST", "E1", "CS.USPSPM", Toledo,
+                "<PACKAGE><WEIGHT>1</WEIGHT><PACKAGING>BOX</PACKAGING></PACKAGE><PACKAGE><WEIGHT>1</WEIGHT><PACKAGING>MEDIUM_FLAT_RATE_BOX</PACKAGING></PACKAGE>")).Single();
+            Assert.Equal(new[] { 8.00m, 17.60m }, mixed.Element("PACKAGES").Elements("PACKAGE").Select(P => (decimal)P.Element("RATES").Element("ACTUAL").Element("TOTAL")));
         }
 
         [Fact]
@@ -78,6 +83,12 @@ namespace Backend.Tests
                 Assert.Contains("USPS TRACKING # " + tracking, zpl);
             }
             Assert.Equal(10.40m, (decimal)shipment.Element("COMMON").Element("RATES").Element("ACTUAL").Element("TOTAL"));
+
+            // Adult signature stays with insurance: 8.00 + adult signature 8.40 + insurance 2 x 2.75.
+            var signed = engine.Ship(Request("SHIPREQUEST", "E1", "CS.USPSPM", Toledo, "<PACKAGE><WEIGHT>1</WEIGHT><VALUE>150</VALUE></PACKAGE>",
+                "<SIGNATURE_OPTION>ADULT</SIGNATURE_OPTION><INSURED>Y</INSURED>")).Single().Element("COMMON").Element("RATES").Element("ACTUAL");
+            Assert.Equal(8.40m, (decimal)signed.Element("ADULT_SIGNATURE"));
+            Assert.Equal(21.90m, (decimal)signed.Element("TOTAL"));
         }
 
         [Fact]
@@ -115,6 +126,13 @@ namespace Backend.Tests
             Assert.Contains("CUSTOMS DECLARATION CN22 - Gift", label);
             Assert.Contains("2 x Wool scarf 16.0 oz $40 US 6117.10", label);
             Assert.Contains("SIGNED Jane Doe", label);
+
+            // A letter goes without customs, and its label is answered.
+            var letter = engine.Ship(Request("SHIPREQUEST", "E1", "CS.USPSFCPIS",
+                "<COMPANY>Maple Goods</COMPANY><CONTACT>Ann Lee</CONTACT><ADDRESS1>200 Bay St</ADDRESS1><CITY>Toronto</CITY><STATE>ON</STATE><ZIP>M5J 2J5</ZIP><COUNTRY>CA</COUNTRY>",
+                "<PACKAGE><WEIGHT>0.1</WEIGHT><PACKAGING>LETTER</PACKAGING></PACKAGE>")).Single().Element("PACKAGES").Element("PACKAGE");
+            Assert.Matches("^LX[0-9]{9}US$", letter.Element("TRACKING_NUMBER").Value);
+            Assert.Contains("1.6 OZ Letter POSTAGE", Text(letter.Element("LABEL")));
         }
 
         [Fact]

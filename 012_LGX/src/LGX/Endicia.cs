@@ -365,7 +365,7 @@ namespace LGX
                             //Service Defaults
                             log.LogDebug("Setting service info...");
                             EndiciaRequest.MailClass = stInfo.Service.CarrierServiceId;
-                            EndiciaRequest.MailpieceShape = CarrierInfo.GetCarrierPackaging(XmlLinq.ReadXPath(XRq, "//PACKAGE/PACKAGING", ""));
+                            EndiciaRequest.MailpieceShape = CarrierInfo.GetCarrierPackaging(XmlLinq.GetElementValueOrDefault(xPkg, PACKAGING, ""));
                             //Service Options
                             log.LogDebug("Setting service options...");
                             EndiciaRequest.Services = new EwsLabelService.SpecialServices();
@@ -808,9 +808,9 @@ namespace LGX
                             log.LogDebug("Setting service options...");
                             // This second options block reads the same flags again, plus certified
                             // and registered mail. When any of them is set, Ops replaces the
-                            // Services built above, so an AdultSignature set earlier is not
-                            // carried over. When none is set, the earlier Services stay in place.
-                            EwsLabelService.SpecialServices Ops = new EwsLabelService.SpecialServices();
+                            // Services built above, keeping the AdultSignature set earlier. When
+                            // none is set, the earlier Services stay in place.
+                            EwsLabelService.SpecialServices Ops = new EwsLabelService.SpecialServices() { AdultSignature = EndiciaRequest.Services.AdultSignature };
                             bool fAny = false;
                             // Unlike the block above, only the literal text REQUIRED turns on
                             // signature confirmation here.
@@ -878,7 +878,8 @@ namespace LGX
                             if (CheckFlag(stInfo.Service["international"], null))
                             {
                                 // International letters get no customs form. All label image
-                                // settings are nulled so the service defaults apply, and the
+                                // settings but the resolution, which the label documents are
+                                // given, are nulled so the service defaults apply, and the
                                 // contents are declared as Documents. Every other international
                                 // shape gets an integrated international label with customs.
                                 if (EndiciaRequest.MailpieceShape.Equals("Letter", StringComparison.CurrentCultureIgnoreCase))
@@ -888,7 +889,6 @@ namespace LGX
                                     EndiciaRequest.ImageFormat = null;
                                     EndiciaRequest.LabelSize = null;
                                     EndiciaRequest.ImageRotation = null;
-                                    EndiciaRequest.ImageResolution = null;
                                     EndiciaRequest.ContentsType = "Documents";
                                 }
                                 else
