@@ -30,8 +30,8 @@ namespace Backend.Tests
             engine.CarrierInfo.Settings["Test"]["uri-host"] = lgx.Stub.BaseUrl;
         }
 
-        private static XElement Request(string Name, string Shipper, string Packages, string Common = "") => XElement.Parse($@"<{Name}><SHIPMENT>
-            <SERVICE>CS.GLSCPS</SERVICE><COMMON><SHIPPER>{Shipper}</SHIPPER>{Common}
+        private static XElement Request(string Name, string Shipper, string Packages, string Common = "", string Service = "CS.GLSCPS") => XElement.Parse($@"<{Name}><SHIPMENT>
+            <SERVICE>{Service}</SERVICE><COMMON><SHIPPER>{Shipper}</SHIPPER>{Common}
             <SHIPTO><COMPANY>Widget Co</COMPANY><CONTACT>Receiving</CONTACT><ADDRESS1>9 Elm St</ADDRESS1><CITY>Dallas</CITY><STATE>TX</STATE><ZIP>75201</ZIP><COUNTRY>US</COUNTRY><RESIDENTIAL>Y</RESIDENTIAL></SHIPTO>
             </COMMON><PACKAGES>{Packages}</PACKAGES></SHIPMENT></{Name}>");
 
@@ -53,7 +53,7 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void Rate_AnswersTheGroundChargesOfEveryPackage()
+        public void Rate_AnswersTheChargesOfEveryPackageForTheServiceAsked()
         {
             var result = engine.Rate(Request("RATEREQUEST", "G1", Box + "<PACKAGE><WEIGHT>3</WEIGHT><QUANTITY>2</QUANTITY></PACKAGE>")).Single();
 
@@ -65,6 +65,16 @@ namespace Backend.Tests
             Assert.Equal(49.40m, (decimal)actual.Element("TOTAL"));
             Assert.Equal(3, result.Element("PACKAGES").Elements("PACKAGE").Count());
             Assert.Equal(4.25m, (decimal)result.Descendants("OTHER_RESIDENTIAL").First());
+
+            // The quantity-2 package first: the shipment total is still the sum of its packages.
+            var first = engine.Rate(Request("RATEREQUEST", "G1", "<PACKAGE><WEIGHT>3</WEIGHT><QUANTITY>2</QUANTITY></PACKAGE>" + Box)).Single();
+            Assert.Equal(49.40m, (decimal)first.Element("COMMON").Element("RATES").Element("ACTUAL").Element("TOTAL"));
+            Assert.Equal(49.40m, first.Element("PACKAGES").Elements("PACKAGE").Sum(P => (decimal)P.Descendants("TOTAL").Single()));
+
+            // Priority Overnight, not Ground: (14.00 + 15 x 1.10) x 1.10 = 33.55, fuel 5.03, residential 4.25.
+            actual = engine.Rate(Request("RATEREQUEST", "G1", Box, "", "CS.GLSPDS")).Single().Element("COMMON").Element("RATES").Element("ACTUAL");
+            Assert.Equal(33.55m, (decimal)actual.Element("BASE"));
+            Assert.Equal(42.83m, (decimal)actual.Element("TOTAL"));
         }
 
         [Fact]

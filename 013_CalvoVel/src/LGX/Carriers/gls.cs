@@ -312,8 +312,8 @@ namespace LGX.Carriers
                     }
 
                     Log.LogDebug($"Request({logMsg}):\n{json}");
-                    // A key is stored only after a successful CPS reply. After an error or a
-                    // missing CPS service, the same key is requested again.
+                    // A key is stored only after a successful reply with the requested service.
+                    // After an error or a missing service, the same key is requested again.
                     if (rateResponses.ContainsKey(logMsg))
                     {
                         // Don't send another request, let's just use what we have already.
@@ -383,9 +383,9 @@ namespace LGX.Carriers
                         else
                         {
                             JToken des = null;
-                            des = ((JArray)rs["DeliveryServiceTypes"]).Where(X => X["ServiceCode"].ToString().Equals("CPS")).FirstOrDefault();
-                            // When the reply has no CPS service, this package adds nothing to the
-                            // result and the next package is tried.
+                            des = ((JArray)rs["DeliveryServiceTypes"]).Where(X => X["ServiceCode"].ToString().Equals(tran.Service.CarrierServiceId)).FirstOrDefault();
+                            // When the reply lacks the requested service, this package adds nothing
+                            // to the result and the next package is tried.
                             if (des == null) continue;
 
                             Log.LogDebug($"Rate info: {des}");
@@ -394,7 +394,7 @@ namespace LGX.Carriers
                         }
                     }
 
-                    // Packages reach the totals only when their key has a cached CPS reply.
+                    // Packages reach the totals only when their key has a cached reply.
                     if (rateResponses.ContainsKey(logMsg))
                     {
                         // QUANTITY must be an integer. A value that is not an integer throws, and
@@ -437,9 +437,9 @@ namespace LGX.Carriers
 
                             packs.Packages.Add(p);
 
-                            // Shipment totals are zeroed only while packageCount is 1. The
+                            // Shipment totals are zeroed once, for the first unit added. The
                             // additions below rely on ActualRate already existing.
-                            if (packageCount == 1)
+                            if (packs.Packages.Count == 1)
                             {
                                 packs.ActualRate = new Charges();
                                 packs.ActualRate.Base =
