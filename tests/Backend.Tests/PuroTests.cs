@@ -65,10 +65,10 @@ namespace Backend.Tests
             Assert.Equal(2, packages.Count);
             Assert.Equal(pin, packages[0].Element("TRACKING_NUMBER").Value);
             Assert.NotEqual(pin, packages[1].Element("TRACKING_NUMBER").Value);
-            var labels = packages[0].Elements("LABEL").Select(Pdf).ToList();
-            Assert.Equal(2, labels.Count);
+            // Each package carries its own label, the one of its piece PIN.
+            var labels = packages.Select(P => Pdf(P.Elements("LABEL").Single())).ToList();
             Assert.StartsWith("%PDF", labels[0]);
-            Assert.Contains("PIN " + packages[1].Element("TRACKING_NUMBER").Value, labels[1]);
+            for (int i = 0; i < packages.Count; i++) Assert.Contains("PIN " + packages[i].Element("TRACKING_NUMBER").Value, labels[i]);
             Assert.Contains("DomesticBillOfLadingThermal", labels[0]);
             // A service's own LABEL_TYPE is the document asked for.
             var request = Request("SHIPREQUEST");

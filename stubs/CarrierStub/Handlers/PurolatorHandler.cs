@@ -193,7 +193,7 @@ namespace CarrierStub
             {
                 string id = V(option, "ID"), value = V(option, "Value");
                 if (id == "DeclaredValue") optionPrices.Add((id, Math.Ceiling(D(value) / 100m) * 2.00m));
-                else if (id == "SpecialHandling" && value == "true") optionPrices.Add((id, OptionPrices[id] * Math.Max(SpecialPieces, 1)));
+                else if (id == "SpecialHandling" && value == "true") { if (optionPrices.All(O => O.ID != id)) optionPrices.Add((id, OptionPrices[id] * Math.Max(SpecialPieces, 1))); }
                 else if (OptionPrices.ContainsKey(id) && value == "true" && OptionPrices[id] > 0) optionPrices.Add((id, OptionPrices[id]));
             }
             var surcharges = new List<(string Type, decimal Amount)> { ("Fuel", Math.Round(basePrice * FuelRate, 2)) };
@@ -305,8 +305,8 @@ namespace CarrierStub
                 string pin = V(criteria, "PIN", "Value");
                 if (!Shipments.TryGetValue(pin, out var shipment)) return Fail("1100705", $"PIN {pin} was not found.");
                 var types = All(criteria, "DocumentTypes", "DocumentType").Select(T => T.Value).ToList();
-                documents.Add(new XElement("Document", new XElement("PIN", new XElement("Value", pin)), new XElement("DocumentDetails",
-                    types.SelectMany(T => shipment.PiecePINs.Select((P, i) => new XElement("DocumentDetail", new XElement("DocumentType", T), new XElement("Description", $"{T} {P}"),
+                documents.AddRange(shipment.PiecePINs.Select((P, i) => new XElement("Document", new XElement("PIN", new XElement("Value", P)), new XElement("DocumentDetails",
+                    types.Select(T => new XElement("DocumentDetail", new XElement("DocumentType", T), new XElement("Description", $"{T} {P}"),
                         new XElement("DocumentStatus", "Completed"), new XElement("URL"), new XElement("Data", Label(shipment, i, T, output))))))));
             }
             return Ok(new XElement("Documents", documents));
