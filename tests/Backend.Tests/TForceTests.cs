@@ -21,9 +21,11 @@ namespace Backend.Tests
             File.WriteAllText(Path.Combine(lgx.Dir, "TFORCE.ini"),
                 "[SHIPPER:S1]\nCOMPANY=Acme Freight\nCONTACT=Dock Office\nPHONE=5135550100\nADDRESS1=1 Main St\nCITY=Cincinnati\nSTATE=OH\nZIP=45202\nCOUNTRY=US\nTEST=Y\n\n" +
                 "[SHIPPER:S2]\nCOMPANY=Other\nADDRESS1=2 Main St\nCITY=Dayton\nSTATE=OH\nZIP=45402\nCOUNTRY=US\nTEST=Y\nTOKEN=OLD\n\n" +
+                "[SHIPPER:S3]\nCOMPANY=Third\nADDRESS1=3 Main St\nCITY=Dayton\nSTATE=OH\nZIP=45402\nCOUNTRY=US\nTEST=Y\nTOKEN=NEW\n\n" +
                 $"[TOKEN]\nAccessToken=tf-test-token\nAccessTokenExpires={DateTime.UtcNow.AddDays(1):yyyy-MM-ddTHH:mm:ssZ}\n\n" +
-                $"[TOKEN:OLD]\nAccessToken=tf-old-token\nAccessTokenExpires={DateTime.UtcNow.AddMinutes(10):yyyy-MM-ddTHH:mm:ssZ}\n");
-            lgx.Stub.Handler<CarrierStub.TForceHandler>().Accept("tf-test-token").Accept("tf-old-token");
+                $"[TOKEN:OLD]\nAccessToken=tf-old-token\nAccessTokenExpires={DateTime.UtcNow.AddMinutes(10):yyyy-MM-ddTHH:mm:ssZ}\n\n" +
+                $"[TOKEN:NEW]\nAccessToken=tf-new-token\nAccessTokenExpires={DateTime.UtcNow.AddMinutes(35):yyyy-MM-ddTHH:mm:ssZ}\n");
+            lgx.Stub.Handler<CarrierStub.TForceHandler>().Accept("tf-test-token").Accept("tf-old-token").Accept("tf-new-token");
             var lgxi = lgx.Service.LGXI;
             engine = new LGX.Carriers.TForce(ref lgxi);
             engine.Settings["Test"]["uri-host"] = lgx.Stub.BaseUrl;
@@ -76,8 +78,10 @@ namespace Backend.Tests
         [Fact]
         public void Token_AnExpiringTokenAsksTheLicenceServiceAndAnswersAnError()
         {
+            // OLD has 10 minutes left (inside the 30) and is renewed; NEW has 35 (outside) and is used.
             var result = engine.Rate(Request("RATEREQUEST", "S2", Pallets));
             Assert.Equal("ERROR", result.Single().Name.LocalName);
+            Assert.Equal("SHIPMENT", engine.Rate(Request("RATEREQUEST", "S3", Pallets)).Single().Name.LocalName);
         }
     }
 }

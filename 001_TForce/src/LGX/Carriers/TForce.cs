@@ -126,7 +126,7 @@ namespace LGX.Carriers
 			// The token stored in the INI is used while it has more than 30 minutes left.
 			token.AccessToken = Ini.Read(CarrierIni, sSection, "AccessToken", null, 32767);
 			DateTime.TryParseExact(Ini.Read(CarrierIni, sSection, "AccessTokenExpires", ""), "yyyy-MM-ddTHH:mm:ssK", new CultureInfo("en-US"), DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out token.AccessTokenExpires);
-			if (!string.IsNullOrEmpty(token.AccessToken) && token.AccessTokenExpires > DateTime.Now.AddMinutes(30))
+			if (!string.IsNullOrEmpty(token.AccessToken) && token.AccessTokenExpires > DateTime.UtcNow.AddMinutes(30))
 			{
 				// still valid
 				Log.LogInfo(string.Format("New AccessToken loaded from \"{0}\"->[{1}].", CarrierIni, sSection), true);
