@@ -76,6 +76,7 @@ namespace TalvaTo
             }
 
             dataGridViewDbf.DataSource = DataTableDbfFile;
+            dataGridViewDbf.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
         }
 
 

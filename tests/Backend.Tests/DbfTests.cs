@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using TalvaTo;
 using Xunit;
 
@@ -91,6 +92,26 @@ namespace Backend.Tests
 
             Assert.Equal(1, reopened.CreateIndex("NAME"));
             Assert.Equal(new[] { "3", "2", "1" }, File.ReadAllLines(Path.Combine(dir, "ORDERS.IDX")));
+        }
+
+        [Fact]
+        public void Edit_ShowsOneGridRowPerRecord()
+        {
+            string file = Orders("WIDGET     12.50T20240105", "BOLT        3.00F20240201");
+            string[] shown = null;
+            EventHandler idle = (s, e) =>
+            {
+                var form = Application.OpenForms.OfType<Form_DbfEdit>().FirstOrDefault();
+                if (form?.dataGridViewDbf.DataSource == null) return;
+                shown = form.dataGridViewDbf.Rows.Cast<DataGridViewRow>().Where(R => !R.IsNewRow)
+                    .Select(R => string.Join("|", R.Cells.Cast<DataGridViewCell>().Select(C => C.Value))).ToArray();
+                form.Close();
+            };
+            Application.Idle += idle;
+            try { Dbf.Edit(file, "Orders"); }
+            finally { Application.Idle -= idle; }
+
+            Assert.Equal(new[] { "1|WIDGET|12.50|T|20240105", "2|BOLT|3.00|F|20240201" }, shown);
         }
     }
 }
