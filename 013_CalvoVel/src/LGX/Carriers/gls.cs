@@ -269,10 +269,8 @@ namespace LGX.Carriers
                 Shipment packs = null;
                 Dictionary<String, JToken> rateResponses = new Dictionary<string, JToken>();
 
-                Int32 packageCount = 0;
                 foreach (XElement pkg in pkgXmls)
                 {
-                    packageCount++;
                     Log.LogDebug($"Pkg:\n{pkg}");
 
                     String logMsg;
@@ -454,10 +452,6 @@ namespace LGX.Carriers
                             packs.ActualRate.Total = packs.ActualRate.Total + p.ActualRate.Total;
 
                             totalWeight += pkgWeight;
-
-                            // From the second unit of a QUANTITY on, packageCount also counts each
-                            // extra unit.
-                            if (i > 1) packageCount++;
                         } // end pkgCount i for loop
                     }
                 }
