@@ -164,7 +164,7 @@ namespace TalvaTo
             for (int i = 1; i <= tFieldCount; i++)
             {
                 string tFieldName = SDE.sx_FieldName(i);
-                tRecord.Fields.Add(new Field(tFieldName, SDE.sx_FieldType(tFieldName), SDE.sx_FieldWidth(tFieldName), SDE.sx_FieldWidth(tFieldName)));
+                tRecord.Fields.Add(new Field(tFieldName, SDE.sx_FieldType(tFieldName), SDE.sx_FieldWidth(tFieldName), SDE.sx_FieldDecimals(tFieldName)));
             }
             return tRecord;
         }

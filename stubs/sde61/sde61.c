@@ -7,7 +7,7 @@
  * Work areas are numbered from 1; sx_Use and sx_CreateExec open a table in a free one and select
  * it, the other functions act on the selected one. Values go in and out as strings, trimmed; a
  * Logical reads T or F and a Date reads and writes as stored (YYYYMMDD). A field name nobody
- * declared reads as "" (type "", width 0) and is not written, and nothing is written at Eof.
+ * declared reads as "" (type "", width and decimals 0) and is not written, and nothing is written at Eof.
  * Each write goes to the file at once. sx_Index writes the record numbers, one a line, in the
  * order of the field the expression names.
  * Strings returned are malloc'ed: the marshaller frees them.
@@ -91,6 +91,13 @@ int sx_FieldWidth(const char *FieldName)
     int f = field(current(), FieldName), width = 0;
     if (f >= 0) DBFGetFieldInfo(current(), f, NULL, &width, NULL);
     return width;
+}
+
+int sx_FieldDecimals(const char *FieldName)
+{
+    int f = field(current(), FieldName), decimals = 0;
+    if (f >= 0) DBFGetFieldInfo(current(), f, NULL, NULL, &decimals);
+    return decimals;
 }
 
 int sx_Eof(void) { return !current() || areas[selected].rec >= DBFGetRecordCount(current()); }
