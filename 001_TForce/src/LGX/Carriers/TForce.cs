@@ -174,7 +174,7 @@ namespace LGX.Carriers
 						// length to a multiple of 4; e.g. a 22-char segment gets (4 - 22 % 4) % 4
 						// = 2 pad chars, a 24-char one gets 0.
 						mod4 = (4 - a.Length % 4) % 4;
-						string j = Encoding.UTF8.GetString(Base64.Decode(a.PadRight(a.Length + mod4, '=')));
+						string j = Encoding.UTF8.GetString(Base64.Decode(a.Replace('-', '+').Replace('_', '/').PadRight(a.Length + mod4, '=')));
 						Log.LogDebug(j);
 						JObject jo = JObject.Parse(j);
 						if (jo.ContainsKey("aud") && jo.ContainsKey("exp"))
@@ -473,9 +473,11 @@ namespace LGX.Carriers
 					}
 					else if (statusCode == HttpStatusCode.Unauthorized)
 					{
-						// Status codes other than OK, BadRequest and Unauthorized add nothing to
-						// the result.
 						xl.Add(CreateXError("Invalid authorization token"));
+					}
+					else
+					{
+						xl.Add(CreateXError(string.Format("{0} rate request failed ({1})", Class, (int)statusCode)));
 					}
 				}
 				catch (Exception ex)
@@ -864,6 +866,10 @@ namespace LGX.Carriers
 					else if (statusCode == HttpStatusCode.Unauthorized)
 					{
 						xl.Add(CreateXError("Invalid authorization token"));
+					}
+					else
+					{
+						xl.Add(CreateXError(string.Format("{0} ship request failed ({1})", Class, (int)statusCode)));
 					}
 				}
 				catch (Exception ex)
