@@ -67,9 +67,10 @@ namespace TForce.Models.Rating
     {
         public string city { get; set; }
         /// <summary>
-        /// The JSON key is exactly this property name, so renaming it changes the key the service
-        /// receives.
+        /// The JSON key is set by the attribute, so the property name does not change the key the
+        /// service receives.
         /// </summary>
+        [JsonProperty(PropertyName = "stateProvinceCode")]
         public string statePronviceCode { get; set; }
         public string postalCode { get; set; }
         public string country { get; set; }
