@@ -67,6 +67,7 @@ using Subro.Controls;
 			foreach(var v in xeSpSvcs.Elements("ssgroup")) {
 				iTmp[2]++;
 				iTmp[3] = 0;
+				if(v.Attribute("id") == null) v.Add(new XAttribute("id",iTmp[2]));
 				sTmp[0] = v.Attribute("id").Value;
 				System.Console.WriteLine("SS Group: " + sTmp[0]);
 				treeView1.Nodes.Add(sTmp[0],v.GetElementValueOrDefault("name",sTmp[0]));
@@ -126,7 +127,7 @@ using Subro.Controls;
 					}
 					dgvServices["special_service",iTmp[1]].Value=v2.Element("name").Value;
 					dr["ss_name"] = v2.Element("name").Value;
-					dr["ss_grp_name"] = v.Element("name").Value;
+					dr["ss_grp_name"] = v.GetElementValueOrDefault("name",sTmp[0]);
 					treeView1.Nodes[sTmp[0]].Nodes.Add(v.Attribute("id").Value,v2.GetElementValueOrDefault("name",v.Attribute("id").Value));
 					tabControl1.TabPages.Add(sTmp[0] + "." + v.Attribute("id").Value);
 
@@ -182,7 +183,7 @@ using Subro.Controls;
 		void dgvServices_CellMouseUp(object sender, DataGridViewCellMouseEventArgs e)
 		{
 			/* End edit only if it is a check box: */
-			if(dgvServices.Columns["enabled"].Index == e.ColumnIndex && dgvServices[e.ColumnIndex,e.RowIndex].GetType() == typeof(DataGridViewCheckBoxCell)) dgvServices.EndEdit();
+			if(dgvServices.Columns["enabled"].Index == e.ColumnIndex && e.RowIndex >= 0 && dgvServices[e.ColumnIndex,e.RowIndex].GetType() == typeof(DataGridViewCheckBoxCell)) dgvServices.EndEdit();
 		}
 
 		void dgvServices_CellValueChanged(object sender, DataGridViewCellEventArgs e)
@@ -226,7 +227,7 @@ using Subro.Controls;
 			Console.WriteLine("{0}",x);
 			/* The parent of the SS will be the SSG branch: */
 			string sID = x.Parent.Attribute("id").Value;
-			string sSSRef = x.Parent.Element("field").Value;
+			string sSSRef = x.GetElementValueOrDefault("field",null);
 			// The current value is the group's "value", else the service's "default", else the
 			// group's "default", else null.
 			string sCurrentValue = x.Parent.GetElementValueOrDefault("value",x.GetElementValueOrDefault("default",x.Parent.GetElementValueOrDefault("default",null)));
@@ -245,10 +246,10 @@ using Subro.Controls;
 				if(v.GetElementValueOrDefault("value",null) == sCurrentValue) bNext = true;
 			}
 			if(xo == null) {
-				// First throws on a service with no option elements.
-				xo = x.Descendants("option").First();
-				sNewValue = xo.GetElementValueOrDefault("value",null);
-				sUpdateCallback = xo.GetElementValueOrDefault("show","");
+				// FirstOrDefault gives null on a service with no option elements.
+				xo = x.Descendants("option").FirstOrDefault();
+				if(xo != null) sNewValue = xo.GetElementValueOrDefault("value",null);
+				if(xo != null) sUpdateCallback = xo.GetElementValueOrDefault("show","");
 				Console.WriteLine(sNewValue);
 			}
 			if(xo == null) {
@@ -257,7 +258,7 @@ using Subro.Controls;
 			Console.WriteLine("New value: \"" + sNewValue + "\" (" + (sNewValue == null).ToString() + ")");
 
 			/* Cycle through the option -> actions subtree: */
-			foreach(var v in xo.XPathSelectElements("./actions/*")) Console.WriteLine(v.Name);
+			if(xo != null) foreach(var v in xo.XPathSelectElements("./actions/*")) Console.WriteLine(v.Name);
 			// The actions run here are those under the ss element itself. The chosen option's
 			// actions are only written to the console above.
 			foreach(var v in x.XPathSelectElements("./actions/*")) {
@@ -415,7 +416,7 @@ using Subro.Controls;
 			Console.WriteLine(Previous.Value.ToString());
 			if(e.ColumnIndex == dgvServices.Columns["enabled"].Index)
 				if(e.RowIndex == Previous.Key)
-					if((bool)e.FormattedValue != Previous.Value)
+					if(e.FormattedValue is bool && (bool)e.FormattedValue != Previous.Value)
 						dgvServices_UpdateRow(e.RowIndex);
 		}
 
@@ -423,7 +424,7 @@ using Subro.Controls;
 		{
 			// This records the row and its checked state when editing starts. CellValidating
 			// reruns dgvServices_UpdateRow only when the same row's state has changed.
-			if(e.ColumnIndex == dgvServices.Columns["enabled"].Index) Previous = new KeyValuePair<int,bool>(e.RowIndex,(bool)dgvServices[e.ColumnIndex,e.RowIndex].Value);
+			if(e.ColumnIndex == dgvServices.Columns["enabled"].Index && dgvServices[e.ColumnIndex,e.RowIndex].Value is bool) Previous = new KeyValuePair<int,bool>(e.RowIndex,(bool)dgvServices[e.ColumnIndex,e.RowIndex].Value);
 		}
 
 		void button1_Click(object sender, EventArgs e)
