@@ -124,13 +124,13 @@ namespace TalvaTo
         /// <param name="Dims">A single dimension (number) or an array of 3 dimensions (double x double x double), doesn't have to be ordered</param>
         public static object GetLength(params object[] Dims)
         {
-            // The element at index 2 is the largest only when exactly three values are passed. One
-            // value throws an index error, and with more than three the element at index 2 is not
-            // the maximum.
+            // The element at index 2, or the last one when fewer are passed, is the largest when at
+            // most three values are passed. One value returns itself, and with more than three the
+            // element at index 2 is not the maximum.
             Dims = SortDims(Dims);
             // Object values are sorted with the default comparer, so they must all be of one
             // comparable type; mixing int and double throws.
-            return Dims[2];
+            return Dims[Math.Min(2, Dims.Length - 1)];
         }
 
         /// <summary>Returns the Longest dimension (Lenght) out of a given array Length x Width x Height</summary>
@@ -140,7 +140,7 @@ namespace TalvaTo
             // The sort works on a copy, so the caller's array keeps its original order. For
             // example 10,12,11 sorts to 10,11,12 and the method returns 12.
             Dims = SortDims(Dims);
-            return Dims[2];
+            return Dims[Math.Min(2, Dims.Length - 1)];
         }
 
         /// <summary>Returns the Longest dimension (Lenght) out of a given array Length x Width x Height</summary>
@@ -148,7 +148,7 @@ namespace TalvaTo
         public static decimal GetLength(params decimal[] Dims)
         {
             Dims = SortDims(Dims);
-            return Dims[2];
+            return Dims[Math.Min(2, Dims.Length - 1)];
         }
 
         /// <summary>Returns the Longest dimension (Lenght) out of a given array Length x Width x Height</summary>
@@ -156,7 +156,7 @@ namespace TalvaTo
         public static short GetLength(params short[] Dims)
         {
             Dims = SortDims(Dims);
-            return Dims[2];
+            return Dims[Math.Min(2, Dims.Length - 1)];
         }
 
         /// <summary>Returns the Longest dimension (Lenght) out of a given array Length x Width x Height</summary>
@@ -164,7 +164,7 @@ namespace TalvaTo
         public static int GetLength(params int[] Dims)
         {
             Dims = SortDims(Dims);
-            return Dims[2];
+            return Dims[Math.Min(2, Dims.Length - 1)];
         }
 
         /// <summary>Returns the Longest dimension (Lenght) out of a given array Length x Width x Height</summary>
@@ -172,7 +172,7 @@ namespace TalvaTo
         public static long GetLength(params long[] Dims)
         {
             Dims = SortDims(Dims);
-            return Dims[2];
+            return Dims[Math.Min(2, Dims.Length - 1)];
         }
 
         /// <summary>Returns the Longest dimension (Lenght) out of a given array Length x Width x Height</summary>
@@ -180,8 +180,9 @@ namespace TalvaTo
         public static string GetLength(string Dims)
         {
             // Returns the original text of the largest part, trimmed of nothing, and ordered by
-            // numeric value rather than as text, so "9x10x2" gives "10".
-            return SortDims(Dims)[2];
+            // numeric value rather than as text, so "9x10x2" gives "10". A single part returns itself.
+            string[] Sorted = SortDims(Dims);
+            return Sorted[Math.Min(2, Sorted.Length - 1)];
         }
 
         /// <summary>Tries to gets the Larges dimension out of string (LxWxH)</summary>
@@ -300,7 +301,7 @@ namespace TalvaTo
         {
             Dims = SortDims(Dims);
             // Index 1 of the ascending sort is the middle value: 12x10x11 gives 11.
-            return Dims[1];
+            return Dims[Math.Min(1, Dims.Length - 1)];
         }
 
         /// <summary>Returns the Second Longest dimension (Width) out of a given array Length x Width x Height</summary>
@@ -308,7 +309,7 @@ namespace TalvaTo
         public static decimal GetWidth(params decimal[] Dims)
         {
             Dims = SortDims(Dims);
-            return Dims[1];
+            return Dims[Math.Min(1, Dims.Length - 1)];
         }
 
         /// <summary>Returns the Second Longest dimension (Width) out of a given array Length x Width x Height</summary>
@@ -316,7 +317,7 @@ namespace TalvaTo
         public static int GetWidth(params int[] Dims)
         {
             Dims = SortDims(Dims);
-            return Dims[1];
+            return Dims[Math.Min(1, Dims.Length - 1)];
         }
 
         /// <summary>Returns the Second Longest dimension (Width) out of a given array Length x Width x Height</summary>
@@ -325,7 +326,8 @@ namespace TalvaTo
         {
             // Like GetLength(string), this throws "Invalid string format" when the text does not
             // parse.
-            return SortDims(Dims)[1];
+            string[] Sorted = SortDims(Dims);
+            return Sorted[Math.Min(1, Sorted.Length - 1)];
         }
 
         /// <summary>Tries to gets the Second Larges dimension (width) out of string (LxWxH)</summary>
