@@ -214,7 +214,7 @@ namespace TalvaTo
                     if (UseBase64)
                         return Convert.ToBase64String(hash);
 
-                    return System.Text.Encoding.Default.GetString(hash);
+                    return BitConverter.ToString(hash).Replace("-", "");
                 }
             }
         }
@@ -226,7 +226,7 @@ namespace TalvaTo
                 if (UseBase64)
                     return Convert.ToBase64String(hash);
 
-                return System.Text.Encoding.Default.GetString(hash);
+                return BitConverter.ToString(hash).Replace("-", "");
             }
         }
 
