@@ -127,7 +127,7 @@ namespace TalvaTo
         public void Close()
         {
             Write("".PadRight(80, '>'), false);
-            SWLogFile.Close();
+            if (SWLogFile != null) SWLogFile.Close();
         }
 
         private void Write(string LogText, Level LoggingLevel = Level.Fatal, bool IncludePrefix = true)
