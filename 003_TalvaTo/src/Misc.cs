@@ -22,8 +22,8 @@ namespace TalvaTo
 
 		/// <summary>
 		/// Adds one AssemblyResolve handler for each embedded resource ending in ".dll", matched
-		/// case-insensitively. Each handler ignores which assembly was requested and loads the
-		/// resource it was registered for. Resource names come from the given assembly, but the
+		/// case-insensitively. Each handler answers only requests whose simple name matches its
+		/// resource and loads it once. Resource names come from the given assembly, but the
 		/// bytes are read from the executing assembly.
 		/// </summary>
 		public static void ResolveEmbeddedDlls(this Assembly assembly)
@@ -31,29 +31,35 @@ namespace TalvaTo
 			foreach (string DllName in assembly.GetManifestResourceNames().Where(X => Path.GetExtension(X).Equals(".dll", StringComparison.CurrentCultureIgnoreCase)))
 			{
 				Console.WriteLine(DllName);
+				Assembly Loaded = null;
 				AppDomain.CurrentDomain.AssemblyResolve += (sender, args) =>
 				{
+					string Wanted = new AssemblyName(args.Name).Name + ".dll";
+					if (!DllName.Equals(Wanted, StringComparison.OrdinalIgnoreCase) && !DllName.EndsWith("." + Wanted, StringComparison.OrdinalIgnoreCase)) return null;
+					if (Loaded != null) return Loaded;
 					Console.WriteLine("Resolving assemby {0}...", DllName);
 					using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(DllName))
 					{
 						byte[] assemblyData = new byte[stream.Length];
 						stream.Read(assemblyData, 0, assemblyData.Length);
 						Console.WriteLine("Done.");
-						return Assembly.Load(assemblyData);
+						Loaded = Assembly.Load(assemblyData);
+						return Loaded;
 					}
 				};
 			}
 		}//end ResolveEmbeddedDlls(Assembly embeddedDll)
 
 		/// <summary>
-		/// The handler ignores the requested name and always returns this resource. It must be
+		/// The handler answers only requests whose simple name matches this resource. It must be
 		/// registered before the runtime first fails to find the assembly.
 		/// </summary>
 		public static void EmbedDll(string DllName)
 		{
 			AppDomain.CurrentDomain.AssemblyResolve += (sender, args) =>
 			{
-				
+				string Wanted = new AssemblyName(args.Name).Name + ".dll";
+				if (!DllName.Equals(Wanted, StringComparison.OrdinalIgnoreCase) && !DllName.EndsWith("." + Wanted, StringComparison.OrdinalIgnoreCase)) return null;
 				using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(DllName))
 				{
 					byte[] assemblyData = new byte[stream.Length];
