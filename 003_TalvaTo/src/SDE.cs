@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 
 namespace TalvaTo
@@ -120,7 +121,12 @@ namespace TalvaTo
         /// sx_FieldName returns given field number with index in the Dfx file in upper case. Field index starts 1 to FieldCount.
         /// </summary>
         [DllImport("C:\\Windows\\SysWOW64\\sde61.dll", EntryPoint = "sx_FieldName", CharSet = CharSet.Ansi)]
-        internal static extern string sx_FieldName(int FieldNum);
+        private static extern IntPtr sx_FieldNamePtr(int FieldNum);
+
+        internal static string sx_FieldName(int FieldNum)
+        {
+            return Marshal.PtrToStringAnsi(sx_FieldNamePtr(FieldNum));
+        }
 
 
         /// <summary>
@@ -131,7 +137,12 @@ namespace TalvaTo
         /// sx_FieldType resturns field data type (C,F,L,D,M,N) of a field name.
         /// </summary>
         [DllImport("C:\\Windows\\SysWOW64\\sde61.dll", EntryPoint = "sx_FieldType", CharSet = CharSet.Ansi)]
-        internal static extern string sx_FieldType(string FieldName);
+        private static extern IntPtr sx_FieldTypePtr(string FieldName);
+
+        internal static string sx_FieldType(string FieldName)
+        {
+            return Marshal.PtrToStringAnsi(sx_FieldTypePtr(FieldName));
+        }
 
 
         /// <summary>
@@ -166,7 +177,12 @@ namespace TalvaTo
         /// initialization parameter function language dialog box. Field is trimmed on the right side.
         /// </summary>
         [DllImport("C:\\Windows\\SysWOW64\\sde61.dll", EntryPoint = "sx_GetVariant", CharSet = CharSet.Ansi)]
-        internal static extern string sx_GetVariant(string FieldName);
+        private static extern IntPtr sx_GetVariantPtr(string FieldName);
+
+        internal static string sx_GetVariant(string FieldName)
+        {
+            return Marshal.PtrToStringAnsi(sx_GetVariantPtr(FieldName));
+        }
 
 
         /// <summary>

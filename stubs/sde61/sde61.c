@@ -10,7 +10,7 @@
  * declared reads as "" (type "", width and decimals 0) and is not written, and nothing is written at Eof.
  * Each write goes to the file at once. sx_Index writes the record numbers, one a line, in the
  * order of the field the expression names.
- * Strings returned are malloc'ed: the marshaller frees them.
+ * Strings returned belong to the library and stay valid until the next call, as in sde61.
  */
 #include <ctype.h>
 #include <shapefil.h>
@@ -31,6 +31,8 @@ static char *upper(char *s)
     for (char *c = s; *c; c++) *c = toupper((unsigned char)*c);
     return s;
 }
+
+static char *owned(const char *s) { static char *last; free(last); return last = strdup(s); }
 
 static DBFHandle current(void) { return selected > 0 && selected <= AREAS ? areas[selected].h : NULL; }
 
@@ -76,14 +78,14 @@ char *sx_FieldName(int FieldNum)
     char name[XBASE_FLDNAME_LEN_READ + 1] = "";
     if (current() && FieldNum >= 1 && FieldNum <= DBFGetFieldCount(current()))
         DBFGetFieldInfo(current(), FieldNum - 1, name, NULL, NULL);
-    return strdup(upper(name));
+    return owned(upper(name));
 }
 
 char *sx_FieldType(const char *FieldName)
 {
     int f = field(current(), FieldName);
     char type[2] = { f < 0 ? 0 : DBFGetNativeFieldType(current(), f), 0 };
-    return strdup(type);
+    return owned(type);
 }
 
 int sx_FieldWidth(const char *FieldName)
@@ -115,11 +117,11 @@ char *sx_GetVariant(const char *FieldName)
 {
     DBFHandle h = current();
     int f = field(h, FieldName);
-    if (f < 0 || sx_Eof()) return strdup("");
+    if (f < 0 || sx_Eof()) return owned("");
     const char *value = DBFReadStringAttribute(h, areas[selected].rec, f);
     if (DBFGetNativeFieldType(h, f) == 'L')
         value = strchr("TtYy", *value) && *value ? "T" : strchr("FfNn", *value) && *value ? "F" : "";
-    return strdup(value ? value : "");
+    return owned(value ? value : "");
 }
 
 void sx_PutVariant(const char *FieldName, const char *Value)
