@@ -83,7 +83,7 @@ namespace TalvaTo
         {
             // SendMessage blocks until the target window handles the message. The result is true
             // only when that window's handler returns a positive value.
-            return (SendMessage(WindowHandle, WM_NCDESTROY, 0, 0) > 0);
+            return (SendMessage(WindowHandle, WM_CLOSE, 0, 0) > 0);
         }
 
         public static bool HideWindow(IntPtr WindowHandle)
