@@ -208,7 +208,7 @@ namespace CalvoVel.Carriers
                 Rslt.Add(new XElement("RATES", RateResult.ToXml()));
                 if (Unmapped != null) Rslt.Add(Unmapped);
             }
-            catch (Exception e) { log.LogDebug(e.ToString(), true); }
+            catch (Exception e) { log.LogError(e.Message, true); log.LogDebug(e.ToString(), true); Rslt.Add(new XElement("ERROR", new XElement("MESSAGE", e.Message))); }
             if (log.GetLevel() >= TalvaTo.Logger.Level.DEBUG)
             {
                 log.LogDebug("Result:", true);

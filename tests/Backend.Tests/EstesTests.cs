@@ -53,7 +53,9 @@ namespace Backend.Tests
         [Fact]
         public void Rate_BadCredentialsGetASoapFaultAndNoRates()
         {
-            Assert.Empty(engine.Rate(Request("S2")));
+            var answers = engine.Rate(Request("S2"));
+            Assert.DoesNotContain(answers, X => X.Name == "RATES");
+            Assert.Equal("Invalid user name or password.", answers.Single(X => X.Name == "ERROR").Element("MESSAGE").Value);
             string log = File.ReadAllText(lgx.Service.LGXI.Config.Element("ESTES").Element("LOG").Value);
             Assert.Contains("Invalid user name or password.", log);
         }
