@@ -25,11 +25,14 @@ namespace TalvaTo
             foreach (var DllName in assembly.GetManifestResourceNames().Where(X => Path.GetExtension(X).Equals(".dll", StringComparison.CurrentCultureIgnoreCase)))
             {
                 Console.WriteLine(DllName);
-                // One handler is added per embedded DLL and each one answers every resolve request
-                // with its own DLL, without checking the requested name; each constructor call
+                // One handler is added per embedded DLL and each one answers only resolve requests
+                // whose name matches its own DLL; each constructor call
                 // adds another set.
                 AppDomain.CurrentDomain.AssemblyResolve += (object sender, ResolveEventArgs args) =>
                 {
+                    var RequestedName = new AssemblyName(args.Name).Name + ".dll";
+                    if (!DllName.Equals(RequestedName, StringComparison.OrdinalIgnoreCase) && !DllName.EndsWith("." + RequestedName, StringComparison.OrdinalIgnoreCase))
+                        return null;
                     Console.WriteLine("Resolving assemby {0}...", DllName);
                     // Reads from the executing assembly, not the one passed in, so resources of
                     // other assemblies are looked up here.
