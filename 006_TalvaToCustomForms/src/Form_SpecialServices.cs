@@ -473,7 +473,12 @@ namespace TalvaTo.CustomForms
                     if (!StringTools.NullOrEmpty(tmp[1].Str))
                     {
                         tmp[1].Str = XPathFillIn(tmp[1].Str, ss);
-                        tmp[0].Xml = Shipment.XPathSelectElement(tmp[1].Str);
+                        tmp[0].Xml = null;
+                        try
+                        {
+                            tmp[0].Xml = Shipment.XPathSelectElement(tmp[1].Str);
+                        }
+                        catch { }
                         if (tmp[0].Xml == null)
                         {
                             Console.WriteLine("No [{0}], skip...", tmp[1].Str);
