@@ -58,9 +58,12 @@ namespace TalvaTo
 
             public static void EmbedDll(string DllName)
             {
-                // The handler ignores args.Name, so it answers every failed resolution with this
-                // same embedded assembly. Each call adds another handler.
+                // The handler answers only resolutions whose assembly name matches this resource;
+                // others are left to other resolvers. Each call adds another handler.
                 AppDomain.CurrentDomain.AssemblyResolve += delegate (object sender, ResolveEventArgs args) {
+                    string ReqName = new AssemblyName(args.Name).Name + ".dll";
+                    if (!(DllName.Equals(ReqName, StringComparison.OrdinalIgnoreCase) || DllName.EndsWith("." + ReqName, StringComparison.OrdinalIgnoreCase)))
+                        return null;
                     using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(DllName)) {
                         var assemblyData = new Byte[stream.Length];
                         stream.Read(assemblyData, 0, assemblyData.Length);
@@ -157,6 +160,9 @@ namespace TalvaTo
             public static void EmbedDll(string DllName = "TalvaTo.PdfSharp.dll")
             {
                 AppDomain.CurrentDomain.AssemblyResolve += delegate (object sender, ResolveEventArgs args) {
+                    string ReqName = new AssemblyName(args.Name).Name + ".dll";
+                    if (!(DllName.Equals(ReqName, StringComparison.OrdinalIgnoreCase) || DllName.EndsWith("." + ReqName, StringComparison.OrdinalIgnoreCase)))
+                        return null;
                     using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(DllName)) {
                         var assemblyData = new Byte[stream.Length];
                         stream.Read(assemblyData, 0, assemblyData.Length);
@@ -462,13 +468,13 @@ namespace TalvaTo
 
                 global::PdfSharp.Pdf.PdfDocument PdfDoc = new global::PdfSharp.Pdf.PdfDocument();
                 global::PdfSharp.Pdf.PdfPage PdfPage = new global::PdfSharp.Pdf.PdfPage(PdfDoc);
-                global::PdfSharp.Drawing.XGraphics PdfGfx = global::PdfSharp.Drawing.XGraphics.FromPdfPage(PdfPage);
                 PdfPage.TrimMargins.All = XUnit.FromInch(0);
                 // Page size in inches is pixels divided by dpi; for example, 1200 px at 300 dpi
                 // gives 4 in. Drawing at 0,0 at the image's natural point size then fills the
                 // page.
                 PdfPage.Width = (XUnit)(XUnit.FromInch(Image.PixelWidth / Image.HorizontalResolution) - (PdfPage.TrimMargins.Left + PdfPage.TrimMargins.Right));
                 PdfPage.Height = (XUnit)(XUnit.FromInch(Image.PixelHeight / Image.VerticalResolution) - (PdfPage.TrimMargins.Top + PdfPage.TrimMargins.Bottom));
+                global::PdfSharp.Drawing.XGraphics PdfGfx = global::PdfSharp.Drawing.XGraphics.FromPdfPage(PdfPage);
                 PdfGfx.DrawImage(Image, 0, 0);
                 PdfDoc.AddPage(PdfPage);
 
@@ -987,7 +993,7 @@ namespace TalvaTo
                         // The external argument template is expanded by Template.Process against
                         // this PDF_ARGS element. Available values are PDFFILE, PRINTER, MIN_PAGE
                         // and MAX_PAGE (only with a page range), and COPIES. The program is
-                        // launched once.
+                        // launched once, or once per copy when it does not support copies.
                         XElement XPrintInfo = new XElement("PDF_ARGS");
                         XPrintInfo.Add(new XElement("PDFFILE", PdfFile));
                         if (PrinterName != null)
@@ -999,6 +1005,7 @@ namespace TalvaTo
                         XPrintInfo.Add(new XElement("COPIES", Copies));
                         Template Tmple = new Template();
                         SInfo.Arguments = Tmple.Process(_extPdfArgsTempl, XPrintInfo);
+                        _extPrCopies = _extSupportsCopies ? (Int16)1 : Copies;
                     }
 
                     // If the viewer executable is absent, nothing is launched and nothing is
@@ -1008,11 +1015,13 @@ namespace TalvaTo
                             TryLog(Logger.WriteLevel.Optional, string.Format("Print command: \"{0}\" {1}", SInfo.FileName, SInfo.Arguments));
 
                             using (System.Diagnostics.Process EXEC = System.Diagnostics.Process.Start(SInfo)) {
-                                // Waits at most 30 seconds per launch before logging the exit
-                                // code.
-                                try { EXEC.WaitForExit(30000); }
+                                // Waits at most 30 seconds per launch; the exit code is logged
+                                // only if the process has exited.
+                                try {
+                                    if (EXEC.WaitForExit(30000))
+                                        TryLog(Logger.WriteLevel.Debug, string.Format("Print result={0}", EXEC.ExitCode));
+                                }
                                 catch { }
-                                TryLog(Logger.WriteLevel.Debug, string.Format("Print result={0}", EXEC.ExitCode));
                             }
                         }
                     }
