@@ -100,6 +100,14 @@ namespace Backend.Tests
             Assert.True(File.Exists(Path.Combine(monitor, "Processed", "ok.xml")));
             Assert.True(File.Exists(Path.Combine(monitor, "Invalid", "bad.xml")));
             Assert.Empty(Directory.GetFiles(monitor));
+
+            // A second invalid file of the same name replaces the first, and the folder is still watched.
+            File.WriteAllText(Path.Combine(monitor, "bad.xml"), "still not xml");
+            File.WriteAllText(Path.Combine(monitor, "next.xml"), "<TEST />");
+            for (int i = 0; i < 100 && !File.Exists(Path.Combine(monitor, "Output", "next.xml")); i++)
+                Thread.Sleep(100);
+            Assert.Equal("RUNNING", XElement.Load(Path.Combine(monitor, "Output", "next.xml")).Value);
+            Assert.Equal("still not xml", File.ReadAllText(Path.Combine(monitor, "Invalid", "bad.xml")));
         }
 
         [Fact]

@@ -20,7 +20,8 @@ namespace CalvoVel
 		public Dictionary<string, Dictionary<string, string>> x
 		{ get => ConfigX; set => ConfigX = value; }
 		TalvaTo.Pdf.PdfSharp pdfSharp = new TalvaTo.Pdf.PdfSharp();
-		private static TalvaTo.TempVars Temp = new TalvaTo.TempVars(10);
+		private static readonly System.Threading.ThreadLocal<TalvaTo.TempVars> TempByThread = new System.Threading.ThreadLocal<TalvaTo.TempVars>(() => new TalvaTo.TempVars(10));
+		private static TalvaTo.TempVars Temp => TempByThread.Value;
 		private static string lgxTempFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "LGX.txt");
 		public LGX(bool AutoInit = true, string CfgIni = null)
 		{
@@ -264,7 +265,9 @@ namespace CalvoVel
 					catch (Exception xcp)
 					{
 						LGXI.LOG.LogError($"Unable to load \"{fi.FullName}\"\n{xcp}");
-						fi.MoveTo(System.IO.Path.Combine(fi.DirectoryName, "Invalid", fi.Name));
+						Temp.Str[1] = System.IO.Path.Combine(fi.DirectoryName, "Invalid", fi.Name);
+						try { System.IO.File.Delete(Temp.Str[1]); fi.MoveTo(Temp.Str[1]); }
+						catch (Exception mxcp) { LGXI.LOG.LogError($"Unable to move \"{fi.FullName}\"\n{mxcp}"); }
 					}
 					if (XdRequest != null)
 					{
@@ -430,7 +433,7 @@ namespace CalvoVel
 						else
 						{
 							LGXI.LOG.LogInfo($"Calling {ss.CarrierID}.{methodName}()");
-							XEResponse.Add(((List<XElement>)mi.Invoke(engine[ss.CarrierID].Instance, new object[] { XERequest })));
+							lock (engine[ss.CarrierID].Instance) XEResponse.Add(((List<XElement>)mi.Invoke(engine[ss.CarrierID].Instance, new object[] { XERequest })));
 							LGXI.LOG.LogInfo("Result: " + XEResponse.Name.LocalName);
 							LGXI.LOG.LogDebug(XEResponse.ToString(), false);
 						}
@@ -852,8 +855,8 @@ namespace CalvoVel
 						}
 					}
 					if (btPrintData == null
-						&& (imageType == DocumentFormat.PDF
-							&& !System.IO.File.Exists(sPrintFromFile)))
+						&& (imageType != DocumentFormat.PDF
+							|| !System.IO.File.Exists(sPrintFromFile)))
 					{
 						XEResponse.Add(CreateXError("Nothing to print"));
 						LGXI.LOG.LogError("Nothing to print");
@@ -997,7 +1000,8 @@ namespace CalvoVel
 							{
 								Temp.Str[1] = xeDocument.GetElementValueOrDefault("PRINT_SIZE", "4X6").ToUpper();
 								LGXI.LOG.LogDebug($"Call PrintImage('{sPrinterName}', [{btPrintData.Length} byte(s)], {sPrintSize}, '{Temp.Str[1]}')...");
-								for (int i = 0; i < Copies; i++) System.Threading.Tasks.Task.Run(() => LGXI.PrintImage(sPrinterName, btPrintData, sPrintSize, Temp.Str[1]));
+								string sImageSize = Temp.Str[1];
+								for (int i = 0; i < Copies; i++) System.Threading.Tasks.Task.Run(() => LGXI.PrintImage(sPrinterName, btPrintData, sPrintSize, sImageSize));
 							}
 							else if (imageType == DocumentFormat.PDF)
 							{
@@ -1019,8 +1023,8 @@ namespace CalvoVel
 										printer.SetPrintMethod(printMethod);
 									else
 									{
-										string exeLoc = TalvaTo.XmlLinq.ReadXPath(XPrintRequest, "//PRINT_SETTINGS/PDFPRINTEXE", TalvaTo.XmlLinq.ReadXPath(LGXI.Config, "//PDFPRINTEXE", @"C:\Program Files (x86)\Foxit Software\Foxit PDF Reader\FoxitPDFReader.exe"));
-										string exeArgs = TalvaTo.XmlLinq.ReadXPath(XPrintRequest, "//PRINT_SETTINGS/PDFPRINTARGS", TalvaTo.XmlLinq.ReadXPath(LGXI.Config, "//PDFPRINTARGS", @"/t ""{{PDFFILE}}"" ""{{PRINTER}}"""));
+										string exeLoc = TalvaTo.XmlLinq.ReadXPath(LGXI.Config, "//PDFPRINTEXE", @"C:\Program Files (x86)\Foxit Software\Foxit PDF Reader\FoxitPDFReader.exe");
+										string exeArgs = TalvaTo.XmlLinq.ReadXPath(LGXI.Config, "//PDFPRINTARGS", @"/t ""{{PDFFILE}}"" ""{{PRINTER}}""");
 										printer.SetPrintMethod(exeLoc, exeArgs, false);
 									}
 									if (sPrintFromFile == null && btPrintData.Length > 0)
