@@ -30,6 +30,8 @@ namespace Zenrivik
 
         private static TempVars Temp = new TempVars();
 
+        private static readonly object TempLock = new object();
+
         public ZenrivikInterface CYREFEN;
 
         private static Dictionary<string, string> Config = null;
@@ -153,6 +155,10 @@ namespace Zenrivik
         private void DirWatchTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             dirWatchTimer.Stop();
+            try
+            {
+            lock (TempLock)
+            {
             FileInfo[] fiRequests = dirWatch.GetFiles("*.xml");
             if (fiRequests.Count() > 0)
             {
@@ -206,7 +212,9 @@ namespace Zenrivik
                     catch (Exception ex)
                     {
                         CYREFEN.LOG.LogError($"Unable to load \"{fiRequest.FullName}\"\n{ex}", true);
-                        fiRequest.MoveTo(Path.Combine(fiRequest.DirectoryName, "Invalid", fiRequest.Name));
+                        Temp.Str[1] = Path.Combine(fiRequest.DirectoryName, "Invalid", fiRequest.Name);
+                        File.Delete(Temp.Str[1]);
+                        fiRequest.MoveTo(Temp.Str[1]);
                     }
 
                     if (XERequest != null)
@@ -219,7 +227,16 @@ namespace Zenrivik
                 }
             }
 
-            dirWatchTimer.Start();
+            }
+            }
+            catch (Exception ex)
+            {
+                CYREFEN.LOG.LogError($"Folder monitor error:\n{ex}", true);
+            }
+            finally
+            {
+                dirWatchTimer.Start();
+            }
         }
 
         public void Listen(object objPort)
@@ -264,6 +281,8 @@ namespace Zenrivik
                 catch (Exception ex)
                 {
                     CYREFEN.LOG.LogError(ex.Message, true);
+                    client?.Close();
+                    continue;
                 }
 
                 XElement XeRequest = null;
@@ -272,7 +291,7 @@ namespace Zenrivik
                 try
                 {
                     XeRequest = XElement.Parse(data);
-                    XeResponse = ProcessRequest(XeRequest);
+                    lock (TempLock) XeResponse = ProcessRequest(XeRequest);
                 }
                 catch
                 {
@@ -872,7 +891,8 @@ namespace Zenrivik
                             {
                                 Temp.Str[1] = XmlLinq.GetElementValueOrDefault(xePrintDoc, "PRINT_SIZE", "4X6").ToUpper();
                                 CYREFEN.LOG.LogDebug($"Call PrintImage('{sPrinterName}', '{btPrintData}', {sPrintSize}, '{Temp.Str[1]}')...", true);
-                                Task.Run(() => CYREFEN.PrintImage(sPrinterName, btPrintData, sPrintSize, Temp.Str[1]));
+                                string sImageSize = Temp.Str[1];
+                                Task.Run(() => CYREFEN.PrintImage(sPrinterName, btPrintData, sPrintSize, sImageSize));
                             }
                             else if (docFormat == DocumentFormat.PDF)
                             {
@@ -884,10 +904,12 @@ namespace Zenrivik
                                     CYREFEN.LOG.LogDebug($"Call PrintPdf('{sPrinterName}', '{sPrintFromFile}', {Temp.Int[1]}, '{(Temp.Str[1] != null ? Temp.Str[1] : "<null>")}')...", true);
                                     Action PrintPdfAction = null;
                                     Task PrintPdfTask = null;
+                                    int iCopies = Temp.Int[1];
+                                    string sPages = Temp.Str[1];
                                     if (sPrintFromFile == null && btPrintData.Length > 0)
-                                        PrintPdfAction = () => Pdf.Print(btPrintData, sPrinterName, Temp.Int[1], Temp.Str[1]);
+                                        PrintPdfAction = () => Pdf.Print(btPrintData, sPrinterName, iCopies, sPages);
                                     else if (File.Exists(sPrintFromFile))
-                                        PrintPdfAction = () => Pdf.Print(sPrintFromFile, sPrinterName, Temp.Int[1], Temp.Str[1]);
+                                        PrintPdfAction = () => Pdf.Print(sPrintFromFile, sPrinterName, iCopies, sPages);
                                     PrintPdfTask = Task.Run(PrintPdfAction);
                                 }
                                 catch (Exception e)
