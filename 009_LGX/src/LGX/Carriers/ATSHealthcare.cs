@@ -482,6 +482,7 @@ namespace LGX.Carriers
       {
         Log.LogError(ex.Message);
         Log.LogDebug(ex.ToString());
+        XRs.Add(new XElement("ERROR", new XElement("MESSAGE", ex.Message)));
       }
 
       Log.LogInfo(string.Format("{0}.Rate() end.", Class));
@@ -846,7 +847,12 @@ namespace LGX.Carriers
           }
         }
       }
-      catch { }
+      catch (Exception ex)
+      {
+        Log.LogError(ex.Message);
+        Log.LogDebug(ex.ToString());
+        XRs.Add(new XElement("ERROR", new XElement("MESSAGE", ex.Message)));
+      }
       Log.LogInfo(string.Format("{0}.Void() end.", Class));
       if ((int)Log.GetLevel() >= 5)
       {
@@ -928,7 +934,12 @@ namespace LGX.Carriers
 
         }
       }
-      catch { }
+      catch (Exception ex)
+      {
+        Log.LogError(ex.Message);
+        Log.LogDebug(ex.ToString());
+        XRs.Add(new XElement("ERROR", new XElement("MESSAGE", ex.Message)));
+      }
       Log.LogInfo(string.Format("{0}.Close() end.", Class));
       if ((int)Log.GetLevel() >= 5)
       {
