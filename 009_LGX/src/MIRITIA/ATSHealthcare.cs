@@ -703,8 +703,8 @@ namespace MIRITIA
         }
         /// <summary>
         /// Voids by MASTER_TRACKING_NUMBER. An empty result list means success, and a non-"000"
-        /// status returns ERROR with the carrier's message and code. Exceptions are swallowed,
-        /// which also returns an empty list.
+        /// status returns ERROR with the carrier's message and code. Exceptions are returned
+        /// as ERROR.
         /// </summary>
         public List<XElement> Void(XElement XRq)
         {
@@ -769,8 +769,11 @@ namespace MIRITIA
                     }
                 };
             }
-            catch
+            catch (Exception ex)
             {
+                XRs.Add(new XElement("ERROR", new XElement("MESSAGE", ex.Message)));
+                log.LogError(ex.Message);
+                log.LogDebug(ex.ToString());
             }
             // =================================
             // Void() complete.
@@ -868,8 +871,11 @@ namespace MIRITIA
                     }
                 };
             }
-            catch
+            catch (Exception ex)
             {
+                XRs.Add(new XElement("ERROR", new XElement("MESSAGE", ex.Message)));
+                log.LogError(ex.Message);
+                log.LogDebug(ex.ToString());
             }
             // =================================
             // Close() complete.
