@@ -14,7 +14,20 @@ namespace Canpar.CanparBusinessService {
     [XmlTypeAttribute(Namespace="http://ws.dto.canshipws.canpar.com/xsd")]
     public partial class GetLabelsAdvancedV2Rs {
         
+        private string errorField;
+        
         private string[] labelsField;
+        
+        /// <remarks/>
+        [XmlElementAttribute(IsNullable=true)]
+        public string error {
+            get {
+                return this.errorField;
+            }
+            set {
+                this.errorField = value;
+            }
+        }
         
         /// <remarks/>
         [XmlElementAttribute("labels", IsNullable=true)]

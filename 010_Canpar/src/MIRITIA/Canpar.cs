@@ -623,10 +623,9 @@ namespace MIRITIA
                                 pkgList.Last().xc = true;
                                 pkgList.Last().xcSpecified = true;
                             }
-                            // "//INSURED_AMOUNT" is evaluated from the document root, so every
-                            // package takes the first INSURED_AMOUNT in the whole request, not its
-                            // own.
-                            if (float.TryParse(XmlLinq.ReadXPath(XEPackage, "//INSURED_AMOUNT", ""), out Temp.Float[1]))
+                            // INSURED_AMOUNT is read from this package element, so each package
+                            // takes its own amount.
+                            if (float.TryParse(XmlLinq.GetElementValueOrDefault(XEPackage, "INSURED_AMOUNT", ""), out Temp.Float[1]))
                                 if (Temp.Float[1] > 0)
                                 {
                                     pkgList.Last().declared_value = Temp.Float[1];
@@ -730,8 +729,10 @@ namespace MIRITIA
                     if (log.GetLevel() >= TalvaTo.Logger.Level.Debug) log.LogDebug(string.Format("Label request:\n{0}", TalvaTo.XML.GetXmlFromObject(LRq)));
                     LRs = (GetLabelsAdvancedV2Rs)client.getLabelsAdvancedV2(LRq);
                     if (log.GetLevel() >= TalvaTo.Logger.Level.Debug) log.LogDebug(string.Format("Label response:\n{0}", TalvaTo.XML.GetXmlFromObject(LRs)));
+                    if (!StringTools.NullOrEmpty(LRs.error)) results.Add(LGXCommon.CreateXError(LRs.error));
 
                     Temp.Int[1] = 0;
+                    if (LRs.labels != null)
                     foreach (String L in LRs.labels)
                     {
                         try
