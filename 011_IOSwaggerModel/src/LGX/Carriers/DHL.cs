@@ -21,7 +21,7 @@ namespace LGX.Carriers
 		public static bool Initialized = false;
 		private static readonly HttpClient httpClient = new HttpClient();
 		/// <summary>
-		/// Scratch slots used by Rate and Ship, shared by every instance and every call.
+		/// Scratch slots. Rate and Ship each declare their own local set per call.
 		/// </summary>
 		private static TalvaTo.TempVars tmp = new TalvaTo.TempVars(10);
 
@@ -93,6 +93,7 @@ namespace LGX.Carriers
 			Log.LogInfo(string.Format("{0}.Rate() start...", this.CarrierClass));
 			Log.LogDebug(XRq.ToString());
 			List<XElement> LXR = new List<XElement>();
+			var tmp = new TalvaTo.TempVars(10);
 
 			LgxCommon.ShipTransactionInfo STI = null;
 			if (!TransactionInit(XRq, ref LXR, ref STI)) return LXR;
@@ -510,6 +511,7 @@ namespace LGX.Carriers
 			Log.LogInfo(string.Format("{0}.Ship() start...", this.CarrierClass));
 			Log.LogDebug(XRq.ToString());
 			List<XElement> LXR = new List<XElement>();
+			var tmp = new TalvaTo.TempVars(10);
 
 			LgxCommon.ShipTransactionInfo STI = null;
 			if (!TransactionInit(XRq, ref LXR, ref STI)) return LXR;
@@ -656,9 +658,9 @@ namespace LGX.Carriers
 				dhlShipRq.OutputImageProperties.PrinterDPI = Int;
 
 				var PT = SLECreateShipmentRequestOutputImageProperties.EncodingFormatEnum.Pdf;
-				// When DHLP does not name a member (matched without case), Enum.TryParse sets PT
-				// to the enum's default value, not to the Pdf assigned above.
-				Enum.TryParse(DHLP, true, out PT);
+				// When DHLP does not name a member (matched without case), PT falls back to
+				// the Pdf assigned above.
+				if (!Enum.TryParse(DHLP, true, out PT)) PT = SLECreateShipmentRequestOutputImageProperties.EncodingFormatEnum.Pdf;
 
 				dhlShipRq.OutputImageProperties.EncodingFormat = PT;				
 				dhlShipRq.OutputImageProperties.AllDocumentsInOneImage = false;
@@ -924,7 +926,7 @@ namespace LGX.Carriers
 							if (LineItem.Quantity.Value < 1) throw new Exception(string.Format("Quantity must be at least 1 (line item {0})", ItemNbr));
 
 							SLECreateShipmentRequestContentExportDeclarationQuantity.UnitOfMeasurementEnum UnitOfMeasurement = SLECreateShipmentRequestContentExportDeclarationQuantity.UnitOfMeasurementEnum.EA;
-							Enum.TryParse<SLECreateShipmentRequestContentExportDeclarationQuantity.UnitOfMeasurementEnum>(TalvaTo.XmlLinq.GetElementValueOrDefault(Itm, "UNIT", "EA"), true, out UnitOfMeasurement);
+							if (!Enum.TryParse<SLECreateShipmentRequestContentExportDeclarationQuantity.UnitOfMeasurementEnum>(TalvaTo.XmlLinq.GetElementValueOrDefault(Itm, "UNIT", "EA"), true, out UnitOfMeasurement)) UnitOfMeasurement = SLECreateShipmentRequestContentExportDeclarationQuantity.UnitOfMeasurementEnum.EA;
 							LineItem.Quantity.UnitOfMeasurement = UnitOfMeasurement;
 
 							decimal UnitPrice = 0;
@@ -956,7 +958,7 @@ namespace LGX.Carriers
 							if (!string.IsNullOrEmpty(DR))
 							{
 								SLECreateShipmentRequestContentExportDeclarationLineItems.ExportReasonTypeEnum ItemERT = SLECreateShipmentRequestContentExportDeclarationLineItems.ExportReasonTypeEnum.Permanent;
-								Enum.TryParse(DR, true, out ItemERT);
+								if (!Enum.TryParse(DR, true, out ItemERT)) ItemERT = SLECreateShipmentRequestContentExportDeclarationLineItems.ExportReasonTypeEnum.Permanent;
 								LineItem.ExportReasonType = ItemERT;
 							}
 
