@@ -154,7 +154,8 @@ namespace IO.Swagger.Model
         if (this.DependencyCondition != null)
           hash = hash * 59 + this.DependencyCondition.GetHashCode();
         if (this.RequiredServiceCodes != null)
-          hash = hash * 59 + this.RequiredServiceCodes.GetHashCode();
+          foreach (var item in this.RequiredServiceCodes)
+            hash = hash * 59 + (item != null ? item.GetHashCode() : 0);
         return hash;
       }
     }
