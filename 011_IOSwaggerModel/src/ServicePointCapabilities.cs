@@ -540,7 +540,7 @@ namespace IO.Swagger.Model
                 if (this.LabelFree != null)
                     hashCode = hashCode * 59 + this.LabelFree.GetHashCode();
                 if (this.PpcList != null)
-                    hashCode = hashCode * 59 + this.PpcList.GetHashCode();
+                    hashCode = hashCode * 59 + this.PpcList.Aggregate(17, (h, s) => h * 31 + (s == null ? 0 : s.GetHashCode()));
                 if (this.Html != null)
                     hashCode = hashCode * 59 + this.Html.GetHashCode();
                 if (this.CapabilityCodes != null)
