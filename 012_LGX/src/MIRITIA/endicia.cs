@@ -500,7 +500,7 @@ namespace MIRITIA
 					// ID.
 					ewsShipRq.PartnerTransactionID = DateTime.Now.ToString();
 					//ShipDate processing
-					ewsShipRq.DateAdvance = (DateTime.Parse(XRq.ReadXPath($"//SHIPMENT//SHIPDATE", DateTime.Today.ToString("MM/dd/yyyy"))) - DateTime.Today).Days;
+					ewsShipRq.DateAdvance = (DateTime.Parse(XRq.ReadXPath($"//SHIPMENT//SHIPDATE", DateTime.Today.ToString("d"))) - DateTime.Today).Days;
 					//Service and option processing
 					ewsShipRq.MailClass = TI.Service.CarrierServiceId;
 					//Shipper and requester processing
@@ -769,6 +769,8 @@ namespace MIRITIA
 									ss.RegisteredMail = "ON";
 									Specified = true;
 								}
+								ewsShipRq.InsuredValue = null;
+								ewsShipRq.Value = 0;
 								if (ss.InsuredMail == "ON")
 								{
 									Double InsValue = double.Parse(Package.GetElementValueOrDefault("VALUE", "0"));
@@ -1083,12 +1085,12 @@ namespace MIRITIA
 									if (Response.Status == 0)
 									{
 										log.LogTrace("Mapping charges...");
-										// The first package creates COMMON with RATES, ZONE and
-										// PACKAGES. Later packages add their TOTAL, BASE and
+										// The first successful package creates COMMON with RATES,
+										// ZONE and PACKAGES. Later packages add their TOTAL, BASE and
 										// SPECIAL amounts to those totals, e.g. 7.50 then 8.25
 										// gives TOTAL 15.75. The zone is taken from the first
-										// package only.
-										if (iPkgNo == 1)
+										// successful package only.
+										if (Shipment.Element("COMMON") == null)
 										{
 											Shipment.Add(new XElement("COMMON"));
 											XElement Actual = new XElement("ACTUAL");
@@ -1097,7 +1099,8 @@ namespace MIRITIA
 											Actual.Add(new XElement("SPECIAL", Response.PostagePrice.Fees.TotalAmount));
 											log.LogTrace($"Rates:\n{Actual}");
 											Shipment.Element("COMMON").Add(new XElement("RATES", Actual));
-											Shipment.Add(new XElement("PACKAGES"));
+											if (Shipment.Element("PACKAGES") == null)
+												Shipment.Add(new XElement("PACKAGES"));
 											Shipment.Element("COMMON").Add(new XElement("ZONE", Response.PostagePrice.Postage.Zone));
 										}
 										else
@@ -1184,8 +1187,9 @@ namespace MIRITIA
 											BuyPostageRq.Add(new XElement("PURCHASE_AMOUNT", Temp.Dec[2]));
 											List<XElement> BuyPostageRs = BuyPostage(BuyPostageRq);
 											Shipment.Add(new XElement("PURCHASE_RESULTS", BuyPostageRs));
-											Shipment.Element("COMMON").Element("POSTAGE_BALANCE").Value
-												 = BuyPostageRs.Where(X => X.Name == "POSTAGE_BALANCE").FirstOrDefault().Value;
+											XElement NewBalance = BuyPostageRs.Where(X => X.Name == "POSTAGE_BALANCE").FirstOrDefault();
+											if (NewBalance != null)
+												Shipment.Element("COMMON").Elements("POSTAGE_BALANCE").Last().Value = NewBalance.Value;
 										}
 									}
 									else
