@@ -232,6 +232,7 @@ namespace CalvoVel.Carriers
                 Console.WriteLine(Temp.Str[0]);
                 Console.WriteLine("{0}", Temp.DateTime[0]);
             }
+            Token = Tkn;
             log.LogInfo($"{ClassName}.RenewToken() done.", true);
             log.LogDebug($"Token {(StringTools.NullOrEmpty(Token) ? "not set" : "set")}", true);
         }
@@ -417,7 +418,7 @@ namespace CalvoVel.Carriers
                             RateResult.Packages.Add(pkg);
 
                             // Add shipment specific rate info
-                            if (pkgIdx == 1)
+                            if (pkgIdx == 1 && i == 1)
                             {
                                 // Default to first package rate info
                                 RateResult.ActualRate = new Rates();
