@@ -137,9 +137,10 @@ namespace Loomis
 
                         _order.sMTI_ScheduledDeliveryDay = ship.deliveryLabelOlddate == null ? "" : ship.deliveryLabelOlddate;
 
-                        // Parsed with the current culture. Null becomes DateTime.MinValue, but an
-                        // empty string throws, and the catch then drops all remaining shipments.
-                        var _scheduledDate = Convert.ToDateTime(mDispatchDate);
+                        // Parsed with the current culture. Null, empty or unreadable text becomes
+                        // DateTime.MinValue.
+                        DateTime _scheduledDate;
+                        DateTime.TryParse(mDispatchDate, out _scheduledDate);
                         // Day 5 of month 3 at 14:30 gives 0305 then the year, 02:30PM, and 05/03/
                         // then the year.
                         _order.sMTI_DispatchDate = _scheduledDate.ToString("MMddyyyy");
@@ -213,9 +214,8 @@ namespace Loomis
                         }
                         else
                         {
-                            // Both window ends count from midnight, not from the scheduled time,
-                            // so this end is always 12:30AM.
-                            _order.sMTI_OptionTimeEnd = _hours.AddHours(0.5).ToString("hh:mmtt");
+                            // This end is half an hour after the scheduled time.
+                            _order.sMTI_OptionTimeEnd = _scheduledDate.AddHours(0.5).ToString("hh:mmtt");
                         }
 
                         // Province "ON" gives "ONZone", and a missing province gives "Zone".
