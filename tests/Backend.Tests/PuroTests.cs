@@ -110,6 +110,8 @@ namespace Backend.Tests
             var result = engine.Ship(Request("SHIPREQUEST", "S2")).Single();
             // .NET says "... status 401: Unauthorized."; Mono leaves the status out of the text.
             Assert.StartsWith("The request failed with HTTP status ", result.Element("MESSAGE").Value);
+            var rate = engine.Rate(Request("RATEREQUEST", "S2")).Single(X => X.Name == "ERROR");
+            Assert.StartsWith("The request failed with HTTP status ", rate.Element("MESSAGE").Value);
         }
     }
 }

@@ -527,6 +527,8 @@ namespace LGX.Carriers
 			{
 				this.Log.LogError(ex.Message, true);
 				this.Log.LogDebug(ex.ToString(), true);
+
+				xml_RESPONSE.Add(LgxCommon.CreateXError(ex.Message));
 			}
 
 			this.Log.LogInfo($"{this.Class}.Rate() end.", true);
@@ -1036,6 +1038,7 @@ namespace LGX.Carriers
 					ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 					ssDOC.Url = this.Settings.BaseURI(TI.ServerEnvironment) + "/EWS/V1/ShippingDocuments/ShippingDocumentsService.asmx";
 					this.Log.LogDebug("URL: " + ssDOC.Url, true);
+					if (this.LGXI.Proxy != null) ssDOC.Proxy = this.LGXI.Proxy;
 					ssDOC.Credentials = GetApiCredentials(TI);
 
 					ssDOC.RequestContextValue = new Purolator.ShippingDocumentsServiceV1_5.RequestContext();
@@ -1090,6 +1093,7 @@ namespace LGX.Carriers
 						{
 							using (var oWC = new System.Net.WebClient())
 							{
+								if (this.LGXI.Proxy != null) oWC.Proxy = this.LGXI.Proxy;
 								this.Log.LogDebug($"Download manifest from {detail.URL}", true);
 								var ManifestFile = oWC.DownloadData(detail.URL);
 								this.Log.LogDebug($"Manifest downloaded ({ManifestFile.Length} bytes).", true);
