@@ -154,8 +154,7 @@ namespace MIRITIA
         /// Quotes one service. With the shipper's PREVALIDATECITYPROVINCE flag set, it first
         /// validates the consignee postal code and may rewrite the consignee's city and province.
         /// It then sends GetFullEstimate and returns INFO, ERROR or one shipment-rate element. All
-        /// failures after setup are only logged, so an exception can leave the result list empty or
-        /// holding only INFO.
+        /// failures after setup are logged and also returned as an ERROR.
         /// </summary>
         public List<XElement> Rate(XElement XRq)
         {
@@ -656,6 +655,7 @@ namespace MIRITIA
             {
                 log.LogError(ex.Message);
                 log.LogDebug(ex.ToString());
+                returnXml.Add(LGXCommon.CreateXError(ex.Message));
             }
 
             log.LogInfo(string.Format("{0}.Rate() end.", ClassName));
@@ -1513,10 +1513,10 @@ namespace MIRITIA
                 {
                     soSource.Add(new KeyValuePair<string, string>("ExpressCheque", "true"));
                     Temp.Str[1] = "ExpressChequeMethodOfPayment";
-                    // The method of payment is read again from COMMON only, so a funds type found
-                    // on a package is not used here. Only "G" maps to MoneyOrder; anything else,
+                    // The method of payment uses the funds type found above, from COMMON or from a
+                    // package. Only "G" maps to MoneyOrder; anything else,
                     // including an empty value, maps to Cheque.
-                    Temp.Str[2] = XSource.ReadXPath("//COMMON/COD/FUNDS_TYPE", " ");
+                    Temp.Str[2] = codPaymentFormat;
                     switch (Temp.Str[2])
                     {
                         case "G":   // Money order
