@@ -88,6 +88,8 @@ namespace Backend.Tests
             string master = engine.Ship(Request("SHIPREQUEST", "U1", "<PACKAGE><WEIGHT>2</WEIGHT></PACKAGE>")).Single().Element("COMMON").Element("MASTER_TRACKING_NUMBER").Value;
             var voided = Request("VOIDREQUEST", "U1", "", $"<MASTER_TRACKING_NUMBER>{master}</MASTER_TRACKING_NUMBER>");
 
+            // A refused token voids nothing and says so.
+            Assert.Equal("Unauthorized", engine.Void(Request("VOIDREQUEST", "U2", "", $"<MASTER_TRACKING_NUMBER>{master}</MASTER_TRACKING_NUMBER>")).Single().Element("MESSAGE").Value);
             Assert.Empty(engine.Void(voided));
             Assert.Equal($"The shipment identification number {master} was not found or is already voided.", engine.Void(voided).Single().Element("MESSAGE").Value);
         }

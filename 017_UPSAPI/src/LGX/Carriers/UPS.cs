@@ -1514,12 +1514,16 @@ namespace LGX.Carriers {
             }
             log.LogDebug($"Response [{Response.StatusCode}]:\n{Response.Content}");
 
-            // Only a 400 is turned into an error here. Any other status, even a non-success one,
-            // leaves XReturn empty.
+            // A 400 is turned into an error with the carrier's message. Any other non-success
+            // status is turned into an error with the status name.
             if (Response.StatusCode == HttpStatusCode.BadRequest)
             {
                 JObject joResponse = JObject.Parse(Response.Content);
                 throw new Exception(joResponse["response"]["errors"][0]["message"].ToString());
+            }
+            if ((int)Response.StatusCode < 200 || (int)Response.StatusCode > 299)
+            {
+                throw new Exception(Response.StatusCode.ToString());
             }
             } catch (Exception e) { XReturn.Add(CreateXError(e.Message)); }
 
