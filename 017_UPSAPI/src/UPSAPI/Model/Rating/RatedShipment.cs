@@ -270,8 +270,8 @@ namespace UPSAPI.Model.Rating
             
             // Equality compares the raw tokens, not the converted lists, so the list properties
             // play no part. Disclaimer and TaxCharges use SequenceEqual, which needs the same
-            // items in the same order. The alert and package tokens are compared with
-            // SequenceEqual over their child tokens, while the itemized token uses JToken.Equals.
+            // items in the same order. The alert token uses JToken.DeepEquals; the package token is compared with
+            // SequenceEqual over their child tokens, while the itemized token uses JToken.DeepEquals.
             return 
                 (
                     this.Disclaimer == input.Disclaimer ||
@@ -293,7 +293,7 @@ namespace UPSAPI.Model.Rating
                     this.RatedShipmentAlertOrAlerts == input.RatedShipmentAlertOrAlerts ||
                     this.RatedShipmentAlertOrAlerts != null &&
                     input.RatedShipmentAlertOrAlerts != null &&
-                    this.RatedShipmentAlertOrAlerts.SequenceEqual(input.RatedShipmentAlertOrAlerts)
+                    JToken.DeepEquals(this.RatedShipmentAlertOrAlerts, input.RatedShipmentAlertOrAlerts)
                 ) && 
                 (
                     this.BillableWeightCalculationMethod == input.BillableWeightCalculationMethod ||
@@ -324,7 +324,7 @@ namespace UPSAPI.Model.Rating
                     this.ItemizedChargeOrCharges == input.ItemizedChargeOrCharges ||
                     this.ItemizedChargeOrCharges != null &&
                     input.ItemizedChargeOrCharges != null &&
-                    this.ItemizedChargeOrCharges.Equals(input.ItemizedChargeOrCharges)
+                    JToken.DeepEquals(this.ItemizedChargeOrCharges, input.ItemizedChargeOrCharges)
                 ) && 
                 (
                     this.FRSShipmentData == input.FRSShipmentData ||
