@@ -566,7 +566,7 @@ namespace LGX
                         tmpElements[3] = LgxCommon.GetCountryISO(Countries, tmpElements[3]);
 
                     // Edge case: If we have US with no state, split it
-                    if ("US;CA;".Contains(tmpElements[3]) && tmpElements[1].Length > 3 && tmpElements[2].Length == 0)
+                    if ("US;CA".Split(';').Contains(tmpElements[3]) && tmpElements[1].Length > 3 && tmpElements[2].Length == 0)
                     {
                         tmpElements[2] = Misc.SplitCityState(tmpElements[1])[1];
                         tmpElements[1] = Misc.SplitCityState(tmpElements[1])[0];
