@@ -42,9 +42,9 @@ namespace LGX
             // one transaction can reach other endpoints.
             rtn += _ti.CarrierEngine.Settings.GetSetting($"{(RequestType == null ? _ti.RequestType.ToString().ToLower() : RequestType.ToLower())}-resource", _ti.ServerEnvironment);
             string regexMatch = @"({{.*?}})";
-            // Placeholders are resolved one at a time, earliest first, until none remain. A
-            // substituted value that itself contains "{{...}}" is expanded on the next pass, so a
-            // setting that refers back to itself loops forever.
+            // Placeholders are resolved one at a time, earliest first, until none remain. TI: and
+            // RQ: values are escaped for the URL, so only a substituted setting that itself
+            // contains "{{...}}" is expanded on the next pass.
             while (Regex.IsMatch(rtn, regexMatch))
             {
                 Match rx = Regex.Match(rtn, regexMatch);
@@ -53,8 +53,8 @@ namespace LGX
                 // "TI:" keys are XPath into the transaction info's own XML, "RQ:" keys are XPath
                 // into the original request, and any other key is a carrier setting for the
                 // current server environment.
-                if (rxKey.StartsWith("TI:", Misc.CaseInsensitive)) rxValue = _ti.ToXml().ReadXPath(rxKey.Substring(3));
-                else if (rxKey.StartsWith("RQ:", Misc.CaseInsensitive)) rxValue = _ti.Transaction.ReadXPath(rxKey.Substring(3));
+                if (rxKey.StartsWith("TI:", Misc.CaseInsensitive)) rxValue = Uri.EscapeDataString(_ti.ToXml().ReadXPath(rxKey.Substring(3)) ?? "");
+                else if (rxKey.StartsWith("RQ:", Misc.CaseInsensitive)) rxValue = Uri.EscapeDataString(_ti.Transaction.ReadXPath(rxKey.Substring(3)) ?? "");
                 else rxValue = _ti.CarrierEngine.Settings.GetSetting(rxKey, _ti.ServerEnvironment);
                 // Replace swaps every occurrence of the same placeholder at once, so a repeated
                 // token is resolved only once.
