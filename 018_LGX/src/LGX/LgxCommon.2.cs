@@ -322,6 +322,7 @@ namespace LGX
             public string GetCarrierPackaging(string IncomingPkgType, string Default = null)
             {
                 string result = null;
+                if (!this.Translations.ContainsKey("packaging")) return Default;
                 //Look for the incoming type to map:
                 var xd = this.Translations["packaging"].FirstOrDefault(t => t.Keys != null && t.Keys.Contains(IncomingPkgType));
                 if (xd != null) result = xd.Translations["carrier-packaging"];
