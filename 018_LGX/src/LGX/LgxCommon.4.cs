@@ -163,7 +163,9 @@ namespace LGX {
 			public XElement LoadCountries(Stream CountryFileStream) {
 				Console.WriteLine("LGX.LoadCountries() start.");
 				XElement XResp = XElement.Load(CountryFileStream);
-				if (File.Exists("COUNTRY_ISO.XML")) {
+				if (XResp != null) {
+					Countries = XResp;
+				} else if (File.Exists("COUNTRY_ISO.XML")) {
 					try {
 						LOG.LogInfo("Loading countries from COUNTRY_ISO.XML.");
 						Countries = XElement.Load("COUNTRY_ISO.XML");
@@ -198,7 +200,7 @@ namespace LGX {
 				}
 				XResp.Add(new XElement("ID", ServiceID));
 				LOG.LogDebug(XResp.ToString());
-				switch (XResp.Element("TYPE").Value) {
+				switch (XResp.Element("TYPE")?.Value) {
 					case "CS":
 						// Order matters: the bare "P" check comes before XP/ZP, but XP does not
 						// start with P, so Purolator is still reached.
@@ -353,11 +355,9 @@ namespace LGX {
 							try {
 								logConfig.LogDebug($"Loading {en}...");
 								loadedlib = $"lormenia.carrier.{en.ToLower()}.dll";
-								// The DLL is first checked relative to the current directory, then
-								// again under the base directory. It must exist in both places,
-								// and any enabled engine that fails aborts the whole configuration
-								// load.
-								if (!File.Exists(loadedlib)) throw new Exception($"{en} library file not found: {loadedlib}");
+								// The DLL is checked under the base directory. Any enabled engine
+								// that fails aborts the whole configuration load.
+								if (!File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, loadedlib))) throw new Exception($"{en} library file not found: {loadedlib}");
 								logConfig.LogDebug($"Dll: {loadedlib}");
 
 								XElement xen = new XElement(en);
