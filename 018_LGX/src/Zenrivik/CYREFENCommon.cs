@@ -207,10 +207,10 @@ namespace Zenrivik
             object fResult = Default;
             try
             {
-                // FirstOrDefault on a struct gives a pair with a null Value when nothing matches,
-                // so a missing name returns null rather than Default. Default is returned only
-                // when the lookup throws, for example when RateList is null.
-                fResult = RateList.Where(X => X.Key.Equals(Name)).FirstOrDefault().Value;
+                // Default is returned when no pair matches Name, or when the lookup throws, for
+                // example when RateList is null.
+                if (RateList.Any(X => X.Key.Equals(Name)))
+                    fResult = RateList.First(X => X.Key.Equals(Name)).Value;
             }
             catch { }
             return fResult;
@@ -324,9 +324,9 @@ namespace Zenrivik
 
             try
             {
-                // This is an unboxing cast, so it succeeds only for a boxed double. Stored ints,
-                // strings or decimals throw, and the result becomes 0.
-                fResult = (double)RateList.GetValue(Name);
+                // The stored value is converted, so ints, decimals and numeric strings are
+                // accepted. Values that cannot be converted throw, and the result becomes 0.
+                fResult = Convert.ToDouble(RateList.GetValue(Name));
             }
             catch { }
 
@@ -585,9 +585,12 @@ namespace Zenrivik
                 }
                 else if (PartyType == ShippingEntityType.Origin)
                 {
-                    // Element returns null rather than throwing when SHIPFROM is absent, so this
-                    // catch is reached only when COMMON itself is missing.
-                    try { src = Shipment.Element("COMMON").Element("SHIPFROM"); }
+                    // When COMMON or SHIPFROM is missing, the catch falls back to the shipper.
+                    try
+                    {
+                        src = Shipment.Element("COMMON").Element("SHIPFROM");
+                        if (src == null) throw new Exception("SHIPFROM not found.");
+                    }
                     catch
                     {
                         packet[0] = Shipment.XPathSelectElement("//SHIPPER").Value;
@@ -857,10 +860,13 @@ namespace Zenrivik
                         break;
                     }
                 }
-                // After the city is removed the first remaining line becomes COMPANY. This throws
-                // when nothing is left, for example when the state and city used up every line.
-                lAddressData.Add(new XElement("COMPANY", lAddress[0]));
-                lAddress.RemoveAt(0);
+                // After the city is removed the first remaining line becomes COMPANY. No COMPANY
+                // is set when nothing is left, for example when the state and city used up every line.
+                if (lAddress.Count() > 0)
+                {
+                    lAddressData.Add(new XElement("COMPANY", lAddress[0]));
+                    lAddress.RemoveAt(0);
+                }
                 if (lAddressData.Find(x => x.Name == "NAME") == null)
                 {
                     // Without an ATTN line, the next line is taken as a contact name only when it
