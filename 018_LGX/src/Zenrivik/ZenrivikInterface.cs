@@ -235,9 +235,9 @@ namespace Zenrivik
 
 			if (SvcPackaging != null)
 			{
-				// SvcPackaging is the element from the shared Packaging tree, so every call
-				// appends another SOURCE_ID and CARRIER to it. Repeated calls accumulate
-				// duplicates there.
+				// SvcPackaging is copied from the shared Packaging tree, so the SOURCE_ID and
+				// CARRIER added below go into a detached copy.
+				SvcPackaging = new XElement(SvcPackaging);
 				SvcPackaging.Add(new XElement("SOURCE_ID", PackageType));
 				SvcPackaging.Add(new XElement("CARRIER", new XElement("ID", Carrier.Element("ID").Value)));
 			}
@@ -809,6 +809,7 @@ namespace Zenrivik
 						PartySource = Shipper;
 					}
 				}
+				else if (PartyType == ShippingParty.Shipper) PartySource = Shipper;
 
 				//List of properties assigned...
 				xeTemplate.Add("COMPANY", "COMPANY");
@@ -1032,11 +1033,12 @@ namespace Zenrivik
 		public XElement LoadCountries(Stream CountryFileStream)
 		{
 			Console.WriteLine("CYREFEN.LoadCountries() start.");
-			// The stream is parsed, so malformed input throws, but the result is not used.
-			// Countries still come from the file or the resource.
+			// The stream is parsed, so malformed input throws, and the result is used as the
+			// country list.
 			XElement InputCountries = XElement.Load(CountryFileStream);
 
-			if (File.Exists("COUNTRY_ISO.XML"))
+			if (InputCountries != null) Countries = InputCountries;
+			else if (File.Exists("COUNTRY_ISO.XML"))
 			{
 				try
 				{
