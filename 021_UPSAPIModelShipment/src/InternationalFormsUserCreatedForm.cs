@@ -104,10 +104,11 @@ namespace UPSAPI.Model.Shipment
             {
                 int hash = 41;
                 
-                // The hash is reference-based, unlike Equals. Equal instances holding distinct
-                // lists usually hash differently.
+                // The hash is built from the IDs in order, matching Equals. Equal instances holding
+                // distinct lists hash the same.
                 if (this.DocumentID != null)
-                    hash = hash * 59 + this.DocumentID.GetHashCode();
+                    foreach (var id in this.DocumentID)
+                        hash = hash * 59 + (id == null ? 0 : id.GetHashCode());
                 
                 return hash;
             }
