@@ -249,7 +249,7 @@ namespace LGX.Carriers
                         // An "error" member in the JSON becomes an exception, which the catch
                         // below turns into a log entry.
                         if(joToken["error"] != null) throw new Exception(joToken["error"].ToString());
-                        t = new Token() {
+                        t = new Token(TokenID) {
                             AccessToken = joToken["access_token"].ToString(),
                             RefreshToken = joToken["refresh_token"].ToString(),
                         };
