@@ -207,7 +207,7 @@ namespace UPSAPI.Model.Shipment
                 (
                     this.ItemizedCharges == other.ItemizedCharges ||
                     this.ItemizedCharges != null &&
-                    this.ItemizedCharges.Equals(other.ItemizedCharges)
+                    JToken.DeepEquals(this.ItemizedCharges, other.ItemizedCharges)
                 ) && 
                 (
                     this.ServiceOptionsCharges == other.ServiceOptionsCharges ||
@@ -249,7 +249,7 @@ namespace UPSAPI.Model.Shipment
                 if (this.TransportationCharges != null)
                     hashCode = hashCode * 59 + this.TransportationCharges.GetHashCode();
                 if (this.ItemizedCharges != null)
-                    hashCode = hashCode * 59 + this.ItemizedCharges.GetHashCode();
+                    hashCode = hashCode * 59 + JToken.EqualityComparer.GetHashCode(this.ItemizedCharges);
                 if (this.ServiceOptionsCharges != null)
                     hashCode = hashCode * 59 + this.ServiceOptionsCharges.GetHashCode();
                 if (this.TaxCharges != null)
