@@ -21,10 +21,10 @@ namespace CalvoVel
 
             try
             {
-                // When Name is absent, FirstOrDefault returns a default pair whose Value is null,
-                // so null is returned rather than Default. Default survives only if the lookup
-                // throws, for example on a null key in the list.
-                r = RateList.Where(X => X.Key.Equals(Name)).FirstOrDefault().Value;                
+                // Default is returned when no pair matches Name, or when the lookup throws, for
+                // example on a null key in the list.
+                if (RateList.Any(X => X.Key.Equals(Name)))
+                    r = RateList.First(X => X.Key.Equals(Name)).Value;
             }
             catch
             {
@@ -96,9 +96,9 @@ namespace CalvoVel
             double r = 0d;
             try
             {
-                // The cast unboxes, so only a boxed double converts; an int, decimal, string or
-                // missing value falls through to 0.
-                r = (double)RateList.GetValue(Name);
+                // The stored value is converted, so ints, decimals and numeric strings are
+                // accepted; a missing or unconvertible value falls through to 0.
+                r = Convert.ToDouble(RateList.GetValue(Name));
             }
             catch
             {
@@ -343,9 +343,9 @@ namespace CalvoVel
                 {
                     try
                     {
-                        // The catch runs only when COMMON is missing; a COMMON without SHIPFROM
-                        // gives null and the exception below.
+                        // When COMMON or SHIPFROM is missing, the catch falls back to the shipper.
                         tmpParty = Shipment.Element("COMMON").Element("SHIPFROM");
+                        if (tmpParty == null) throw new Exception("SHIPFROM not found.");
                     }
                     catch
                     {
@@ -406,10 +406,9 @@ namespace CalvoVel
                     // ISO codes; an unknown name becomes "".
                     if (x[3].Length > 2) x[3] = GetCountryISO(Countries, x[3]);
 
-                    // Substring test on "US;CA;": an empty country also matches, so a blank
-                    // country is split like US or CA. Example: "BOSTON MA" with no state gives
+                    // A US or CA country is split. Example: "BOSTON MA" with no state gives
                     // CITY "BOSTON", STATE "MA".
-                    if ("US;CA;".Contains(x[3]) && x[1].Length > 3 && x[2].Length == 0)
+                    if ("US;CA".Split(';').Contains(x[3]) && x[1].Length > 3 && x[2].Length == 0)
                     {
                         x[2] = TalvaTo.Misc.SplitCityState(x[1])[1];
                         x[1] = TalvaTo.Misc.SplitCityState(x[1])[0];
@@ -631,8 +630,11 @@ namespace CalvoVel
                     }
                 }
                 //  Remaining address list left to right is presumed to be company/name/address1/address2/address3: Add the first element as Company
-                EleList.Add(new XElement("COMPANY", addr[0]));
-                addr.RemoveAt(0);
+                if (addr.Count > 0)
+                {
+                    EleList.Add(new XElement("COMPANY", addr[0]));
+                    addr.RemoveAt(0);
+                }
                 if(EleList.Find(X=>X.Name=="NAME")==null)
                 {
                     // A NAME is taken from the remaining lines only when at least two are left and

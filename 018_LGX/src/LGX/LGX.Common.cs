@@ -507,6 +507,7 @@ namespace LGX
                             XSource = Shipper;
                         }
                     }
+                    else if (PartyType == ShippingParty.Shipper) XSource = Shipper;
 
                     // Map the source-specific XML entry
                     tmpMapping.Add("COMPANY", "COMPANY");

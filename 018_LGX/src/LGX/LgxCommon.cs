@@ -149,8 +149,11 @@ namespace LGX
 				}
 
 				//First line is the company name
-				xaddr.Add(new XElement("COMPANY", addressLines[0]));
-				addressLines.RemoveAt(0);
+				if (addressLines.Count > 0)
+				{
+					xaddr.Add(new XElement("COMPANY", addressLines[0]));
+					addressLines.RemoveAt(0);
+				}
 
 				//If there's still a name line to be mapped, let's add it
 				if (xaddr.Find(x => x.Name == "NAME") == null)

@@ -484,6 +484,7 @@ namespace LGX
 
             if (package != null)
             {
+                package = new XElement(package);
                 package.Add(new XElement("SOURCE_ID", PackageType));
 
                 package.Add(
