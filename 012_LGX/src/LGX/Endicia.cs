@@ -598,9 +598,9 @@ namespace LGX
                             EndiciaRequest.PartnerTransactionID = DateTime.Now.ToString();
                             // DateAdvance is the number of whole days from today to the ship date.
                             // A ship date two days ahead gives 2, and a missing ship date gives 0.
-                            // The default is written as MM/dd/yyyy and read back with
-                            // DateTime.Parse under the current culture.
-                            EndiciaRequest.DateAdvance = (DateTime.Parse(XmlLinq.ReadXPath(XRq, "//SHIPMENT//SHIPDATE", DateTime.Today.ToString("MM/dd/yyyy"))) - DateTime.Today).Days;
+                            // The default is written as the current culture's short date and
+                            // read back with DateTime.Parse under the same culture.
+                            EndiciaRequest.DateAdvance = (DateTime.Parse(XmlLinq.ReadXPath(XRq, "//SHIPMENT//SHIPDATE", DateTime.Today.ToString("d"))) - DateTime.Today).Days;
                             EndiciaRequest.ResponseOptions = new EwsLabelService.ResponseOptions() { PostagePrice = "TRUE" };
                             EndiciaRequest.Machinable = "TRUE";
                             EndiciaRequest.EstimatedDeliveryDate = "TRUE";
