@@ -353,7 +353,8 @@ namespace IO.Swagger.Model
             {
                 int hashCode = 41;
                 if (this.Packages != null)
-                    hashCode = hashCode * 59 + this.Packages.GetHashCode();
+                    foreach (var item in this.Packages)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.IsCustomsDeclarable != null)
                     hashCode = hashCode * 59 + this.IsCustomsDeclarable.GetHashCode();
                 if (this.DeclaredValue != null)

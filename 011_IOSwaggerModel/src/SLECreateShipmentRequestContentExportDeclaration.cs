@@ -473,13 +473,16 @@ namespace IO.Swagger.Model
             {
                 int hashCode = 41;
                 if (this.LineItems != null)
-                    hashCode = hashCode * 59 + this.LineItems.GetHashCode();
+                    foreach (var item in this.LineItems)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.Invoice != null)
                     hashCode = hashCode * 59 + this.Invoice.GetHashCode();
                 if (this.Remarks != null)
-                    hashCode = hashCode * 59 + this.Remarks.GetHashCode();
+                    foreach (var item in this.Remarks)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.AdditionalCharges != null)
-                    hashCode = hashCode * 59 + this.AdditionalCharges.GetHashCode();
+                    foreach (var item in this.AdditionalCharges)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.DestinationPortName != null)
                     hashCode = hashCode * 59 + this.DestinationPortName.GetHashCode();
                 if (this.PlaceOfIncoterm != null)
@@ -493,7 +496,8 @@ namespace IO.Swagger.Model
                 if (this.PackageMarks != null)
                     hashCode = hashCode * 59 + this.PackageMarks.GetHashCode();
                 if (this.DeclarationNotes != null)
-                    hashCode = hashCode * 59 + this.DeclarationNotes.GetHashCode();
+                    foreach (var item in this.DeclarationNotes)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.ExportReference != null)
                     hashCode = hashCode * 59 + this.ExportReference.GetHashCode();
                 if (this.ExportReason != null)
@@ -503,11 +507,13 @@ namespace IO.Swagger.Model
                 if (this.ExportReasonType != null)
                     hashCode = hashCode * 59 + this.ExportReasonType.GetHashCode();
                 if (this.Licenses != null)
-                    hashCode = hashCode * 59 + this.Licenses.GetHashCode();
+                    foreach (var item in this.Licenses)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.ShipmentType != null)
                     hashCode = hashCode * 59 + this.ShipmentType.GetHashCode();
                 if (this.CustomsDocuments != null)
-                    hashCode = hashCode * 59 + this.CustomsDocuments.GetHashCode();
+                    foreach (var item in this.CustomsDocuments)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 return hashCode;
             }
         }

@@ -285,13 +285,16 @@ namespace IO.Swagger.Model
                 if (this.PrinterDPI != null)
                     hashCode = (hashCode * 59) + this.PrinterDPI.GetHashCode();
                 if (this.CustomerBarcodes != null)
-                    hashCode = (hashCode * 59) + this.CustomerBarcodes.GetHashCode();
+                    foreach (var item in this.CustomerBarcodes)
+                        hashCode = (hashCode * 59) + (item == null ? 0 : item.GetHashCode());
                 if (this.CustomerLogos != null)
-                    hashCode = (hashCode * 59) + this.CustomerLogos.GetHashCode();
+                    foreach (var item in this.CustomerLogos)
+                        hashCode = (hashCode * 59) + (item == null ? 0 : item.GetHashCode());
                 if (this.EncodingFormat != null)
                     hashCode = (hashCode * 59) + this.EncodingFormat.GetHashCode();
                 if (this.ImageOptions != null)
-                    hashCode = (hashCode * 59) + this.ImageOptions.GetHashCode();
+                    foreach (var item in this.ImageOptions)
+                        hashCode = (hashCode * 59) + (item == null ? 0 : item.GetHashCode());
                 if (this.SplitTransportAndWaybillDocLabels != null)
                     hashCode = (hashCode * 59) + this.SplitTransportAndWaybillDocLabels.GetHashCode();
                 if (this.AllDocumentsInOneImage != null)

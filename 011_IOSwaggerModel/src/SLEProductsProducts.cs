@@ -279,11 +279,14 @@ namespace IO.Swagger.Model
         if (this.Weight != null)
           hash = hash * 59 + this.Weight.GetHashCode();
         if (this.Breakdown != null)
-          hash = hash * 59 + this.Breakdown.GetHashCode();
+          foreach (var item in this.Breakdown)
+            hash = hash * 59 + (item == null ? 0 : item.GetHashCode());
         if (this.ServiceCodeMutuallyExclusiveGroups != null)
-          hash = hash * 59 + this.ServiceCodeMutuallyExclusiveGroups.GetHashCode();
+          foreach (var item in this.ServiceCodeMutuallyExclusiveGroups)
+            hash = hash * 59 + (item == null ? 0 : item.GetHashCode());
         if (this.ServiceCodeDependencyRuleGroups != null)
-          hash = hash * 59 + this.ServiceCodeDependencyRuleGroups.GetHashCode();
+          foreach (var item in this.ServiceCodeDependencyRuleGroups)
+            hash = hash * 59 + (item == null ? 0 : item.GetHashCode());
         // The nested capability objects contribute their own field-based hashes. Changing one of
         // their fields after this product is used as a key changes its hash.
         if (this.PickupCapabilities != null)

@@ -367,11 +367,11 @@ namespace UPSAPI.Model.Shipment
             {
                 int hash = 41;
                 
-                // List<string>.GetHashCode is reference-based. Two products that are equal through
-                // SequenceEqual can hash differently, so they are not reliable as dictionary or
-                // set keys.
+                // Description is hashed string by string, in order, so two products that are
+                // equal through SequenceEqual hash the same.
                 if (this.Description != null)
-                    hash = hash * 59 + this.Description.GetHashCode();
+                    foreach (var item in this.Description)
+                        hash = hash * 59 + (item == null ? 0 : item.GetHashCode());
                 
                 // The order of these steps matters: each one multiplies the running hash by 59
                 // before adding. Reordering them changes every hash value.

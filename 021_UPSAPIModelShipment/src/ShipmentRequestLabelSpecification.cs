@@ -176,10 +176,11 @@ namespace UPSAPI.Model.Shipment
                     hashCode = hashCode * 59 + this.HTTPUserAgent.GetHashCode();
                 if (this.LabelStockSize != null)
                     hashCode = hashCode * 59 + this.LabelStockSize.GetHashCode();
-                // This uses the list's reference hash while Equals compares contents. Two equal
-                // objects holding separate but matching lists can therefore hash differently.
+                // The list is hashed item by item, as Equals compares it. Two equal objects
+                // holding separate but matching lists therefore hash the same.
                 if (this.Instruction != null)
-                    hashCode = hashCode * 59 + this.Instruction.GetHashCode();
+                    foreach (var item in this.Instruction)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.CharacterSet != null)
                     hashCode = hashCode * 59 + this.CharacterSet.GetHashCode();
                 return hashCode;

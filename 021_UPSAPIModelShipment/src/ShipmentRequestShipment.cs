@@ -733,10 +733,11 @@ namespace UPSAPI.Model.Shipment {
                     hashCode = hashCode * 59 + this.ShipmentRatingOptions.GetHashCode();
                 if (this.MovementReferenceNumber != null)
                     hashCode = hashCode * 59 + this.MovementReferenceNumber.GetHashCode();
-                // For list members this is the list object's own GetHashCode, not a combination of
-                // its items.
+                // List members are hashed item by item, in order, as Equals compares them, not
+                // through the list object's own GetHashCode.
                 if (this.ReferenceNumber != null)
-                    hashCode = hashCode * 59 + this.ReferenceNumber.GetHashCode();
+                    foreach (var item in this.ReferenceNumber)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.Service != null)
                     hashCode = hashCode * 59 + this.Service.GetHashCode();
                 if (this.InvoiceLineTotal != null)
@@ -760,7 +761,8 @@ namespace UPSAPI.Model.Shipment {
                 if (this.IrregularIndicator != null)
                     hashCode = hashCode * 59 + this.IrregularIndicator.GetHashCode();
                 if (this.ShipmentIndicationType != null)
-                    hashCode = hashCode * 59 + this.ShipmentIndicationType.GetHashCode();
+                    foreach (var item in this.ShipmentIndicationType)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.MIDualReturnShipmentKey != null)
                     hashCode = hashCode * 59 + this.MIDualReturnShipmentKey.GetHashCode();
                 if (this.MIDualReturnShipmentIndicator != null)
@@ -781,10 +783,10 @@ namespace UPSAPI.Model.Shipment {
                     hashCode = hashCode * 59 + this.MasterCartonIndicator.GetHashCode();
                 if (this.ShipmentDate != null)
                     hashCode = hashCode * 59 + this.ShipmentDate.GetHashCode();
-                // Package is hashed the same way as the other lists, through the list object's
-                // GetHashCode.
+                // Package is hashed the same way as the other lists, item by item.
                 if (this.Package != null)
-                    hashCode = hashCode * 59 + this.Package.GetHashCode();
+                    foreach (var item in this.Package)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 // Because members are folded in a fixed order, reordering the checks above changes
                 // every hash value produced.
                 return hashCode;

@@ -131,8 +131,8 @@ namespace UPSAPI.Model.Shipment
                 return false;
 
             // Each member matches when both are null or the same reference, or when Equals on this
-            // side returns true. Alert is compared as a JToken, so this follows the JToken's own
-            // Equals rather than comparing the parsed alert lists.
+            // side returns true. Alert is compared as a JToken by content, with JToken.DeepEquals,
+            // rather than by comparing the parsed alert lists.
             return 
                 (
                     this.ResponseStatus == input.ResponseStatus ||
@@ -142,7 +142,7 @@ namespace UPSAPI.Model.Shipment
                 (
                     this.Alert == input.Alert ||
                     (this.Alert != null &&
-                    this.Alert.Equals(input.Alert))
+                    JToken.DeepEquals(this.Alert, input.Alert))
                 ) && 
                 (
                     this.TransactionReference == input.TransactionReference ||
@@ -165,7 +165,7 @@ namespace UPSAPI.Model.Shipment
                 if (this.ResponseStatus != null)
                     hashCode = hashCode * 59 + this.ResponseStatus.GetHashCode();
                 if (this.Alert != null)
-                    hashCode = hashCode * 59 + this.Alert.GetHashCode();
+                    hashCode = hashCode * 59 + JToken.EqualityComparer.GetHashCode(this.Alert);
                 if (this.TransactionReference != null)
                     hashCode = hashCode * 59 + this.TransactionReference.GetHashCode();
                 return hashCode;

@@ -302,7 +302,7 @@ namespace UPSAPI.Model.Shipment
                 return false;
 
             // Member-by-member comparison in which null equals null. String members use ordinal
-            // string equality, and PackageResults uses the JToken's Equals.
+            // string equality, and PackageResults is compared by content with JToken.DeepEquals.
             return 
                 (
                     this.Disclaimer == input.Disclaimer ||
@@ -357,7 +357,7 @@ namespace UPSAPI.Model.Shipment
                 (
                     this.PackageResults == input.PackageResults ||
                     (this.PackageResults != null &&
-                    this.PackageResults.Equals(input.PackageResults))
+                    JToken.DeepEquals(this.PackageResults, input.PackageResults))
                 ) && 
                 (
                     this.ControlLogReceipt == input.ControlLogReceipt ||
@@ -449,7 +449,7 @@ namespace UPSAPI.Model.Shipment
                 if (this.BarCodeImage != null)
                     hashCode = hashCode * 59 + this.BarCodeImage.GetHashCode();
                 if (this.PackageResults != null)
-                    hashCode = hashCode * 59 + this.PackageResults.GetHashCode();
+                    hashCode = hashCode * 59 + JToken.EqualityComparer.GetHashCode(this.PackageResults);
                 if (this.ControlLogReceipt != null)
                     hashCode = hashCode * 59 + this.ControlLogReceipt.GetHashCode();
                 if (this.Form != null)

@@ -276,7 +276,7 @@ namespace UPSAPI.Model.Shipment
                 (
                     this.ItemizedCharges == other.ItemizedCharges ||
                     this.ItemizedCharges != null &&
-                    this.ItemizedCharges.Equals(other.ItemizedCharges)
+                    JToken.DeepEquals(this.ItemizedCharges, other.ItemizedCharges)
                 ) && 
                 (
                     this.NegotiatedCharges == other.NegotiatedCharges ||
@@ -320,7 +320,7 @@ namespace UPSAPI.Model.Shipment
                 if (this.Form != null)
                     hashCode = hashCode * 59 + this.Form.GetHashCode();
                 if (this.ItemizedCharges != null)
-                    hashCode = hashCode * 59 + this.ItemizedCharges.GetHashCode();
+                    hashCode = hashCode * 59 + JToken.EqualityComparer.GetHashCode(this.ItemizedCharges);
                 if (this.NegotiatedCharges != null)
                     hashCode = hashCode * 59 + this.NegotiatedCharges.GetHashCode();
                 return hashCode;

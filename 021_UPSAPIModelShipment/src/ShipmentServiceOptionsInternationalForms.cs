@@ -629,15 +629,16 @@ namespace UPSAPI.Model.Shipment
             // around instead of throwing, because unchecked is set.
             unchecked // Overflow is fine, just wrap
             {
-                // Worked number: with only FormType set, the hash is 41 * 59 +
-                // FormType.GetHashCode(), which is 2419 plus the list's hash. Null members are
-                // skipped and leave the running value unchanged.
+                // Worked number: with only FormType set, holding one string whose hash is h, the
+                // hash is 41 * 59 + h = 2419 + h. Null members are skipped and leave the running
+                // value unchanged.
                 int hash = 41;
-                // List hashes come from the list instance, not from its items. Two objects that
-                // Equals reports as equal can therefore hash differently when their lists are
-                // separate but equal instances, so hashed collections may fail to match them.
+                // Lists are hashed item by item, in order, as Equals compares them. Two objects
+                // that Equals reports as equal therefore hash the same even when their lists are
+                // separate instances.
                 if (this.FormType != null)
-                    hash = hash * 59 + this.FormType.GetHashCode();
+                    foreach (var item in this.FormType)
+                        hash = hash * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.UserCreatedForm != null)
                     hash = hash * 59 + this.UserCreatedForm.GetHashCode();
                 if (this.UPSPremiumCareForm != null)
@@ -653,7 +654,8 @@ namespace UPSAPI.Model.Shipment
                 if (this.Contacts != null)
                     hash = hash * 59 + this.Contacts.GetHashCode();
                 if (this.Product != null)
-                    hash = hash * 59 + this.Product.GetHashCode();
+                    foreach (var item in this.Product)
+                        hash = hash * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.InvoiceNumber != null)
                     hash = hash * 59 + this.InvoiceNumber.GetHashCode();
                 if (this.InvoiceDate != null)

@@ -522,9 +522,10 @@ namespace UPSAPI.Model.Shipment
                     hashCode = hashCode * 59 + this.DeliverToAddresseeOnlyIndicator.GetHashCode();
                 if (this.DirectDeliveryOnlyIndicator != null)
                     hashCode = hashCode * 59 + this.DirectDeliveryOnlyIndicator.GetHashCode();
-                // The list's own GetHashCode is used here, not a hash built from its items.
+                // Lists are hashed item by item, as Equals compares them with SequenceEqual.
                 if (this.Notification != null)
-                    hashCode = hashCode * 59 + this.Notification.GetHashCode();
+                    foreach (var item in this.Notification)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.LabelDelivery != null)
                     hashCode = hashCode * 59 + this.LabelDelivery.GetHashCode();
                 if (this.InternationalForms != null)
@@ -542,7 +543,8 @@ namespace UPSAPI.Model.Shipment
                 if (this.UPScarbonneutralIndicator != null)
                     hashCode = hashCode * 59 + this.UPScarbonneutralIndicator.GetHashCode();
                 if (this.PreAlertNotification != null)
-                    hashCode = hashCode * 59 + this.PreAlertNotification.GetHashCode();
+                    foreach (var item in this.PreAlertNotification)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.ExchangeForwardIndicator != null)
                     hashCode = hashCode * 59 + this.ExchangeForwardIndicator.GetHashCode();
                 if (this.HoldForPickupIndicator != null)

@@ -167,15 +167,17 @@ namespace UPSAPI.Model.Rating
             // Wrapping on overflow is intended.
             unchecked // Overflow is fine, just wrap
             {
-                // List hashes are reference based, so equal alert lists in separate instances can
-                // hash differently.
+                // Lists are hashed item by item, matching Equals, so equal alert lists in separate
+                // instances hash the same.
                 int hashCode = 41;
                 if (this.ResponseStatus != null)
                     hashCode = hashCode * 59 + this.ResponseStatus.GetHashCode();
                 if (this.Alert != null)
-                    hashCode = hashCode * 59 + this.Alert.GetHashCode();
+                    foreach (var item in this.Alert)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.AlertDetail != null)
-                    hashCode = hashCode * 59 + this.AlertDetail.GetHashCode();
+                    foreach (var item in this.AlertDetail)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.TransactionReference != null)
                     hashCode = hashCode * 59 + this.TransactionReference.GetHashCode();
                 return hashCode;

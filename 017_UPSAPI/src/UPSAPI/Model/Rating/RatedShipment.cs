@@ -270,8 +270,8 @@ namespace UPSAPI.Model.Rating
             
             // Equality compares the raw tokens, not the converted lists, so the list properties
             // play no part. Disclaimer and TaxCharges use SequenceEqual, which needs the same
-            // items in the same order. The alert token uses JToken.DeepEquals; the package token is compared with
-            // SequenceEqual over their child tokens, while the itemized token uses JToken.DeepEquals.
+            // items in the same order. The alert, itemized and package tokens are compared by
+            // content with JToken.DeepEquals.
             return 
                 (
                     this.Disclaimer == input.Disclaimer ||
@@ -361,7 +361,7 @@ namespace UPSAPI.Model.Rating
                     this.RatedPackageOrPackages == input.RatedPackageOrPackages ||
                     this.RatedPackageOrPackages != null &&
                     input.RatedPackageOrPackages != null &&
-                    this.RatedPackageOrPackages.SequenceEqual(input.RatedPackageOrPackages)
+                    JToken.DeepEquals(this.RatedPackageOrPackages, input.RatedPackageOrPackages)
                 ) && 
                 (
                     this.TimeInTransit == input.TimeInTransit ||
@@ -389,17 +389,18 @@ namespace UPSAPI.Model.Rating
             // Overflow wraps by design across the twenty folds.
             unchecked // Overflow is fine, just wrap
             {
-                // Lists and tokens contribute their own GetHashCode, which is reference based for
-                // List, so two equal shipments with separate list instances can hash differently.
+                // Lists are hashed item by item and tokens by content, matching Equals, so two
+                // equal shipments with separate list or token instances hash the same.
                 int hashCode = 41;
                 if (this.Disclaimer != null)
-                    hashCode = hashCode * 59 + this.Disclaimer.GetHashCode();
+                    foreach (var item in this.Disclaimer)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.Service != null)
                     hashCode = hashCode * 59 + this.Service.GetHashCode();
                 if (this.RateChart != null)
                     hashCode = hashCode * 59 + this.RateChart.GetHashCode();
                 if (this.RatedShipmentAlertOrAlerts != null)
-                    hashCode = hashCode * 59 + this.RatedShipmentAlertOrAlerts.GetHashCode();
+                    hashCode = hashCode * 59 + JToken.EqualityComparer.GetHashCode(this.RatedShipmentAlertOrAlerts);
                 if (this.BillableWeightCalculationMethod != null)
                     hashCode = hashCode * 59 + this.BillableWeightCalculationMethod.GetHashCode();
                 if (this.RatingMethod != null)
@@ -411,13 +412,14 @@ namespace UPSAPI.Model.Rating
                 if (this.BaseServiceCharge != null)
                     hashCode = hashCode * 59 + this.BaseServiceCharge.GetHashCode();
                 if (this.ItemizedChargeOrCharges != null)
-                    hashCode = hashCode * 59 + this.ItemizedChargeOrCharges.GetHashCode();
+                    hashCode = hashCode * 59 + JToken.EqualityComparer.GetHashCode(this.ItemizedChargeOrCharges);
                 if (this.FRSShipmentData != null)
                     hashCode = hashCode * 59 + this.FRSShipmentData.GetHashCode();
                 if (this.ServiceOptionsCharges != null)
                     hashCode = hashCode * 59 + this.ServiceOptionsCharges.GetHashCode();
                 if (this.TaxCharges != null)
-                    hashCode = hashCode * 59 + this.TaxCharges.GetHashCode();
+                    foreach (var item in this.TaxCharges)
+                        hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
                 if (this.TotalCharges != null)
                     hashCode = hashCode * 59 + this.TotalCharges.GetHashCode();
                 if (this.TotalChargesWithTaxes != null)
@@ -425,7 +427,7 @@ namespace UPSAPI.Model.Rating
                 if (this.NegotiatedRateCharges != null)
                     hashCode = hashCode * 59 + this.NegotiatedRateCharges.GetHashCode();
                 if (this.RatedPackageOrPackages != null)
-                    hashCode = hashCode * 59 + this.RatedPackageOrPackages.GetHashCode();
+                    hashCode = hashCode * 59 + JToken.EqualityComparer.GetHashCode(this.RatedPackageOrPackages);
                 if (this.TimeInTransit != null)
                     hashCode = hashCode * 59 + this.TimeInTransit.GetHashCode();
                 if (this.ScheduledDeliveryDate != null)
