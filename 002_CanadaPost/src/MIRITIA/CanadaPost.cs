@@ -211,6 +211,7 @@ namespace MIRITIA
 				if (XPkg != null)
 				{
 					log.LogDebug("Setting package info...", true);
+					foreach (var O in RqOptions) if (O.optioncode == "COV") O.optionamount = decimal.Parse(XPkg.ReadXElement("INSURED_AMOUNT", "0"));
 					log.LogDebug(XPkg.ToString(), false);
 					decimal d = decimal.Parse(XPkg.ReadXElement("WEIGHT", "0"));
 					if (LGX.Config.Element(CarrierID).TryGetElementValue("CONVERT_TO_KG", "Y").ToUpper().StartsWith("Y"))
@@ -616,6 +617,7 @@ namespace MIRITIA
 					if (XPkg != null)
 					{
 						log.LogDebug("Setting package info...", true);
+						foreach (var O in RqOptions) if (O.optioncode == "COV") O.optionamount = decimal.Parse(XPkg.ReadXElement("INSURED_AMOUNT", "0"));
 						log.LogDebug(XPkg.ToString(), false);
 						decimal d = decimal.Parse(XPkg.ReadXElement("WEIGHT", "0"));
 						if (LGX.Config.Element(CarrierID).TryGetElementValue("CONVERT_TO_KG", "Y").ToUpper().StartsWith("Y"))
