@@ -1,7 +1,7 @@
 /*
  * Stand-in for the third-party sde61 DBF engine (C:\Windows\SysWOW64\sde61.dll), which no registry
- * serves. It holds only the functions that 003_TalvaTo/src/Dbf.cs calls, with the signatures of
- * 003_TalvaTo/src/SDE.cs, and hands the .dbf format on to shapelib's DBF functions (libshp).
+ * serves. It holds only the functions that TalvaTo/src/Dbf.cs calls, with the signatures of
+ * TalvaTo/src/SDE.cs, and hands the .dbf format on to shapelib's DBF functions (libshp).
  * TalvaTo.dll.config maps the DLL's Windows path onto this library (libsde61.so) for Mono.
  *
  * Work areas are numbered from 1; sx_Use and sx_CreateExec open a table in a free one and select
