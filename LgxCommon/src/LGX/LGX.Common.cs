@@ -18,7 +18,7 @@ namespace LGX
             [Obsolete("Use CarrierEngine.CreateTransactionInfo instead.")]
             public ShipTransactionInfo InitializeTransactionInfo(XElement Request, params object[] IncludeParameters)
             {
-                if ((int)LOG.GetLevel() < 5)
+                if (LOG.GetLevel() < Logger.Level.Debug)
                     LOG.LogInfo($"{this.GetType()}.InitializeTransactionInfo({"<REQUEST>"}, {"<PARAMS>"}) start...");
                 else
                     LOG.LogDebug($"{this.GetType()}.InitializeTransactionInfo({"<REQUEST>"}, {"<PARAMS>"}) start:\n{Request}");
@@ -168,9 +168,9 @@ namespace LGX
             /// <returns></returns>
             public LgxCommon.ShippingParty CreateShippingParty(ShippingEntityType PartyType, XElement XRequest, ShippingService Service, bool AllowNullResponse = false)
             {
-                // Below log level 5 only a short line is written. At higher levels the full
+                // Below the Debug log level only a short line is written. At higher levels the full
                 // request and service XML are dumped.
-                if ((int)LOG.GetLevel() < 5)
+                if (LOG.GetLevel() < Logger.Level.Debug)
                     LOG.LogInfo($"{this.GetType()}.CreateShippingParty({PartyType}, {"<REQUEST>"}, {"<SERVICE>"}, {AllowNullResponse}) start...");
                 else
                     LOG.LogDebug($"{this.GetType()}.CreateShippingParty({PartyType}, {"<REQUEST>"}, {"<SERVICE>"}, {AllowNullResponse}) start:\n{XRequest}\n{(Service is null ? "<NULL>" : Service.Xml.ToString())}");
@@ -408,7 +408,7 @@ namespace LGX
                     }
                 }
 
-                if ((int)LOG.GetLevel() < 5)
+                if (LOG.GetLevel() < Logger.Level.Debug)
                     LOG.LogInfo($"{this.GetType()}.CreateShippingParty({PartyType}, {"<REQUEST>"}, {"<SERVICE>"}, {AllowNullResponse}) done.");
                 else
                     LOG.LogDebug($"{this.GetType()}.CreateShippingParty({PartyType}, {"<REQUEST>"}, {"<SERVICE>"}, {AllowNullResponse}) done:\n{(r is null ? "{null}" : r.Xml.ToString())}");
