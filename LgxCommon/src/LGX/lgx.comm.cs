@@ -15,8 +15,7 @@ namespace LGX
         public enum RequestSourceType { Default, Clippership, Proship, Flagship, Api, Web };
         public enum RunningMode { Unspecified, Service, Application, ProshipILS, ProshipPSST, ProshipScriptedEngine, Default = Unspecified, Sis = ProshipILS, Proship = ProshipScriptedEngine };
         // ServerEnvironment and DocumentPrinterType names are written out and read back (settings
-        // names, file names, XML), so each value keeps one name: code spelling them otherwise is
-        // mended to these names.
+        // names, file names, XML), so each value keeps one name and has no alias.
         public enum ServerEnvironment { Test, Production };
         public enum DocumentFormat { Unspecified, PDF, ZPL, EPL, DPL, PNG, GIF, JPG, EZPL, SPL, None = Unspecified, Png = PNG };
         public enum DocumentPrinterType { ThermalLabel, PlainPaper };
