@@ -710,15 +710,14 @@ namespace CalvoVel
 
         private static List<string> RemoveEmptyStrings(this List<string> StringList)
         {
-            var s = StringList;
             // Trims every entry and removes empty ones in place, going backward so that removals
             // do not move entries not yet visited. The list passed in is the one returned.
-            for (int i = s.Count() - 1; i >= 0; i--)
+            for (int i = StringList.Count() - 1; i >= 0; i--)
             {
-                s[i] = s[i].Trim();
-                if (s[i].Length == 0) s.RemoveAt(i);
+                StringList[i] = StringList[i].Trim();
+                if (StringList[i].Length == 0) StringList.RemoveAt(i);
             }
-            return s;
+            return StringList;
         }
 
         public class Shipper

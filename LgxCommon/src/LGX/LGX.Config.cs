@@ -25,8 +25,7 @@ namespace LGX
     {
         public static ShippingService GetSS(this List<CarrierInfo> Carriers, string TranslateKey)
         {
-            ShippingService rtn = null;
-            return rtn;
+            return null;
         }
 
         public static string GetString(this KeyValuePair<string, Shipper> _shipper, string Setting)
@@ -74,8 +73,7 @@ namespace LGX
             // The proxy host and port are logged for the base URL, because the proxy can choose to
             // bypass some hosts.
             TI.CarrierEngine.Log.LogDebug($"URI: {restClientOptions.BaseUrl}{(restClientOptions.Proxy != null ? $" {{proxy:{{{restClientOptions.Proxy.GetProxy(restClientOptions.BaseUrl).Host}:{restClientOptions.Proxy.GetProxy(restClientOptions.BaseUrl).Port}}}" : "")}");
-            RestClient rest = new RestClient(restClientOptions);
-            return rest;
+            return new RestClient(restClientOptions);
         }
 
         public static bool InitializeEngine(this CarrierEngine _carrEng, LgxInterface LGXI)
@@ -521,14 +519,13 @@ namespace LGX
         }
         private static List<string> RemoveEmptyStrings(this List<string> StringList)
         {
-            List<string> rtnList = StringList;
-            for (int i = rtnList.Count() - 1; i >= 0; i--)
+            for (int i = StringList.Count() - 1; i >= 0; i--)
             {
-                rtnList[i] = rtnList[i].Trim();
-                if (rtnList[i].Length == 0) rtnList.RemoveAt(i);
+                StringList[i] = StringList[i].Trim();
+                if (StringList[i].Length == 0) StringList.RemoveAt(i);
             }
 
-            return rtnList;
+            return StringList;
         }
         #endregion
 

@@ -220,7 +220,6 @@ namespace LGX {
 					tv.Str[0] = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory);
 					Logger logConfig = new Logger(Path.Combine(tv.Str[0], "Config-load.log"), Logger.Level.TRACE);
 
-					string[] ss = new string[10];
 					string appPath = AppDomain.CurrentDomain.BaseDirectory;
 					string iniFile = Path.Combine(appPath, "config.ini");
 
