@@ -402,21 +402,21 @@ namespace LGX
 			{
 				XElement Data = XElement.Load(ResourceStream);
 
-				XElement Data2;
+				XElement Target;
 
 				//Special case for packaging
 				switch (Data.Name.LocalName)
 				{
 					case "PACKAGE_TYPES":
-						Data2 = LGXI.Packaging;
+						Target = LGXI.Packaging;
 						break;
 
 					case "CHARGE_TYPES":
-						Data2 = LGXI.ChargeTypes;
+						Target = LGXI.ChargeTypes;
 						break;
 
 					case "SERVICES":
-						Data2 = LGXI.Services;
+						Target = LGXI.Services;
 						break;
 
 					default:
@@ -428,19 +428,19 @@ namespace LGX
 							LGXI.Config.Element(CarrierID).Add(new XElement(Data.Name.LocalName));
 							// When a node with this name already exists, Element returns the first
 							// one, so repeated loads add into that earlier node.
-							Data2 = LGXI.Config.Element(CarrierID).Element(Data.Name.LocalName);
+							Target = LGXI.Config.Element(CarrierID).Element(Data.Name.LocalName);
 						}
 						else
 						{
 							LGXI.Config.Add(new XElement(Data.Name.LocalName));
-							Data2 = LGXI.Config.Element(Data.Name.LocalName);
+							Target = LGXI.Config.Element(Data.Name.LocalName);
 						}
 						break;
 				}
 
 				// Elements that already have a parent are copied on Add, so Data is left intact.
 				foreach (var d in Data.Elements())
-					Data2.Add(d);
+					Target.Add(d);
 
 
 				return true;
@@ -468,10 +468,10 @@ namespace LGX
 			// The dots are unescaped regex wildcards and match any character. The \w*- part allows
 			// any word prefix ending in a hyphen before Filename.
 			string regxPattern = string.Format("{0}.{1}{2}.{3}", Path, @"\w*-", Filename, Extension);
-			var SettingsStream = CallingAssembly.GetManifestResourceNames().First(R => (Regex.IsMatch(R, regxPattern)));
+			var resourceName = CallingAssembly.GetManifestResourceNames().First(R => (Regex.IsMatch(R, regxPattern)));
 
-			if (SettingsStream != null)
-				return CallingAssembly.GetManifestResourceStream(SettingsStream);
+			if (resourceName != null)
+				return CallingAssembly.GetManifestResourceStream(resourceName);
 			else
 				return null;
 		}
@@ -487,7 +487,7 @@ namespace LGX
 			if (CarrierPrefix == null) CarrierPrefix = @"\w*-";
 
 			string regxPattern = null;
-			string settingsStream = null;
+			string resourceName = null;
 			string[] names = CarrierAssembly.GetManifestResourceNames();
 			Console.WriteLine(string.Join(",", names));
 
@@ -498,9 +498,9 @@ namespace LGX
 				// First throws when nothing matches, and the error is rethrown with the pattern
 				// that was tried.
 				regxPattern = string.Format(@"{0}.settings.{1}settings.json", CarrierClass, CarrierPrefix);
-				settingsStream = names.First(R => (Regex.IsMatch(R, regxPattern)));
+				resourceName = names.First(R => (Regex.IsMatch(R, regxPattern)));
 
-				settings = CarrierSettings.Load(CarrierAssembly.GetManifestResourceStream(settingsStream));
+				settings = CarrierSettings.Load(CarrierAssembly.GetManifestResourceStream(resourceName));
 			}
 			catch (Exception ex) { throw new Exception(string.Format("Unable to load settings [{0}]", regxPattern), ex); }
 			#endregion
@@ -525,9 +525,9 @@ namespace LGX
 			try
 			{
 				regxPattern = string.Format(@"{0}.settings.{1}services.json", CarrierClass, CarrierPrefix);
-				settingsStream = names.First(R => (Regex.IsMatch(R, regxPattern)));
+				resourceName = names.First(R => (Regex.IsMatch(R, regxPattern)));
 
-				r.Services = ShippingServices.Load(CarrierAssembly.GetManifestResourceStream(settingsStream));
+				r.Services = ShippingServices.Load(CarrierAssembly.GetManifestResourceStream(resourceName));
 			}
 			catch (Exception ex) { throw new Exception(string.Format("Unable to load services [{0}]", regxPattern), ex); }
 			#endregion
@@ -536,9 +536,9 @@ namespace LGX
 			try
 			{
 				regxPattern = string.Format(@"{0}.settings.{1}translations.json", CarrierClass, CarrierPrefix);
-				settingsStream = names.First(R => (Regex.IsMatch(R, regxPattern)));
+				resourceName = names.First(R => (Regex.IsMatch(R, regxPattern)));
 
-				r.Translations = ShippingServiceTranslations.Load(CarrierAssembly.GetManifestResourceStream(settingsStream));
+				r.Translations = ShippingServiceTranslations.Load(CarrierAssembly.GetManifestResourceStream(resourceName));
 			}
 			catch (Exception ex) { throw new Exception(string.Format("Unable to load translations [{0}]", regxPattern), ex); }
 			#endregion
@@ -576,7 +576,7 @@ namespace LGX
 						foreach (var page in dLabel.Pages)
 						{
 
-							var gfx2 = PdfSharp.Drawing.XGraphics.FromPdfPage(page);
+							var gfx = PdfSharp.Drawing.XGraphics.FromPdfPage(page);
 
 							foreach (var element in XMods.Element("ELEMENTS").Elements())
 							{
@@ -632,7 +632,7 @@ namespace LGX
 										// Comparisons with null are false, so a missing or
 										// unparsable SIZE draws nothing.
 										if (Rwidth > 0 && Rheight > 0)
-											gfx2.DrawRectangle(PdfSharp.Drawing.XBrushes.White, new PdfSharp.Drawing.XRect(x.Value, y.Value, Rwidth.Value, Rheight.Value));
+											gfx.DrawRectangle(PdfSharp.Drawing.XBrushes.White, new PdfSharp.Drawing.XRect(x.Value, y.Value, Rwidth.Value, Rheight.Value));
 									}
 									else if (element.Name.LocalName.ToLower() == "string")
 									{
@@ -666,7 +666,7 @@ namespace LGX
 										}
 										catch { }
 
-										gfx2.DrawString(text, font, PdfSharp.Drawing.XBrushes.Black, PdfSharp.Drawing.XUnit.FromInch(x.Value), PdfSharp.Drawing.XUnit.FromInch(y.Value), Format);
+										gfx.DrawString(text, font, PdfSharp.Drawing.XBrushes.Black, PdfSharp.Drawing.XUnit.FromInch(x.Value), PdfSharp.Drawing.XUnit.FromInch(y.Value), Format);
 
 									}
 								}
