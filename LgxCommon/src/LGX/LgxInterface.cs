@@ -228,7 +228,7 @@ namespace LGX
             lgx.ShippingService service = new lgx.ShippingService();
             service.LgxId = ServiceID;
 
-            XElement XServices;
+            XElement XCarrier;
             string Source = ServiceID;
             string sShipperID = "";
 
@@ -250,19 +250,19 @@ namespace LGX
 
             string sPath = $"//CARRIER[SERVICE/SOURCES/{XPathStep(sShipperID)}/ID={XPathLiteral(Source)}]";
             LOG.LogDebug($"Service XPath: {sPath}");
-            XServices = Services.XPathSelectElement(sPath);
+            XCarrier = Services.XPathSelectElement(sPath);
 
-            if (XServices == null)
+            if (XCarrier == null)
                 throw new Exception($"Unable to determine carrier for \"{Source}\".");
 
-            service.CarrierID = XmlLinq.GetElementValueOrDefault(XServices, "ID", null);
+            service.CarrierID = XmlLinq.GetElementValueOrDefault(XCarrier, "ID", null);
 
-            service.Xml = XElement.Parse(XServices.XPathSelectElement($"./SERVICE[SOURCES/{XPathStep(sShipperID)}/ID={XPathLiteral(Source)}]").ToString());
+            service.Xml = XElement.Parse(XCarrier.XPathSelectElement($"./SERVICE[SOURCES/{XPathStep(sShipperID)}/ID={XPathLiteral(Source)}]").ToString());
             service.Xml.Add(new XElement("SOURCE_ID", ServiceID));
             service.Xml.Add(
                 new XElement("CARRIER",
-                            new XElement("ID", XServices.Element("ID").Value),
-                            new XElement("NAME", XServices.Element("NAME").Value)
+                            new XElement("ID", XCarrier.Element("ID").Value),
+                            new XElement("NAME", XCarrier.Element("NAME").Value)
                 )
             );
 
@@ -430,9 +430,9 @@ namespace LGX
 
             if (StringTools.NullOrEmpty(sURL))
             {
-                string ex = string.Format("Unable to determine URL for {0}>{1}>{2}", CarrierID, Environment, Action);
-                LOG.LogError(ex);
-                throw (new Exception(ex));
+                string message = string.Format("Unable to determine URL for {0}>{1}>{2}", CarrierID, Environment, Action);
+                LOG.LogError(message);
+                throw (new Exception(message));
             }
 
             LOG.LogDebug($"URL: {sURL}");
