@@ -113,9 +113,9 @@ namespace LGX
                 // GetCallingAssembly returns the assembly whose code called this method, which is
                 // the carrier engine's assembly. The settings resources are therefore read from
                 // the engine's DLL, not from this one.
-                Assembly thisAssembly = System.Reflection.Assembly.GetCallingAssembly();
-                string[] resources = thisAssembly.GetManifestResourceNames();
-                _carrEng.Log.LogDebug($"Load settings from {thisAssembly.GetName().Name}...");
+                Assembly engineAssembly = System.Reflection.Assembly.GetCallingAssembly();
+                string[] resources = engineAssembly.GetManifestResourceNames();
+                _carrEng.Log.LogDebug($"Load settings from {engineAssembly.GetName().Name}...");
                 _carrEng.Log.LogTrace(string.Join("|", resources));
                 // All three resources are required. A missing or unreadable resource stops the
                 // loop and reports the pattern that failed.
@@ -130,7 +130,7 @@ namespace LGX
                         // the "Unable to load settings" error. When several resources match, the
                         // first one listed wins.
                         string resourceName = resources.First(R => Regex.IsMatch(R, regxPattern));
-                        using (Stream stream = thisAssembly.GetManifestResourceStream(resourceName))
+                        using (Stream stream = engineAssembly.GetManifestResourceStream(resourceName))
                         {
                             switch (settingsType)
                             {
@@ -185,10 +185,10 @@ namespace LGX
                 xEngine.Add(xShippers);
                 if (_carrEng.Shippers.Count == 0 && xShippers.Elements("SHIPPER").Count() > 0)
                 {
-                    foreach (XElement xShiper in xShippers.Elements("SHIPPER"))
+                    foreach (XElement xShipper in xShippers.Elements("SHIPPER"))
                     {
                         Shipper s = new Shipper();
-                        foreach (XElement xSetting in xShiper.Elements())
+                        foreach (XElement xSetting in xShipper.Elements())
                         {
                             // Setting names are the lower-cased element names, e.g. <ACCOUNT>
                             // becomes "account".
@@ -199,11 +199,11 @@ namespace LGX
                 }
             }
 
-            object jsonSettings = null;
+            object iniSettings = null;
             // Carrier settings from the INI are added to the engine's XML only when the file
             // exists and gives a result.
-            if (File.Exists(_carrEng.CarrierIni)) jsonSettings = _carrEng.LGXI.LoadCarrierSettings(_carrEng.CarrierIni);
-            if (jsonSettings != null) xEngine.Add(jsonSettings);
+            if (File.Exists(_carrEng.CarrierIni)) iniSettings = _carrEng.LGXI.LoadCarrierSettings(_carrEng.CarrierIni);
+            if (iniSettings != null) xEngine.Add(iniSettings);
 
             xEngine.SetOrAddElementValue("STATUS", "INITIALIZED");
             _carrEng.Log.LogDebug($"{xEngine}", false);
