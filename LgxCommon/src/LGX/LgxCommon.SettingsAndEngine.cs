@@ -164,13 +164,13 @@ namespace LGX
                 if (!StringTools.NullOrEmpty(Company)) r.Add(Company);
                 if (!StringTools.NullOrEmpty(Contact) & IncludeContact) r.Add(Contact);
                 if (!StringTools.NullOrEmpty(Phone) & IncludePhone) r.Add(Phone);
-                if (Address != null) foreach (string cx in Address) r.Add(cx);
-                var cz = new List<string>();
-                if (!StringTools.NullOrEmpty(City)) cz.Add(City);
-                if (!StringTools.NullOrEmpty(State)) cz.Add(State);
-                if (!StringTools.NullOrEmpty(Zip)) cz.Add(Zip);
-                if (!StringTools.NullOrEmpty(Country) & IncludeCountry) cz.Add(Country);
-                if (cz.Count > 0) r.Add(string.Join(" ", cz));
+                if (Address != null) foreach (string line in Address) r.Add(line);
+                var lastLineParts = new List<string>();
+                if (!StringTools.NullOrEmpty(City)) lastLineParts.Add(City);
+                if (!StringTools.NullOrEmpty(State)) lastLineParts.Add(State);
+                if (!StringTools.NullOrEmpty(Zip)) lastLineParts.Add(Zip);
+                if (!StringTools.NullOrEmpty(Country) & IncludeCountry) lastLineParts.Add(Country);
+                if (lastLineParts.Count > 0) r.Add(string.Join(" ", lastLineParts));
                 return r.ToArray();
             }
             #endregion
@@ -211,25 +211,25 @@ namespace LGX
             /// </summary>
             public List<XElement> GetSettingsAsXml(string ShipperID)
             {
-                var Xcs = new XElement("SHIPPER");
+                var XShipper = new XElement("SHIPPER");
                 // The ID element is written first so it leads the element list. A shipper with no
                 // profile still yields just this element plus any COMMON values.
-                Xcs.Add(new XElement("ID", ShipperID));
+                XShipper.Add(new XElement("ID", ShipperID));
                 if (this.ContainsKey("COMMON"))
                 {
                     foreach(var mapping in this["COMMON"])
                     {
-                        XmlLinq.SetOrAddElementValue(Xcs, mapping.Key.ToUpper(), mapping.Value);
+                        XmlLinq.SetOrAddElementValue(XShipper, mapping.Key.ToUpper(), mapping.Value);
                     }
                 }
                 if(this.ContainsKey(ShipperID))
                 {
                     foreach (var mapping in this[ShipperID])
                     {
-                        XmlLinq.SetOrAddElementValue(Xcs, mapping.Key.ToUpper(), mapping.Value);
+                        XmlLinq.SetOrAddElementValue(XShipper, mapping.Key.ToUpper(), mapping.Value);
                     }
                 }
-                return Xcs.Elements().ToList();
+                return XShipper.Elements().ToList();
             }
             #endregion
 
