@@ -206,7 +206,7 @@ namespace LGX
             {
                 // LabelData must not be null, since its length is read here before any check.
                 LOG.LogInfo($"PrintImage({Printer}, [{LabelData.Length} bytes], {PrintSize}, {ImagePrintSize}) start...");
-                var XEL = new List<XElement>();
+                var XErrors = new List<XElement>();
 
                 float labelWidthInch = 0;
                 float labelHeightInch = 0;
@@ -220,7 +220,7 @@ namespace LGX
                 }
                 catch
                 {
-                    XEL.Add(LgxCommon.CreateXError("Print error: unable to determine print size.", null));
+                    XErrors.Add(LgxCommon.CreateXError("Print error: unable to determine print size.", null));
                 }
 
                 // Zero or negative sizes get no error element of their own, so a size such as
@@ -233,10 +233,10 @@ namespace LGX
 
                         // The image size is optional. Anything other than exactly two numeric
                         // parts is ignored, and the printer class keeps its default image size.
-                        string[] line = ImagePrintSize.Split('X');
-                        if (line.Length == 2)
+                        string[] imageSize = ImagePrintSize.Split('X');
+                        if (imageSize.Length == 2)
                         {
-                            if (float.TryParse(line[0], out float ips_x) && float.TryParse(line[1], out float ips_y))
+                            if (float.TryParse(imageSize[0], out float ips_x) && float.TryParse(imageSize[1], out float ips_y))
                             {
                                 p.SetImagePrintSize(ips_x, ips_y);
                             }
@@ -248,12 +248,12 @@ namespace LGX
                     catch (Exception X)
                     {
                         LOG.LogError("Print error: " + X.Message);
-                        XEL.Add(LgxCommon.CreateXError("Print error: " + X.Message, null));
+                        XErrors.Add(LgxCommon.CreateXError("Print error: " + X.Message, null));
                     }
                 }
 
                 LOG.LogInfo($"PrintImage() done.");
-                return XEL;
+                return XErrors;
             }
         }
     }
