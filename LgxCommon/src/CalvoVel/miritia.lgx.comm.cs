@@ -304,7 +304,7 @@ namespace CalvoVel
 
             XElement Party = new XElement(Enum.GetName(typeof(ShippingEntityType), PartyType).ToUpper());
             XElement tmpParty = null;
-            Dictionary<string, String> ToShipFrom = new Dictionary<string, string>();
+            Dictionary<string, String> SourceFields = new Dictionary<string, string>();
             string[] x = new string[10];
 
             if (ByKey)
@@ -318,17 +318,17 @@ namespace CalvoVel
                 if (x[0].Length > 0)
                 {
                     tmpParty = Shipment.Element("COMMON");
-                    ToShipFrom.Add("COMPANY", x[0] + "COMPANY");
-                    ToShipFrom.Add("CONTACT", x[0] + "CONTACT");
-                    ToShipFrom.Add("PHONE", x[0] + "PHONE");
-                    ToShipFrom.Add("ADDRESS1", x[0] + "ADDRESS1");
-                    ToShipFrom.Add("ADDRESS2", x[0] + "ADDRESS2");
-                    ToShipFrom.Add("ADDRESS3", x[0] + "ADDRESS3");
-                    ToShipFrom.Add("CITY", x[0] + "CITY");
-                    ToShipFrom.Add("STATE", x[0] + "STATE");
-                    ToShipFrom.Add("COUNTRY", x[0] + "COUNTRY");
-                    ToShipFrom.Add("ZIP", x[0] + "POSTALCODE");
-                    ToShipFrom.Add("RESIDENTIAL", x[0] + "RESIDENTIAL");
+                    SourceFields.Add("COMPANY", x[0] + "COMPANY");
+                    SourceFields.Add("CONTACT", x[0] + "CONTACT");
+                    SourceFields.Add("PHONE", x[0] + "PHONE");
+                    SourceFields.Add("ADDRESS1", x[0] + "ADDRESS1");
+                    SourceFields.Add("ADDRESS2", x[0] + "ADDRESS2");
+                    SourceFields.Add("ADDRESS3", x[0] + "ADDRESS3");
+                    SourceFields.Add("CITY", x[0] + "CITY");
+                    SourceFields.Add("STATE", x[0] + "STATE");
+                    SourceFields.Add("COUNTRY", x[0] + "COUNTRY");
+                    SourceFields.Add("ZIP", x[0] + "POSTALCODE");
+                    SourceFields.Add("RESIDENTIAL", x[0] + "RESIDENTIAL");
                 }
             }
             else
@@ -353,17 +353,17 @@ namespace CalvoVel
                         tmpParty = Shipper;
                     }
                 }
-                ToShipFrom.Add("COMPANY", "COMPANY");
-                ToShipFrom.Add("CONTACT", "CONTACT");
-                ToShipFrom.Add("PHONE", "PHONE");
-                ToShipFrom.Add("ADDRESS1", "ADDRESS1");
-                ToShipFrom.Add("ADDRESS2", "ADDRESS2");
-                ToShipFrom.Add("ADDRESS3", "ADDRESS3");
-                ToShipFrom.Add("CITY", "CITY");
-                ToShipFrom.Add("STATE", "STATE");
-                ToShipFrom.Add("COUNTRY", "COUNTRY");
-                ToShipFrom.Add("ZIP", "ZIP");
-                ToShipFrom.Add("RESIDENTIAL", "RESIDENTIAL");
+                SourceFields.Add("COMPANY", "COMPANY");
+                SourceFields.Add("CONTACT", "CONTACT");
+                SourceFields.Add("PHONE", "PHONE");
+                SourceFields.Add("ADDRESS1", "ADDRESS1");
+                SourceFields.Add("ADDRESS2", "ADDRESS2");
+                SourceFields.Add("ADDRESS3", "ADDRESS3");
+                SourceFields.Add("CITY", "CITY");
+                SourceFields.Add("STATE", "STATE");
+                SourceFields.Add("COUNTRY", "COUNTRY");
+                SourceFields.Add("ZIP", "ZIP");
+                SourceFields.Add("RESIDENTIAL", "RESIDENTIAL");
             }
             // Reached for Shipper, ThirdParty and the other party types, and for a missing SHIPTO
             // or SHIPFROM block, so only Consignee and Origin ever produce details.
@@ -376,13 +376,13 @@ namespace CalvoVel
             {
                 try
                 {
-                    Party.Add(new XElement("COMPANY", TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["COMPANY"], "")));
-                    Party.Add(new XElement("CONTACT", TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["CONTACT"], "")));
-                    Party.Add(new XElement("PHONE", TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["PHONE"], "")));
+                    Party.Add(new XElement("COMPANY", TalvaTo.XmlLinq.TryGetElementValue(tmpParty, SourceFields["COMPANY"], "")));
+                    Party.Add(new XElement("CONTACT", TalvaTo.XmlLinq.TryGetElementValue(tmpParty, SourceFields["CONTACT"], "")));
+                    Party.Add(new XElement("PHONE", TalvaTo.XmlLinq.TryGetElementValue(tmpParty, SourceFields["PHONE"], "")));
 
-                    x[1] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["ADDRESS1"], "");
-                    x[2] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["ADDRESS2"], "");
-                    x[3] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["ADDRESS3"], "");
+                    x[1] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, SourceFields["ADDRESS1"], "");
+                    x[2] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, SourceFields["ADDRESS2"], "");
+                    x[3] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, SourceFields["ADDRESS3"], "");
                     // An ADDRESS line is always written, even an empty one when all three are
                     // blank; the blank first line is dropped only when a later line has text.
                     if (x[1].Length > 0 || (x[2].Length == 0 && x[3].Length == 0))
@@ -392,15 +392,15 @@ namespace CalvoVel
                     if (x[3].Length > 0)
                         Party.Add(new XElement("ADDRESS", x[3]));
 
-                    x[1] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["CITY"], "");
-                    x[2] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["STATE"], "");
+                    x[1] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, SourceFields["CITY"], "");
+                    x[2] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, SourceFields["STATE"], "");
                     x[3] = "";
                     x[4] = "";
                     // CITY_STATE is read under that literal name, not the key-based prefix, so in
                     // key mode this fallback looks for COMMON/CITY_STATE.
                     if (x[1].Length == 0 && x[2].Length == 0)  //  The city element is just called "CITY" for regular streams. If it's empty, we go with the old version and check "CITY_STATE" as well
                         x[1] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, "CITY_STATE", "");
-                    x[3] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["COUNTRY"], "");
+                    x[3] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, SourceFields["COUNTRY"], "");
 
                     // Values longer than two characters are taken as country names and turned into
                     // ISO codes; an unknown name becomes "".
@@ -416,12 +416,12 @@ namespace CalvoVel
                     Party.Add(new XElement("CITY", x[1]));
                     Party.Add(new XElement("STATE", x[2]));
 
-                    x[5] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["ZIP"], "");
+                    x[5] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, SourceFields["ZIP"], "");
                     Party.Add(new XElement("POSTALCODE", x[5]));
 
                     Party.Add(new XElement("COUNTRY", x[3]));
 
-                    x[1] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, ToShipFrom["RESIDENTIAL"], "NO");
+                    x[1] = TalvaTo.XmlLinq.TryGetElementValue(tmpParty, SourceFields["RESIDENTIAL"], "NO");
                     // Any value starting with Y or T marks residential; otherwise no RESIDENTIAL
                     // element is written at all.
                     if (x[1].ToUpper().StartsWith("Y") || x[1].ToUpper().StartsWith("T"))
@@ -793,14 +793,14 @@ namespace CalvoVel
                 if (!TalvaTo.StringTools.NullOrEmpty(Contact) & IncludeContact) r.Add(Contact);
                 if (!TalvaTo.StringTools.NullOrEmpty(Phone) & IncludePhone) r.Add(Phone);
                 if (Address != null)
-                    foreach (string a in Address)
-                        r.Add(a);
-                var a2 = new List<string>();
-                if (!TalvaTo.StringTools.NullOrEmpty(City)) a2.Add(City);
-                if (!TalvaTo.StringTools.NullOrEmpty(State)) a2.Add(State);
-                if (!TalvaTo.StringTools.NullOrEmpty(Zip)) a2.Add(Zip);
-                if (!TalvaTo.StringTools.NullOrEmpty(Country) & IncludeCountry) a2.Add(Country);
-                if (a2.Count > 0) r.Add(string.Join(" ", a2));
+                    foreach (string line in Address)
+                        r.Add(line);
+                var lastLineParts = new List<string>();
+                if (!TalvaTo.StringTools.NullOrEmpty(City)) lastLineParts.Add(City);
+                if (!TalvaTo.StringTools.NullOrEmpty(State)) lastLineParts.Add(State);
+                if (!TalvaTo.StringTools.NullOrEmpty(Zip)) lastLineParts.Add(Zip);
+                if (!TalvaTo.StringTools.NullOrEmpty(Country) & IncludeCountry) lastLineParts.Add(Country);
+                if (lastLineParts.Count > 0) r.Add(string.Join(" ", lastLineParts));
                 return r.ToArray();
             }
 
