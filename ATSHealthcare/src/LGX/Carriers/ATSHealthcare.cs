@@ -318,7 +318,7 @@ namespace LGX.Carriers
 
     override public List<XElement> Rate(XElement XRq)
     {
-      if ((int)Log.GetLevel() < 5) Log.LogInfo(string.Format("{0}.Rate() start...", Class));
+      if (Log.GetLevel() < Logger.Level.Debug) Log.LogInfo(string.Format("{0}.Rate() start...", Class));
       else Log.LogDebug(string.Format("{0}.Rate() start:\n{1}", Class, XRq));
 
       List<XElement> XRs = new List<XElement>();
@@ -408,7 +408,7 @@ namespace LGX.Carriers
         Rq.SaidToContain = 0;
         Rq.Instructions = "";
 
-        if ((int)Log.GetLevel() >= 5)
+        if (Log.GetLevel() >= Logger.Level.Debug)
         {
           try
           {
@@ -437,7 +437,7 @@ namespace LGX.Carriers
             Rq.ToPhone, Rq.ToEMail,
             Rq.Pieces, Rq.Weight, Rq.Pallets.ToString(), Rq.SaidToContain.ToString(), Rq.InsuranceValue.ToString(),
             Rq.Instructions, Rq.Service, Rq.AccessorialsToString(), "", "");
-          if ((int)Log.GetLevel() >= 5) Log.LogDebug(string.Format("Response:\n{0}", XML.GetXmlFromObject(RD)));
+          if (Log.GetLevel() >= Logger.Level.Debug) Log.LogDebug(string.Format("Response:\n{0}", XML.GetXmlFromObject(RD)));
 
           // A successful rate call echoes the requested service code in Status. Any other value is
           // treated as an error.
@@ -486,7 +486,7 @@ namespace LGX.Carriers
       }
 
       Log.LogInfo(string.Format("{0}.Rate() end.", Class));
-      if ((int)Log.GetLevel() >= 5){
+      if (Log.GetLevel() >= Logger.Level.Debug){
         foreach (XElement X in XRs) Log.LogDebug(X.ToString(), false);
       }
 
@@ -495,7 +495,7 @@ namespace LGX.Carriers
 
     override public List<XElement> Ship(XElement XRq)
     {
-      if ((int)Log.GetLevel() < 5) Log.LogInfo(string.Format("{0}.Ship() start...", Class));
+      if (Log.GetLevel() < Logger.Level.Debug) Log.LogInfo(string.Format("{0}.Ship() start...", Class));
       else Log.LogDebug(string.Format("{0}.Ship() start:\n{1}", Class, XRq));
 
       List<XElement> XRs = new List<XElement>();
@@ -592,7 +592,7 @@ namespace LGX.Carriers
               Rq.Packages.Last().width = Convert.ToDouble(Temp.Dec[2]);
               Rq.Packages.Last().height = Convert.ToDouble(Temp.Dec[3]);
             }
-            if ((int)Log.GetLevel() >= 5)
+            if (Log.GetLevel() >= Logger.Level.Debug)
             { try { Log.LogDebug(string.Format("Package added:\n{0}", Rq.Packages.Last())); } catch { } }
             // The Contains check guards against a second DG, but the set would also ignore one.
             if (Pkg.Elements().Where(x => x.Name == "HAZARDOUS").Count() > 0 && !Rq.Accessorials.Contains("DG")) Rq.Accessorials.Add("DG");
@@ -642,7 +642,7 @@ namespace LGX.Carriers
           Log.LogDebug(string.Format("Reference added:\nPO={0}; Reference={1}", Rq.References.Last().po, Rq.References.Last().reference));
         }
 
-        if ((int)Log.GetLevel() >= 5)
+        if (Log.GetLevel() >= Logger.Level.Debug)
         {
           try { Log.LogDebug(string.Format("Request:\n{0}", Rq.GetXml())); } catch { }
           string Pwd = Rq.Password;
@@ -657,7 +657,7 @@ namespace LGX.Carriers
             "", Rq.ToAccount, Rq.ToAttention, Rq.ToName, Rq.ToAddress1, Rq.ToAddress2, Rq.ToCity, Rq.ToProvince, Rq.ToCountry, Rq.ToPostalCode, Rq.ToPhone, Rq.ToEMail,
             Rq.SaidToContain, Rq.InsuranceValue, Rq.Service, Rq.AccessorialsToString(), Rq.Appointment, Rq.TimeRelease, Rq.References.ToArray(), Rq.WeightQualifier,
             Rq.Pieces, (int)Math.Ceiling(Rq.Weight), Rq.Pallets, Rq.Packages.ToArray());
-          if ((int)Log.GetLevel() >= 5) Log.LogDebug(string.Format("Response:\n{0}", XML.GetXmlFromObject(SD)));
+          if (Log.GetLevel() >= Logger.Level.Debug) Log.LogDebug(string.Format("Response:\n{0}", XML.GetXmlFromObject(SD)));
 
           // Shipment success is signalled by status 010. Void, Manifest and ManifestReport treat
           // 000 as success instead.
@@ -717,7 +717,7 @@ namespace LGX.Carriers
       }
 
       Log.LogInfo(string.Format("{0}.Ship() end.", Class));
-      if ((int)Log.GetLevel() >= 5)
+      if (Log.GetLevel() >= Logger.Level.Debug)
       {
         foreach (XElement X in XRs) Log.LogDebug(X.ToString(), false);
       }
@@ -790,7 +790,7 @@ namespace LGX.Carriers
 
     override public List<XElement> Void(XElement XRq)
     {
-      if ((int)Log.GetLevel() < 5) Log.LogInfo(string.Format("{0}.Void() start...", Class));
+      if (Log.GetLevel() < Logger.Level.Debug) Log.LogInfo(string.Format("{0}.Void() start...", Class));
       else Log.LogDebug(string.Format("{0}.Void() start:\n{1}", Class, XRq));
 
       List<XElement> XRs = new List<XElement>();
@@ -833,7 +833,7 @@ namespace LGX.Carriers
           AtsWebService.VoidShipmentData VD = Ats.VoidShipment(TransInfo.Shipper.Account, Temp.Str[1], Temp.Str[2],
             XmlLinq.ReadXPath(XRq,"MASTER_TRACKING_NUMBER", ""));
 
-          if ((int)Log.GetLevel() >= 5) Log.LogDebug(string.Format("Response:\n{0}", XML.GetXmlFromObject(VD)));
+          if (Log.GetLevel() >= Logger.Level.Debug) Log.LogDebug(string.Format("Response:\n{0}", XML.GetXmlFromObject(VD)));
 
           // A successful void adds nothing, so an empty result list means the shipment was voided.
           if (VD.Status == "000")
@@ -854,7 +854,7 @@ namespace LGX.Carriers
         XRs.Add(new XElement("ERROR", new XElement("MESSAGE", ex.Message)));
       }
       Log.LogInfo(string.Format("{0}.Void() end.", Class));
-      if ((int)Log.GetLevel() >= 5)
+      if (Log.GetLevel() >= Logger.Level.Debug)
       {
         foreach (XElement X in XRs) Log.LogDebug(X.ToString(), false);
       }
@@ -864,7 +864,7 @@ namespace LGX.Carriers
 
     override public List<XElement> Close(XElement XRq)
     {
-      if ((int)Log.GetLevel() < 5) Log.LogInfo(string.Format("{0}.Close() start...", Class));
+      if (Log.GetLevel() < Logger.Level.Debug) Log.LogInfo(string.Format("{0}.Close() start...", Class));
       else Log.LogDebug(string.Format("{0}.Close() start:\n{1}", Class, XRq));
 
       List<XElement> XRs = new List<XElement>();
@@ -899,7 +899,7 @@ namespace LGX.Carriers
           Log.LogDebug("Send close request...");
           // Close always takes credentials from the shipper XML, whatever the server environment.
           AtsWebService.ManifestData MD = Ats.Manifest(TransInfo.Shipper.Account, XmlLinq.GetElementValueOrDefault(TransInfo.Shipper.Xml, "USERNAME", ""), XmlLinq.GetElementValueOrDefault(TransInfo.Shipper.Xml, "PASSWORD", ""), TrackingNumbers.ToArray());
-          if ((int)Log.GetLevel() >= 5) Log.LogDebug(string.Format("Response:\n{0}", XML.GetXmlFromObject(MD)));
+          if (Log.GetLevel() >= Logger.Level.Debug) Log.LogDebug(string.Format("Response:\n{0}", XML.GetXmlFromObject(MD)));
           if (MD.Status == "000")
           {
             XRs.Add(new XElement("CARRIER", Class));
@@ -908,7 +908,7 @@ namespace LGX.Carriers
             // Closing takes two calls. Manifest returns the manifest number, and ManifestReport
             // returns where the manifest PDF can be downloaded.
             AtsWebService.ManifestReportData ReportData = Ats.ManifestReport(TransInfo.Shipper.Account, TransInfo.Shipper.GetElement("USERNAME", ""), TransInfo.Shipper.GetElement("PASSWORD", ""), MD.Manifest);
-            if ((int)Log.GetLevel() >= 5) Log.LogDebug(string.Format("Response:\n{0}", XML.GetXmlFromObject(ReportData)));
+            if (Log.GetLevel() >= Logger.Level.Debug) Log.LogDebug(string.Format("Response:\n{0}", XML.GetXmlFromObject(ReportData)));
             // If the report call does not return 000, only CARRIER and MANIFEST_NUMBER are
             // returned, with no ERROR element.
             if (ReportData.Status == "000")
@@ -941,7 +941,7 @@ namespace LGX.Carriers
         XRs.Add(new XElement("ERROR", new XElement("MESSAGE", ex.Message)));
       }
       Log.LogInfo(string.Format("{0}.Close() end.", Class));
-      if ((int)Log.GetLevel() >= 5)
+      if (Log.GetLevel() >= Logger.Level.Debug)
       {
         foreach (XElement X in XRs) Log.LogDebug(X.ToString(), false);
       }

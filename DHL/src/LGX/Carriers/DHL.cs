@@ -244,7 +244,7 @@ namespace LGX.Carriers
 
 					// Level 5 and above adds debug dumps. Level 6 and above also traces request
 					// and response headers.
-					if ((int)Log.GetLevel() >= 5)
+					if (Log.GetLevel() >= TalvaTo.Logger.Level.Debug)
 					{
 						try
 						{
@@ -276,7 +276,7 @@ namespace LGX.Carriers
 					}
 				}
 
-				if ((int)Log.GetLevel() >= 5) Log.LogDebug(string.Format("Rate request:\n{0}", JsonConvert.SerializeObject(dhlRateRq)));
+				if (Log.GetLevel() >= TalvaTo.Logger.Level.Debug) Log.LogDebug(string.Format("Rate request:\n{0}", JsonConvert.SerializeObject(dhlRateRq)));
 
 				Log.LogInfo(string.Format("Generate {0} api rate request...", this.CarrierClass));
 				var dhlOpts = new RestClientOptions(String.Format("{0}/rates", CarrierInfo.Settings.Servers[STI.ServerEnvironment].uri))
@@ -296,7 +296,7 @@ namespace LGX.Carriers
 
 				dhlReq.AddJsonBody(JsonConvert.SerializeObject(dhlRateRq));
 
-				if ((int)Log.GetLevel() >= 6)
+				if (Log.GetLevel() >= TalvaTo.Logger.Level.Trace)
 				{
 					Log.LogTrace(string.Format("Request:\n"));
 					// The Authorization value is masked so that trace logs never hold the
@@ -311,7 +311,7 @@ namespace LGX.Carriers
 				var dhlRes = ascDhlRes.GetResult();
 				Log.LogDebug(string.Format("Response [{0}]", dhlRes.StatusCode));
 
-				if ((int)Log.GetLevel() >= 6)
+				if (Log.GetLevel() >= TalvaTo.Logger.Level.Trace)
 				{
 					Log.LogTrace(string.Format("Response headers:\n"));
 					foreach (var h in dhlRes.Headers) Log.LogTrace(string.Format("{0}: {1}", h.Name, h.Value));
@@ -360,7 +360,7 @@ namespace LGX.Carriers
 				LXR.Add(LgxCommon.CreateXError(ex.Message));
 			}
 
-			if ((int)this.Log.GetLevel() >= 5)
+			if (this.Log.GetLevel() >= TalvaTo.Logger.Level.Debug)
 			{
 				this.Log.LogDebug("Result:");
 				foreach (XElement X in LXR) this.Log.LogDebug(X.ToString());
@@ -761,7 +761,7 @@ namespace LGX.Carriers
 				// ShipTo
 				Log.LogDebug("Setting ship-to info...");
 				dhlShipRq.CustomerDetails.ReceiverDetails = CreateCustomerDetails<SLECreateShipmentRequestCustomerDetailsReceiverDetails>(STI.Consignee);  // Provided STI.Consignee is populated with "ShipTo" info
-				if ((int)Log.GetLevel() >= 6) Log.LogTrace(JsonConvert.SerializeObject(dhlShipRq.CustomerDetails.ReceiverDetails));
+				if (Log.GetLevel() >= TalvaTo.Logger.Level.Trace) Log.LogTrace(JsonConvert.SerializeObject(dhlShipRq.CustomerDetails.ReceiverDetails));
 
 				// Third party (third party account type passed in Account/Payer)
 				if ("3;THIRDPARTY;TPB".Split(';').Contains(TalvaTo.XmlLinq.ReadXPath(XRq, "//COMMON/TERMS", "1"), StringComparer.OrdinalIgnoreCase)) dhlShipRq.CustomerDetails.PayerDetails = CreateCustomerDetails<SLECreateShipmentRequestCustomerDetailsPayerDetails>(STI.ThirdParty);
@@ -1054,7 +1054,7 @@ namespace LGX.Carriers
 				dhlShipRq.GetRateEstimates = true;
 
 				// API-specific
-				if ((int)Log.GetLevel() >= 5) Log.LogDebug($"Ship request:\n{JsonConvert.SerializeObject(dhlShipRq)}");
+				if (Log.GetLevel() >= TalvaTo.Logger.Level.Debug) Log.LogDebug($"Ship request:\n{JsonConvert.SerializeObject(dhlShipRq)}");
 
 				Log.LogInfo(string.Format("Generate {0} api ship request...", this.CarrierClass));
 				var dhlOpts = new RestClientOptions(String.Format("{0}/shipments", CarrierInfo.Settings.Servers[STI.ServerEnvironment].uri))
@@ -1071,7 +1071,7 @@ namespace LGX.Carriers
 				dhlReq.AddHeader("Authorization", $"Basic {TalvaTo.Base64.Encode($"{STI.Shipper.GetElement("APIUSERNAME","")}:{STI.Shipper.GetElement("APIPASSWORD","")}")}");
 				dhlReq.AddJsonBody(JsonConvert.SerializeObject(dhlShipRq));
 
-				if ((int)Log.GetLevel() >= 6)
+				if (Log.GetLevel() >= TalvaTo.Logger.Level.Trace)
 				{
 					Log.LogTrace(string.Format("Request:\n"));
 					foreach (var p in dhlReq.Parameters) Log.LogTrace(string.Format("{0}: {1}", p.Name, p.Name == "Authorization" ? "*****" : p.Value));
@@ -1083,7 +1083,7 @@ namespace LGX.Carriers
 				var dhlRes = ascDhlRes.GetResult();
 				Log.LogDebug(string.Format("Response [{0}]:\n{1}", dhlRes.StatusCode, dhlRes.Content));
 
-				if ((int)Log.GetLevel() >= 6)
+				if (Log.GetLevel() >= TalvaTo.Logger.Level.Trace)
 				{
 					Log.LogTrace(string.Format("Response headers:\n"));
 					foreach (var h in dhlRes.Headers) Log.LogTrace(string.Format("{0}: {1}", h.Name, h.Value));
@@ -1150,7 +1150,7 @@ namespace LGX.Carriers
 				foreach (var Pkg in dhlShipResponse.Packages)
 				{
 					Log.LogDebug($"Retrieving package {++TP}...");
-					if ((int)Log.GetLevel() >= 6) Log.LogTrace($"Package {TP}:\n{JsonConvert.SerializeObject(Pkg)}");
+					if (Log.GetLevel() >= TalvaTo.Logger.Level.Trace) Log.LogTrace($"Package {TP}:\n{JsonConvert.SerializeObject(Pkg)}");
 
 					LgxCommon.Package LGP = new LgxCommon.Package();
 					LGP.TrackingNumber = Pkg.TrackingNumber;
@@ -1235,7 +1235,7 @@ namespace LGX.Carriers
 
 			Log.LogInfo("LGX.DHL.Ship() end.");
 
-			if ((int)Log.GetLevel() >= 5)
+			if (Log.GetLevel() >= TalvaTo.Logger.Level.Debug)
 			{
 				foreach (XElement X in LXR) Log.LogDebug(X.ToString());
 			}
