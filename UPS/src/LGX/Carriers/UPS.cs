@@ -555,7 +555,7 @@ namespace LGX.Carriers {
                 log.LogDebug($"ADDITIONAL_HANDLING: {tmp.Str[1]}");
                 if (YesValues.Contains(tmp.Str[1], StringComparer.OrdinalIgnoreCase)) ratePkg.AdditionalHandlingIndicator = "";
 
-                if ((int)log.GetLevel() >= (int)Logger.Level.DEBUG) {
+                if (log.GetLevel() >= Logger.Level.DEBUG) {
                     try { log.LogDebug($"Package {pkgGrpCount}-{pkgCount}:\n{XML.GetXmlFromObject(ratePkg)}"); } catch { } }
                 // An unparsable QUANTITY becomes 0 through TryParse, and the package is then not
                 // sent at all.
@@ -584,7 +584,7 @@ namespace LGX.Carriers {
 
             // Make the request
             RATERequestWrapper wrappedRequest = new RATERequestWrapper(rateRequest);
-            if ((int)log.GetLevel() >= (int)Logger.Level.DEBUG)
+            if (log.GetLevel() >= Logger.Level.DEBUG)
                 log.LogDebug("Rate request:\n" + Newtonsoft.Json.JsonConvert.SerializeObject(wrappedRequest));
 
             log.LogInfo($"Generate {CarrierClass} api rate request...");
@@ -601,7 +601,7 @@ namespace LGX.Carriers {
             request.AddHeader("Authorization", $"Bearer {UpsToken.AccessToken}");
             request.AddJsonBody(Newtonsoft.Json.JsonConvert.SerializeObject(wrappedRequest));
 
-            if ((int)log.GetLevel() >= (int)Logger.Level.TRACE)
+            if (log.GetLevel() >= Logger.Level.TRACE)
             {
                 log.LogTrace($"Request:\n");
                 foreach (var p in request.Parameters) log.LogTrace($"{p.Name}: {(p.Name == "Authorization" ? "***" : p.Value)}");
@@ -609,7 +609,7 @@ namespace LGX.Carriers {
             log.LogInfo($"Sending request to {CarrierClass}...");
             var Response = client.ExecutePostAsync(request).GetAwaiter().GetResult();
 
-            if ((int)log.GetLevel() >= (int)Logger.Level.TRACE)
+            if (log.GetLevel() >= Logger.Level.TRACE)
             {
                 log.LogTrace($"Response headers:\n");
                 foreach (HeaderParameter h in Response.Headers) log.LogTrace($"{h.Name}: {h.Value}");
@@ -758,7 +758,7 @@ namespace LGX.Carriers {
             foreach (var pkgRate in shipRate.RatedPackages)
             {
                 tmp.Int[0]++;
-                if ((int)log.GetLevel() >= (int)Logger.Level.TRACE) log.LogTrace($"Package {tmp.Int[0]}:\n{Newtonsoft.Json.JsonConvert.SerializeObject(pkgRate)}");
+                if (log.GetLevel() >= Logger.Level.TRACE) log.LogTrace($"Package {tmp.Int[0]}:\n{Newtonsoft.Json.JsonConvert.SerializeObject(pkgRate)}");
 
                 LS.Packages.Add(new LgxCommon.Package());
                 // Unlike the shipment totals, these package amounts use decimal.Parse, so a
@@ -776,7 +776,7 @@ namespace LGX.Carriers {
                         {
                             foreach (var charge in pkgRate.NegotiatedCharges.ItemizedCharges)
                             {
-                                if ((int)log.GetLevel() >= (int)Logger.Level.TRACE) log.LogTrace($"\n{TalvaTo.XML.GetXmlFromObject(charge)}");
+                                if (log.GetLevel() >= Logger.Level.TRACE) log.LogTrace($"\n{TalvaTo.XML.GetXmlFromObject(charge)}");
                                 if (decimal.TryParse(charge.MonetaryValue, out tmp.Dec[1]))
                                 {
                                     tmp.Str[1] = CarrierInfo.GetLgxChargeType(charge.Code, $"OTHER_{charge.Code}");
@@ -839,7 +839,7 @@ namespace LGX.Carriers {
             XReturn.Add(LS.Xml);
             } catch (Exception e) { XReturn.Add(CreateXError(e.Message)); }
 
-            if ((int)log.GetLevel() >= (int)Logger.Level.DEBUG)
+            if (log.GetLevel() >= Logger.Level.DEBUG)
             {
                 log.LogDebug("Result:");
                 foreach (var xr in XReturn) log.LogDebug(xr.ToString());
@@ -1245,7 +1245,7 @@ namespace LGX.Carriers {
                 log.LogDebug($"ADDITIONAL_HANDLING: {tmp.Str[1]}");
                 if (YesValues.Contains(tmp.Str[1], StringComparer.OrdinalIgnoreCase)) ratePkg.AdditionalHandlingIndicator = "";
 
-                if ((int)log.GetLevel() >= (int)Logger.Level.DEBUG)
+                if (log.GetLevel() >= Logger.Level.DEBUG)
                 {
                     try { log.LogDebug($"Package {pkgGrpCount}-{pkgCount}:\n{XML.GetXmlFromObject(ratePkg)}"); } catch { }
                 }
@@ -1282,12 +1282,12 @@ namespace LGX.Carriers {
             shipRequest.LabelSpecification.LabelStockSize.Height = "6";
             shipRequest.LabelSpecification.LabelStockSize.Width = "4";
 
-            if ((int)log.GetLevel() >= (int)Logger.Level.DEBUG)
+            if (log.GetLevel() >= Logger.Level.DEBUG)
                     log.LogDebug($"LabelSpecification:\n{JsonConvert.SerializeObject(shipRequest.LabelSpecification)}");
 
             // Make the request
             ShipApi.SHIPRequestWrapper wrappedRequest = new ShipApi.SHIPRequestWrapper(shipRequest);
-            if ((int)log.GetLevel() >= (int)Logger.Level.DEBUG)
+            if (log.GetLevel() >= Logger.Level.DEBUG)
                 log.LogDebug($"Ship request:\n{JsonConvert.SerializeObject(wrappedRequest)}");
 
             log.LogInfo($"Generate {CarrierClass} api ship request...");
@@ -1301,7 +1301,7 @@ namespace LGX.Carriers {
             request.AddHeader("Authorization", $"Bearer {UpsToken.AccessToken}");
             request.AddJsonBody(JsonConvert.SerializeObject(wrappedRequest));
 
-            if ((int)log.GetLevel() >= (int)Logger.Level.TRACE)
+            if (log.GetLevel() >= Logger.Level.TRACE)
             {
                 log.LogTrace($"Request:\n");
                 foreach (var p in request.Parameters) log.LogTrace($"{p.Name}: {(p.Name == "Authorization" ? "***" : p.Value)}");
@@ -1309,7 +1309,7 @@ namespace LGX.Carriers {
             log.LogInfo($"Sending request to {CarrierClass}...");
             var Response = client.ExecutePostAsync(request).GetAwaiter().GetResult();
 
-            if ((int)log.GetLevel() >= (int)Logger.Level.TRACE && Response.Headers != null)
+            if (log.GetLevel() >= Logger.Level.TRACE && Response.Headers != null)
             {
                 log.LogTrace($"Response headers:\n");
                 foreach (HeaderParameter h in Response.Headers) log.LogTrace($"{h.Name}: {h.Value}");
@@ -1377,7 +1377,7 @@ namespace LGX.Carriers {
             {                
                 pkgResultCount++;
                 log.LogDebug($"Retrieving package {pkgResultCount}...");
-                if ((int)log.GetLevel() >= (int)Logger.Level.TRACE) log.LogTrace($"Package {pkgResultCount}:\n{JsonConvert.SerializeObject(pkg)}");
+                if (log.GetLevel() >= Logger.Level.TRACE) log.LogTrace($"Package {pkgResultCount}:\n{JsonConvert.SerializeObject(pkg)}");
                 LgxType.Packages.Add(new LgxCommon.Package());
                 tmp.Str[0] = pkg.ShippingLabel.GraphicImage;
                 log.LogDebug($"ShippingLabel format: {pkg.ShippingLabel.ImageFormat.Code}");
@@ -1452,7 +1452,7 @@ namespace LGX.Carriers {
             } catch(Exception e) { XReturn.Add(CreateXError(e.Message)); }
 
             log.LogInfo("UPS.Ship() end.");
-            if ((int)log.GetLevel() >= (int)Logger.Level.DEBUG)
+            if (log.GetLevel() >= Logger.Level.DEBUG)
             {
                 foreach (var xr in XReturn) log.LogDebug(xr.ToString());
             }
@@ -1491,7 +1491,7 @@ namespace LGX.Carriers {
 
             request.AddHeader("Authorization", $"Bearer {UpsToken.AccessToken}");
 
-            if ((int)log.GetLevel() >= (int)Logger.Level.TRACE)
+            if (log.GetLevel() >= Logger.Level.TRACE)
             {
                 log.LogTrace($"Request:\n");
                 foreach (var p in request.Parameters) log.LogTrace($"{p.Name}: {(p.Name == "Authorization" ? "***" : p.Value)}");
@@ -1507,7 +1507,7 @@ namespace LGX.Carriers {
                 throw new Exception(e.Message, e.InnerException);
             }
 
-            if ((int)log.GetLevel() >= (int)Logger.Level.TRACE)
+            if (log.GetLevel() >= Logger.Level.TRACE)
             {
                 log.LogTrace($"Response headers:\n");
                 foreach (HeaderParameter h in Response.Headers) log.LogTrace($"{h.Name}: {h.Value}");
@@ -1528,7 +1528,7 @@ namespace LGX.Carriers {
             } catch (Exception e) { XReturn.Add(CreateXError(e.Message)); }
 
             log.LogInfo("UPS.Void() end.");
-            if ((int)log.GetLevel() >= (int)Logger.Level.DEBUG)
+            if (log.GetLevel() >= Logger.Level.DEBUG)
             {
                 foreach (var xr in XReturn) log.LogDebug(xr.ToString());
             }
