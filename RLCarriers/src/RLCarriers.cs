@@ -327,7 +327,7 @@ namespace CalvoVel.Carriers
                             JArray chargesList = (JArray)rate_Response["RateQuote"]["Charges"];
 
                             log.LogDebug(string.Format("Rate info: {0}", chargesList), true);
-                            XElement Xtype_or_null = null;
+                            XElement XChargeTypes = null;
                             RRet.List.Total = 0m;
                             foreach (var charge in chargesList)
                             {
@@ -386,9 +386,9 @@ namespace CalvoVel.Carriers
                                             RRet.Actual.Add(charge["Type"].ToString(), (decimal)Temp.Dbl[1]);
                                             RRet.List.Add(charge["Type"].ToString(), (decimal)Temp.Dbl[1]);
                                             RRet.List.Total += (decimal)Temp.Dbl[1];
-                                            if (Xtype_or_null == null)
-                                                Xtype_or_null = new XElement("CHARGE_TYPES");
-                                            Xtype_or_null.Add(new XElement("CHARGE_TYPE",
+                                            if (XChargeTypes == null)
+                                                XChargeTypes = new XElement("CHARGE_TYPES");
+                                            XChargeTypes.Add(new XElement("CHARGE_TYPE",
                                                 new XElement("ID", charge["Type"].ToString()),
                                                 new XElement("NAME", charge["Title"].ToString())
                                             ));
@@ -427,8 +427,8 @@ namespace CalvoVel.Carriers
                                 //Don't care enough to log it.
                             }
                             //If we have surcharges to report then add the types to the return.
-                            if (Xtype_or_null != null)
-                                Answers.Add(Xtype_or_null);
+                            if (XChargeTypes != null)
+                                Answers.Add(XChargeTypes);
                         }
                     }
 
