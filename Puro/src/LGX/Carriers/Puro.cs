@@ -1457,7 +1457,7 @@ namespace LGX.Carriers
 			if (SpecialServiceHash.Count == 0) return false;
 
 			// compile options list
-			var dtoRation = new List<Purolator.EstimateServiceV2_2.OptionIDValuePair>();
+			var dtoRate = new List<Purolator.EstimateServiceV2_2.OptionIDValuePair>();
 			var dtoRequest = new List<Purolator.ShippingServiceV2_2.OptionIDValuePair>();
 
 			foreach (var kvp in SpecialServiceHash)
@@ -1468,7 +1468,7 @@ namespace LGX.Carriers
 					thisOption.ID = kvp.Key;
 					thisOption.Value = kvp.Value;
 					this.Log.LogDebug($"Adding {thisOption.GetType()}: <{thisOption.ID}, {thisOption.Value}>", true);
-					dtoRation.Add(thisOption);
+					dtoRate.Add(thisOption);
 				}
 				else if (PuroTransactionType == TransType.Ship)
 				{
@@ -1487,12 +1487,12 @@ namespace LGX.Carriers
 			{
 				if (PuroContainerType == ContainerType.Package)
 				{
-					((Purolator.EstimateServiceV2_2.Piece)PuroContainerObj).Options = dtoRation.ToArray();
+					((Purolator.EstimateServiceV2_2.Piece)PuroContainerObj).Options = dtoRate.ToArray();
 					optionAdded = true;
 				}
 				else if (PuroContainerType == ContainerType.Shipment)
 				{
-					((Purolator.EstimateServiceV2_2.OptionsInformation)PuroContainerObj).Options = dtoRation.ToArray();
+					((Purolator.EstimateServiceV2_2.OptionsInformation)PuroContainerObj).Options = dtoRate.ToArray();
 					optionAdded = true;
 				}
 			}
