@@ -84,8 +84,7 @@ namespace TalvaTo
             // of the check.
             while (File.Exists(System.IO.Path.Combine(Path, FilenameOnly + suffix + Extension)))
             {
-                string paren = "(";
-                suffix = paren + (++i).ToString().Trim() + ")";
+                suffix = "(" + (++i).ToString().Trim() + ")";
             }
 
             string rVal = FilenameOnly + suffix;
