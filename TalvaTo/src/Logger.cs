@@ -133,7 +133,7 @@ namespace TalvaTo
         private void Write(string LogText, Level LoggingLevel = Level.Fatal, bool IncludePrefix = true)
         {
             //Some things don't get logged based on log level
-            if (LogLevel == 0 || SWLogFile == null) return; //None = 0 - nothing gets logged;
+            if (LogLevel == Level.None || SWLogFile == null) return; //None = 0 - nothing gets logged;
             if (LogLevel >= LoggingLevel || LoggingLevel == Level.Fatal) {
                 //Check that the file object is valid and it still exists.  If missing, reset the StreamWriter class to rewrite the file
                 if (!File.Exists(LogFilename)) {
@@ -161,7 +161,7 @@ namespace TalvaTo
         private void Write(string LogText, bool IncludePrefix = true)
         {
             //Some things don't get logged based on log level
-            if (LogLevel == 0 || SWLogFile == null) return; //None = 0 - nothing gets logged;
+            if (LogLevel == Level.None || SWLogFile == null) return; //None = 0 - nothing gets logged;
 
             //Check that the file object is valid and it still exists.  If missing, reset the StreamWriter class to rewrite the file
             if (!File.Exists(LogFilename)) {
