@@ -63,7 +63,7 @@ namespace MIRITIA
 					// Resources named ClassName.Dependancies.* are written next to the assembly,
 					// under the name that follows the prefix and overwriting any existing file.
 					// This only happens when the log level is DEBUG or higher.
-					Temp.Str[0] = $"{ClassName}.{"Dependancies"}.";
+					Temp.Str[0] = $"{ClassName}.Dependancies.";
 					if (R.StartsWith(Temp.Str[0], StringComparison.CurrentCultureIgnoreCase))
 					{
 						using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(R))

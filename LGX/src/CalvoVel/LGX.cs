@@ -940,7 +940,7 @@ namespace CalvoVel
 									}
 									else
 									{
-										Temp.Str[1] = $"Append ZPL error: {"^XZ not found in label data."}";
+										Temp.Str[1] = "Append ZPL error: ^XZ not found in label data.";
 										LGXI.LOG.LogError(Temp.Str[1]);
 										XEResponse.Add(new XElement("ERROR", Temp.Str[1]));
 									}
