@@ -181,7 +181,7 @@ namespace LGX.Carriers
 						{
 							// "exp" is Unix seconds;
 							// DateTimeOffset.FromUnixTimeSeconds(...).DateTime gives a UTC time
-							// with Kind Unspecified, which line 94 compares against a UTC "now".
+							// with Kind Unspecified, which the expiry check above compares against a UTC "now".
 							token.AccessTokenExpires = DateTimeOffset.FromUnixTimeSeconds(jo["exp"].Value<Int64>()).DateTime;
 							break;
 						}
@@ -216,7 +216,7 @@ namespace LGX.Carriers
 					File.WriteAllText(Path.Combine(XmlLinq.TryGetElementValue(LGXI.Config.Element("GLOBAL"), "SETTINGS_DIR", ""), string.Format("token.{0}.{1}.json", ID, TokenID != null ? TokenID : "default").ToLower()), JsonConvert.SerializeObject(jo, Newtonsoft.Json.Formatting.Indented));
 
 					// The same values go into the carrier INI under "TOKEN" or "TOKEN:<id>", with
-					// times written as UTC in the same format that line 158 parses.
+					// times written as UTC in the same format that the INI read above parses.
 					Ini.Write(CarrierIni, sSection, "AccessToken", token.AccessToken);
 					Ini.Write(CarrierIni, sSection, "AccessTokenExpires", token.AccessTokenExpires.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssK"));
 					Ini.Write(CarrierIni, sSection, "RefreshToken", token.RefreshToken);
@@ -524,7 +524,7 @@ namespace LGX.Carriers
 			try
 			{
 				// Validation errors are gathered rather than thrown, so the caller sees every
-				// missing field at once; any error cancels the send at line 680.
+				// missing field at once; any error cancels the send once the request is built.
 				List<XElement> errors = new List<XElement>();
 
 				Log.LogInfo(string.Format("Creating {0} Ship Request...", Class), true);
