@@ -171,22 +171,22 @@ namespace CalvoVel.Carriers
                 {
 
                     //Build Rate Request
-                    JObject rare = new JObject();
-                    rare["RateQuote"] = new JObject();
-                    rare["RateQuote"]["Origin"] = new JObject();
-                    rare["RateQuote"]["Origin"]["StateOrProvince"] = TI.Origin.State;
-                    rare["RateQuote"]["Origin"]["ZipOrPostalCode"] = TI.Origin.Zip;
+                    JObject rateRequest = new JObject();
+                    rateRequest["RateQuote"] = new JObject();
+                    rateRequest["RateQuote"]["Origin"] = new JObject();
+                    rateRequest["RateQuote"]["Origin"]["StateOrProvince"] = TI.Origin.State;
+                    rateRequest["RateQuote"]["Origin"]["ZipOrPostalCode"] = TI.Origin.Zip;
                     // A country missing from LGX.Countries makes FirstOrDefault return null. The
                     // resulting exception is reported as an ERROR answer by the outer catch.
-                    rare["RateQuote"]["Origin"]["CountryCode"] =
+                    rateRequest["RateQuote"]["Origin"]["CountryCode"] =
                         LGX.Countries.Elements("COUNTRY")
                         .Where(X => X.Attribute("ISO").Value.Equals(TI.Origin.Country)).FirstOrDefault()
                         .Attribute("ISO3").Value; //RL is expecting ISO3 format
 
-                    rare["RateQuote"]["Destination"] = new JObject();
-                    rare["RateQuote"]["Destination"]["StateOrProvince"] = TI.Consignee.State;
-                    rare["RateQuote"]["Destination"]["ZipOrPostalCode"] = TI.Consignee.Zip;
-                    rare["RateQuote"]["Destination"]["CountryCode"] =
+                    rateRequest["RateQuote"]["Destination"] = new JObject();
+                    rateRequest["RateQuote"]["Destination"]["StateOrProvince"] = TI.Consignee.State;
+                    rateRequest["RateQuote"]["Destination"]["ZipOrPostalCode"] = TI.Consignee.Zip;
+                    rateRequest["RateQuote"]["Destination"]["CountryCode"] =
                         LGX.Countries.Elements("COUNTRY")
                         .Where(X => X.Attribute("ISO").Value.Equals(TI.Consignee.Country)).FirstOrDefault()
                         .Attribute("ISO3").Value; //RL is expecting ISO3 format
@@ -244,7 +244,7 @@ namespace CalvoVel.Carriers
                         }
 
                         if (items.Count > 0)
-                            rare["RateQuote"]["Items"] = items;
+                            rateRequest["RateQuote"]["Items"] = items;
 
                         //additional services need to be sent as an array; only need to send what is offered/desired
                         JArray services = new JArray();
@@ -259,7 +259,7 @@ namespace CalvoVel.Carriers
                                 XRq, "//COMMON/INSIDE_DELIVERY", "N")), StringComparer.CurrentCultureIgnoreCase))
                             services.Add("InsideDelivery");
                         if (services.Count > 0)
-                            rare["RateQuote"]["AdditionalServices"] = services;
+                            rateRequest["RateQuote"]["AdditionalServices"] = services;
 
 
                         //Build Rate request
@@ -277,7 +277,7 @@ namespace CalvoVel.Carriers
                         // shipper has none.
                         request.AddHeader("apiKey", TI.Shipper.GetElement("APIKEY", ""));
 
-                        request.AddBody(rare.ToString(), "application/json");
+                        request.AddBody(rateRequest.ToString(), "application/json");
 
                         if (log.GetLevel() >= TalvaTo.Logger.Level.TRACE)
                         {
