@@ -190,29 +190,29 @@ namespace CalvoVel.Carriers
             {
                 log.LogDebug($"Building ship request...");
                 //Build json request
-                JObject XrpcRq = new JObject();
-                XrpcRq["shipFrom"] = new JObject();
-                XrpcRq["shipFrom"]["businessName"] = STI.Origin.Company;
-                XrpcRq["shipFrom"]["contactName"] = STI.Origin.Contact;
-                XrpcRq["shipFrom"]["addressLine1"] = STI.Origin.Address.TryGet(0, "");
-                XrpcRq["shipFrom"]["addressLine2"] = STI.Origin.Address.TryGet(1, "");
-                XrpcRq["shipFrom"]["city"] = STI.Origin.City;
-                XrpcRq["shipFrom"]["province"] = STI.Origin.State;
-                XrpcRq["shipFrom"]["zipCode"] = STI.Origin.Zip;
-                XrpcRq["shipFrom"]["countryCode"] = STI.Origin.Country;
-                XrpcRq["shipTo"] = new JObject();
+                JObject shipRequest = new JObject();
+                shipRequest["shipFrom"] = new JObject();
+                shipRequest["shipFrom"]["businessName"] = STI.Origin.Company;
+                shipRequest["shipFrom"]["contactName"] = STI.Origin.Contact;
+                shipRequest["shipFrom"]["addressLine1"] = STI.Origin.Address.TryGet(0, "");
+                shipRequest["shipFrom"]["addressLine2"] = STI.Origin.Address.TryGet(1, "");
+                shipRequest["shipFrom"]["city"] = STI.Origin.City;
+                shipRequest["shipFrom"]["province"] = STI.Origin.State;
+                shipRequest["shipFrom"]["zipCode"] = STI.Origin.Zip;
+                shipRequest["shipFrom"]["countryCode"] = STI.Origin.Country;
+                shipRequest["shipTo"] = new JObject();
                 // fullName uses whichever of company or contact is present. When both are present
                 // it is "Company: Contact", for example "Acme: Jane".
-                if (STI.Consignee.Contact.NullOrEmpty()) XrpcRq["shipTo"]["fullName"] = STI.Consignee.Company;
-                else if (STI.Consignee.Company.NullOrEmpty()) XrpcRq["shipTo"]["fullName"] = STI.Consignee.Contact;
-                else XrpcRq["shipTo"]["fullName"] = string.Format("{0}: {1}", STI.Consignee.Company, STI.Consignee.Contact);
-                XrpcRq["shipTo"]["addressLine1"] = STI.Consignee.Address.TryGet(0, "");
-                XrpcRq["shipTo"]["addressLine2"] = STI.Consignee.Address.TryGet(1, "");
-                XrpcRq["shipTo"]["city"] = STI.Consignee.City;
-                XrpcRq["shipTo"]["province"] = STI.Consignee.State;
-                XrpcRq["shipTo"]["zipCode"] = STI.Consignee.Zip;
-                XrpcRq["shipTo"]["countryCode"] = STI.Consignee.Country;
-                XrpcRq["client_properties"] = new JObject();
+                if (STI.Consignee.Contact.NullOrEmpty()) shipRequest["shipTo"]["fullName"] = STI.Consignee.Company;
+                else if (STI.Consignee.Company.NullOrEmpty()) shipRequest["shipTo"]["fullName"] = STI.Consignee.Contact;
+                else shipRequest["shipTo"]["fullName"] = string.Format("{0}: {1}", STI.Consignee.Company, STI.Consignee.Contact);
+                shipRequest["shipTo"]["addressLine1"] = STI.Consignee.Address.TryGet(0, "");
+                shipRequest["shipTo"]["addressLine2"] = STI.Consignee.Address.TryGet(1, "");
+                shipRequest["shipTo"]["city"] = STI.Consignee.City;
+                shipRequest["shipTo"]["province"] = STI.Consignee.State;
+                shipRequest["shipTo"]["zipCode"] = STI.Consignee.Zip;
+                shipRequest["shipTo"]["countryCode"] = STI.Consignee.Country;
+                shipRequest["client_properties"] = new JObject();
                 // Up to three references go into client_properties. A value starting with "/" is
                 // treated as an XPath into the request. Empty values, including an empty XPath
                 // result, are skipped.
@@ -233,13 +233,13 @@ namespace CalvoVel.Carriers
                             //Set the value...
                             Temp.Str[2] = STI.Shipper.GetElement(string.Format("NOTESLABEL{0}", Temp.Int[1]), string.Format("Ref {0}", Temp.Int[1]));
                             log.LogDebug($"\"{Temp.Str[2]}\": \"{Temp.Str[1]}\"");
-                            XrpcRq["client_properties"][Temp.Str[2]] = Temp.Str[1];
+                            shipRequest["client_properties"][Temp.Str[2]] = Temp.Str[1];
                         }
                     }
                 }
-                XrpcRq["printerSettings"] = new JObject();
-                XrpcRq["printerSettings"]["orientation"] = "landscape";
-                XrpcRq["printerSettings"]["format"] = "4x6";
+                shipRequest["printerSettings"] = new JObject();
+                shipRequest["printerSettings"]["orientation"] = "landscape";
+                shipRequest["printerSettings"]["format"] = "4x6";
 
                 string TrackingNumber = "";
                 // An optional XPath supplies the tracking number. Any error while reading it is
@@ -302,7 +302,7 @@ namespace CalvoVel.Carriers
                         // "12345", the third piece becomes "AB12345003". The counter runs across
                         // every PACKAGE element and every QUANTITY copy, so it is unique within
                         // one request.
-                        XrpcRq["clientTrackingID"] = string.Format("{0}{1}", TrackingNumber, iPkg.ToString("000"));
+                        shipRequest["clientTrackingID"] = string.Format("{0}{1}", TrackingNumber, iPkg.ToString("000"));
                         Package Result_Package = null;
 
                         decimal weight;
@@ -310,11 +310,11 @@ namespace CalvoVel.Carriers
                         if (!decimal.TryParse(XmlLinq.GetElementValueOrDefault(XPkg, "WEIGHT", "0"), out weight)) log.LogDebug("Unable to parse weight");
                         // The package object is rebuilt for every piece. Without this, dimensions
                         // from an earlier piece would remain on a piece that has none.
-                        XrpcRq.Remove("package");
-                        XrpcRq["package"] = new JObject();
-                        XrpcRq["package"]["weight"] = new JObject();
-                        XrpcRq["package"]["weight"]["value"] = weight;
-                        XrpcRq["package"]["weight"]["unitOfMeasure"] = "lb";
+                        shipRequest.Remove("package");
+                        shipRequest["package"] = new JObject();
+                        shipRequest["package"]["weight"] = new JObject();
+                        shipRequest["package"]["weight"]["value"] = weight;
+                        shipRequest["package"]["weight"]["unitOfMeasure"] = "lb";
 
                         Temp.Str[0] = XmlLinq.GetElementValueOrDefault(XPkg, "DIMENSION", XmlLinq.GetElementValueOrDefault(XPkg, "DIMENSIONS", "")).ToUpper();
 
@@ -322,16 +322,16 @@ namespace CalvoVel.Carriers
                         if (Dimensions.TryGetLength(Temp.Str[0], out Temp.Dec[1]) && Dimensions.TryGetWidth(Temp.Str[0], out Temp.Dec[2]) && Dimensions.TryGetHeight(Temp.Str[0], out Temp.Dec[3]))
                         {
                             log.LogDebug($"Dimensions: ");
-                            XrpcRq["package"]["dimensions"] = new JObject();
-                            XrpcRq["package"]["dimensions"]["unitOfMeasure"] = "in";
+                            shipRequest["package"]["dimensions"] = new JObject();
+                            shipRequest["package"]["dimensions"]["unitOfMeasure"] = "in";
                             // Values are rounded to whole inches. Math.Round on decimal rounds
                             // halves to even, so 12.5 becomes 12 and 13.5 becomes 14.
-                            XrpcRq["package"]["dimensions"]["length"] = (int)Math.Round(Temp.Dec[1]);
-                            XrpcRq["package"]["dimensions"]["width"] = (int)Math.Round(Temp.Dec[2]);
-                            XrpcRq["package"]["dimensions"]["height"] = (int)Math.Round(Temp.Dec[3]);
+                            shipRequest["package"]["dimensions"]["length"] = (int)Math.Round(Temp.Dec[1]);
+                            shipRequest["package"]["dimensions"]["width"] = (int)Math.Round(Temp.Dec[2]);
+                            shipRequest["package"]["dimensions"]["height"] = (int)Math.Round(Temp.Dec[3]);
                         }
 
-                        log.LogDebug($"Request:\n{XrpcRq}");
+                        log.LogDebug($"Request:\n{shipRequest}");
 
                         log.LogInfo($"Generate {ClassName} api ship request...");
 
@@ -348,7 +348,7 @@ namespace CalvoVel.Carriers
                         var client = new RestSharp.RestClient(options);
                         var request = new RestSharp.RestRequest();
                         request.AddHeader("x-api-key", STI.Shipper.GetElement("API_KEY", ""));
-                        request.AddBody(XrpcRq.ToString(), "application/json");
+                        request.AddBody(shipRequest.ToString(), "application/json");
 
                         if (log.GetLevel() >= Level.TRC)
                         {
