@@ -195,7 +195,7 @@ namespace TalvaTo
             else
                 IndexFile = IndexName;
 
-            return SDE.sx_Index(IndexFile, IndexExpression, (int)IdxOption.IDX_NONE, 0, 0);
+            return SDE.sx_Index(IndexFile, IndexExpression, IdxOption.IDX_NONE, 0, 0);
         }
         public string GetField(string FieldName)
         {
