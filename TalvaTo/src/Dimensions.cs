@@ -196,8 +196,7 @@ namespace TalvaTo
             double[] DimSort;
             if (StringToArray(Dims, out DimSort))
             {
-                // The cast only selects the double[] overload and performs no conversion.
-                Length = Dimensions.GetLength((double[])DimSort);
+                Length = Dimensions.GetLength(DimSort);
                 return true;
             }
             return false;
@@ -214,7 +213,7 @@ namespace TalvaTo
             decimal[] DimSort;
             if (StringToArray(Dims, out DimSort))
             {
-                Length = Dimensions.GetLength((decimal[])DimSort);
+                Length = Dimensions.GetLength(DimSort);
                 return true;
             }
             return false;
@@ -231,7 +230,7 @@ namespace TalvaTo
             int[] DimSort;
             if (StringToArray(Dims, out DimSort))
             {
-                Length = Dimensions.GetLength((int[])DimSort);
+                Length = Dimensions.GetLength(DimSort);
                 return true;
             }
             return false;
@@ -289,7 +288,7 @@ namespace TalvaTo
             {
                 // ToString uses the current culture, so the decimal separator in the result
                 // follows the machine's settings.
-                Length = Dimensions.GetLength((double[])DimSort).ToString();
+                Length = Dimensions.GetLength(DimSort).ToString();
                 return true;
             }
             return false;
@@ -341,7 +340,7 @@ namespace TalvaTo
             double[] DimSort;
             if (StringToArray(Dims, out DimSort))
             {
-                Width = Dimensions.GetWidth((double[])DimSort);
+                Width = Dimensions.GetWidth(DimSort);
                 return true;
             }
             return false;
@@ -358,7 +357,7 @@ namespace TalvaTo
             decimal[] DimSort;
             if (StringToArray(Dims, out DimSort))
             {
-                Width = Dimensions.GetWidth((decimal[])DimSort);
+                Width = Dimensions.GetWidth(DimSort);
                 return true;
             }
             return false;
@@ -375,7 +374,7 @@ namespace TalvaTo
             int[] DimSort;
             if (StringToArray(Dims, out DimSort))
             {
-                Width = Dimensions.GetWidth((int[])DimSort);
+                Width = Dimensions.GetWidth(DimSort);
                 return true;
             }
             return false;
@@ -392,7 +391,7 @@ namespace TalvaTo
             double[] DimSort;
             if (StringToArray(Dims, out DimSort))
             {
-                Width = Dimensions.GetWidth((double[])DimSort).ToString();
+                Width = Dimensions.GetWidth(DimSort).ToString();
                 return true;
             }
             return false;
@@ -444,7 +443,7 @@ namespace TalvaTo
             double[] DimSort;
             if (StringToArray(Dims, out DimSort))
             {
-                Height = Dimensions.GetHeight((double[])DimSort);
+                Height = Dimensions.GetHeight(DimSort);
                 return true;
             }
             return false;
@@ -461,7 +460,7 @@ namespace TalvaTo
             decimal[] DimSort;
             if (StringToArray(Dims, out DimSort))
             {
-                Height = Dimensions.GetHeight((decimal[])DimSort);
+                Height = Dimensions.GetHeight(DimSort);
                 return true;
             }
             return false;
@@ -478,7 +477,7 @@ namespace TalvaTo
             int[] DimSort;
             if (StringToArray(Dims, out DimSort))
             {
-                Height = Dimensions.GetHeight((int[])DimSort);
+                Height = Dimensions.GetHeight(DimSort);
                 return true;
             }
             return false;
@@ -495,7 +494,7 @@ namespace TalvaTo
             double[] DimSort;
             if (StringToArray(Dims, out DimSort))
             {
-                Height = Dimensions.GetHeight((double[])DimSort).ToString();
+                Height = Dimensions.GetHeight(DimSort).ToString();
                 return true;
             }
             return false;
