@@ -283,8 +283,8 @@ namespace MIRITIA
 				// dropped. With no SERVICE elements, the array is empty.
 				foreach (XElement X in XRq.Descendants("SERVICE"))
 				{
-					((object[])Temp.Obj)[1] = LGX.CreateService(X.Value, XRq);
-					Temp.Str[1] = ((ShippingService)((object[])Temp.Obj)[1]).CarrierServiceId;
+					Temp.Obj[1] = LGX.CreateService(X.Value, XRq);
+					Temp.Str[1] = ((ShippingService)Temp.Obj[1]).CarrierServiceId;
 					if (!Services.Contains(Temp.Str[1]))
 						Services.Add(Temp.Str[1]);
 				}

@@ -266,8 +266,8 @@ namespace LGX.Carriers
 				request.Shipment.SenderInformation.Address.Province = TI.Shipper.State;
 				request.Shipment.SenderInformation.Address.PostalCode = TI.Shipper.Zip;
 				request.Shipment.SenderInformation.Address.Country = TI.Shipper.Country;
-				((object[])Temp.Obj)[0] = new Purolator.EstimateServiceV2_2.PhoneNumber();
-				if (CreatePhoneNumber(TI.Origin.Phone, ref ((object[])Temp.Obj)[0])) request.Shipment.SenderInformation.Address.PhoneNumber = (Purolator.EstimateServiceV2_2.PhoneNumber)((object[])Temp.Obj)[0];
+				Temp.Obj[0] = new Purolator.EstimateServiceV2_2.PhoneNumber();
+				if (CreatePhoneNumber(TI.Origin.Phone, ref Temp.Obj[0])) request.Shipment.SenderInformation.Address.PhoneNumber = (Purolator.EstimateServiceV2_2.PhoneNumber)Temp.Obj[0];
 
 				request.Shipment.ReceiverInformation = new Purolator.EstimateServiceV2_2.ReceiverInformation();
 				request.Shipment.ReceiverInformation.Address = new Purolator.EstimateServiceV2_2.Address();
@@ -280,8 +280,8 @@ namespace LGX.Carriers
 				request.Shipment.ReceiverInformation.Address.Province = TI.Consignee.State;
 				request.Shipment.ReceiverInformation.Address.PostalCode = TI.Consignee.Zip;
 				request.Shipment.ReceiverInformation.Address.Country = TI.Consignee.Country;
-				((object[])Temp.Obj)[0] = new Purolator.EstimateServiceV2_2.PhoneNumber();
-				if (CreatePhoneNumber(TI.Consignee.Phone, ref ((object[])Temp.Obj)[0])) request.Shipment.ReceiverInformation.Address.PhoneNumber = (Purolator.EstimateServiceV2_2.PhoneNumber)((object[])Temp.Obj)[0];
+				Temp.Obj[0] = new Purolator.EstimateServiceV2_2.PhoneNumber();
+				if (CreatePhoneNumber(TI.Consignee.Phone, ref Temp.Obj[0])) request.Shipment.ReceiverInformation.Address.PhoneNumber = (Purolator.EstimateServiceV2_2.PhoneNumber)Temp.Obj[0];
 
 				request.Shipment.PackageInformation = new Purolator.EstimateServiceV2_2.PackageInformation();
 				request.Shipment.PackageInformation.ServiceID = TI.Service.CarrierServiceId;
@@ -593,8 +593,8 @@ namespace LGX.Carriers
 				// A missing phone is replaced with a placeholder number so the address always has
 				// a phone.
 				Temp.Str[0] = TI.Shipper.Phone.NullOrEmpty() ? "9999999999" : TI.Shipper.Phone;
-				((object[])Temp.Obj)[0] = new Purolator.ShippingServiceV2_2.PhoneNumber();
-				if (CreatePhoneNumber(Temp.Str[0], ref ((object[])Temp.Obj)[0])) senderAddress.PhoneNumber = (Purolator.ShippingServiceV2_2.PhoneNumber)((object[])Temp.Obj)[0];
+				Temp.Obj[0] = new Purolator.ShippingServiceV2_2.PhoneNumber();
+				if (CreatePhoneNumber(Temp.Str[0], ref Temp.Obj[0])) senderAddress.PhoneNumber = (Purolator.ShippingServiceV2_2.PhoneNumber)Temp.Obj[0];
 
 				request.Shipment.SenderInformation = new Purolator.ShippingServiceV2_2.SenderInformation();
 				request.Shipment.SenderInformation.Address = senderAddress;
@@ -614,8 +614,8 @@ namespace LGX.Carriers
 				originAddress.PostalCode = TI.Origin.Zip;
 				originAddress.Country = TI.Origin.Country;
 				Temp.Str[0] = TI.Origin.Phone.NullOrEmpty() ? "9999999999" : TI.Origin.Phone;
-				((object[])Temp.Obj)[0] = new Purolator.ShippingServiceV2_2.PhoneNumber();
-				if (CreatePhoneNumber(Temp.Str[0], ref ((object[])Temp.Obj)[0])) originAddress.PhoneNumber = (Purolator.ShippingServiceV2_2.PhoneNumber)((object[])Temp.Obj)[0];
+				Temp.Obj[0] = new Purolator.ShippingServiceV2_2.PhoneNumber();
+				if (CreatePhoneNumber(Temp.Str[0], ref Temp.Obj[0])) originAddress.PhoneNumber = (Purolator.ShippingServiceV2_2.PhoneNumber)Temp.Obj[0];
 
 				request.Shipment.FromOnLabelInformation = new Purolator.ShippingServiceV2_2.FromOnLabelInformation();
 				request.Shipment.FromOnLabelInformation.Address = originAddress;
@@ -637,8 +637,8 @@ namespace LGX.Carriers
 				receiverAddress.PostalCode = TI.Consignee.Zip;
 				receiverAddress.Country = TI.Consignee.Country;
 				Temp.Str[0] = TI.Consignee.Phone.NullOrEmpty() ? "9999999999" : TI.Consignee.Phone;
-				((object[])Temp.Obj)[0] = new Purolator.ShippingServiceV2_2.PhoneNumber();
-				if (CreatePhoneNumber(Temp.Str[0], ref ((object[])Temp.Obj)[0])) receiverAddress.PhoneNumber = (Purolator.ShippingServiceV2_2.PhoneNumber)((object[])Temp.Obj)[0];
+				Temp.Obj[0] = new Purolator.ShippingServiceV2_2.PhoneNumber();
+				if (CreatePhoneNumber(Temp.Str[0], ref Temp.Obj[0])) receiverAddress.PhoneNumber = (Purolator.ShippingServiceV2_2.PhoneNumber)Temp.Obj[0];
 
 				request.Shipment.ReceiverInformation = new Purolator.ShippingServiceV2_2.ReceiverInformation();
 				request.Shipment.ReceiverInformation.Address = receiverAddress;
