@@ -659,7 +659,7 @@ namespace MIRITIA
                         SRq.shipment.packages = pkgList.ToArray();
                     if (log.GetLevel() >= TalvaTo.Logger.Level.Debug) log.LogDebug(string.Format("Request:\n{0}", TalvaTo.XML.GetXmlFromObject(SRq)));
 
-                    SRs = (ProcessShipmentRs)client.processShipment(SRq);
+                    SRs = client.processShipment(SRq);
                     if (log.GetLevel() >= TalvaTo.Logger.Level.Debug) log.LogDebug(string.Format("Response:\n{0}", TalvaTo.XML.GetXmlFromObject(SRs)));
 
                     // error checking
@@ -727,7 +727,7 @@ namespace MIRITIA
                     LRq.parameters = FPs.ToArray();
 
                     if (log.GetLevel() >= TalvaTo.Logger.Level.Debug) log.LogDebug(string.Format("Label request:\n{0}", TalvaTo.XML.GetXmlFromObject(LRq)));
-                    LRs = (GetLabelsAdvancedV2Rs)client.getLabelsAdvancedV2(LRq);
+                    LRs = client.getLabelsAdvancedV2(LRq);
                     if (log.GetLevel() >= TalvaTo.Logger.Level.Debug) log.LogDebug(string.Format("Label response:\n{0}", TalvaTo.XML.GetXmlFromObject(LRs)));
                     if (!StringTools.NullOrEmpty(LRs.error)) results.Add(LGXCommon.CreateXError(LRs.error));
 
@@ -826,7 +826,7 @@ namespace MIRITIA
 
 
                     if (log.GetLevel() >= TalvaTo.Logger.Level.Debug) log.LogDebug(string.Format("Request:\n{0}", TalvaTo.XML.GetXmlFromObject(Vrq)));
-                    VoidShipmentRs Vrs = (VoidShipmentRs)client.voidShipment(Vrq);
+                    VoidShipmentRs Vrs = client.voidShipment(Vrq);
                     if (log.GetLevel() >= TalvaTo.Logger.Level.Debug) log.LogDebug(string.Format("Response:\n{0}", TalvaTo.XML.GetXmlFromObject(Vrs)));
 
                     // error checking
@@ -916,7 +916,7 @@ namespace MIRITIA
                             EODrq.password = TI.Shipper.GetElement("APIPASSWORD", "");
                             EODrq.shipper_num = TI.Shipper.Account;
                             if (log.GetLevel() >= TalvaTo.Logger.Level.Debug) log.LogDebug(string.Format("Close request:\n{0}", TalvaTo.XML.GetXmlFromObject(EODrq)));
-                            EndOfDayRs EODrs = (EndOfDayRs)client.endOfDay(EODrq);
+                            EndOfDayRs EODrs = client.endOfDay(EODrq);
                             if (log.GetLevel() >= TalvaTo.Logger.Level.Debug) log.LogDebug(string.Format("Close response:\n{0}", TalvaTo.XML.GetXmlFromObject(EODrs)));
 
                             if (!StringTools.NullOrEmpty(EODrs.error))
@@ -938,7 +938,7 @@ namespace MIRITIA
                                 MFrq.type = "D";
                                 MFrq.manifest_num = EODrs.manifest_num;
                                 if (log.GetLevel() >= TalvaTo.Logger.Level.Debug) log.LogDebug(string.Format("Manifest request:\n{0}", TalvaTo.XML.GetXmlFromObject(MFrq)));
-                                GetManifestRs MFrs = (GetManifestRs)client.getManifest(MFrq);
+                                GetManifestRs MFrs = client.getManifest(MFrq);
                                 if (log.GetLevel() >= TalvaTo.Logger.Level.Debug) log.LogDebug(string.Format("Manifest response:\n{0}", TalvaTo.XML.GetXmlFromObject(MFrs)));
 
                                 if (!StringTools.NullOrEmpty(MFrs.error))
