@@ -186,8 +186,8 @@ namespace TalvaTo
                 Page.TrimMargins.All = XUnit.FromInch(0.1);
                 // 4.0 in minus 0.1 in trim on each side gives a width of 3.8 in (273.6 pt). The
                 // height works the same way: 6.0 - 0.2 = 5.8 in (417.6 pt).
-                Page.Width = (XUnit)(XUnit.FromInch(4.0d) - (Page.TrimMargins.Left + Page.TrimMargins.Right));
-                Page.Height = (XUnit)(XUnit.FromInch(6.0d) - (Page.TrimMargins.Top + Page.TrimMargins.Bottom));
+                Page.Width = XUnit.FromInch(4.0d) - (Page.TrimMargins.Left + Page.TrimMargins.Right);
+                Page.Height = XUnit.FromInch(6.0d) - (Page.TrimMargins.Top + Page.TrimMargins.Bottom);
 
                 XStringFormat StrFormat = new XStringFormat();
                 StrFormat.Alignment = XStringAlignment.Far;
@@ -472,8 +472,8 @@ namespace TalvaTo
                 // Page size in inches is pixels divided by dpi; for example, 1200 px at 300 dpi
                 // gives 4 in. Drawing at 0,0 at the image's natural point size then fills the
                 // page.
-                PdfPage.Width = (XUnit)(XUnit.FromInch(Image.PixelWidth / Image.HorizontalResolution) - (PdfPage.TrimMargins.Left + PdfPage.TrimMargins.Right));
-                PdfPage.Height = (XUnit)(XUnit.FromInch(Image.PixelHeight / Image.VerticalResolution) - (PdfPage.TrimMargins.Top + PdfPage.TrimMargins.Bottom));
+                PdfPage.Width = XUnit.FromInch(Image.PixelWidth / Image.HorizontalResolution) - (PdfPage.TrimMargins.Left + PdfPage.TrimMargins.Right);
+                PdfPage.Height = XUnit.FromInch(Image.PixelHeight / Image.VerticalResolution) - (PdfPage.TrimMargins.Top + PdfPage.TrimMargins.Bottom);
                 global::PdfSharp.Drawing.XGraphics PdfGfx = global::PdfSharp.Drawing.XGraphics.FromPdfPage(PdfPage);
                 PdfGfx.DrawImage(Image, 0, 0);
                 PdfDoc.AddPage(PdfPage);
