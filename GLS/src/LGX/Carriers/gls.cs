@@ -273,7 +273,7 @@ namespace LGX.Carriers
                 {
                     Log.LogDebug($"Pkg:\n{pkg}");
 
-                    String logMsg;
+                    String rateKey;
                     Package p = new Package();
                     Decimal pkgWeight = 0;
                     if (!Decimal.TryParse(pkg.GetElementValueOrDefault("WEIGHT", "0"), out pkgWeight))
@@ -283,7 +283,7 @@ namespace LGX.Carriers
                     // to even. For example, 12.4 gives 12, 2.5 gives 2 and 3.5 gives 4. A weight
                     // that does not parse is sent as 0.
                     json["PackageWeight"] = (Int32)Math.Round(pkgWeight);
-                    logMsg = json["PackageWeight"].ToString();
+                    rateKey = json["PackageWeight"].ToString();
 
                     // The same JObject is reused for every package, so the previous package's size
                     // is removed before this one's is added.
@@ -303,19 +303,19 @@ namespace LGX.Carriers
                         json["PackageDimension"]["Width"] = (Int32)Math.Round(Temp.Dec[2]);
                         json["PackageDimension"]["Height"] = (Int32)Math.Round(Temp.Dec[3]);
 
-                        // logMsg is the cache key, such as "12" for weight only or "12@10X8X6"
+                        // rateKey is the cache key, such as "12" for weight only or "12@10X8X6"
                         // with size. Packages with the same rounded weight and size share one
                         // carrier response.
-                        logMsg += $"@{json["PackageDimension"]["Length"]}X{json["PackageDimension"]["Width"]}X{json["PackageDimension"]["Height"]}";
+                        rateKey += $"@{json["PackageDimension"]["Length"]}X{json["PackageDimension"]["Width"]}X{json["PackageDimension"]["Height"]}";
                     }
 
-                    Log.LogDebug($"Request({logMsg}):\n{json}");
+                    Log.LogDebug($"Request({rateKey}):\n{json}");
                     // A key is stored only after a successful reply with the requested service.
                     // After an error or a missing service, the same key is requested again.
-                    if (rateResponses.ContainsKey(logMsg))
+                    if (rateResponses.ContainsKey(rateKey))
                     {
                         // Don't send another request, let's just use what we have already.
-                        Log.LogInfo($"Rate request already sent for \"{logMsg}\"");
+                        Log.LogInfo($"Rate request already sent for \"{rateKey}\"");
                     }
                     else
                     {
@@ -388,12 +388,12 @@ namespace LGX.Carriers
 
                             Log.LogDebug($"Rate info: {des}");
 
-                            rateResponses.Add(logMsg, des);
+                            rateResponses.Add(rateKey, des);
                         }
                     }
 
                     // Packages reach the totals only when their key has a cached reply.
-                    if (rateResponses.ContainsKey(logMsg))
+                    if (rateResponses.ContainsKey(rateKey))
                     {
                         // QUANTITY must be an integer. A value that is not an integer throws, and
                         // the catch below turns it into one error for the whole rate call.
@@ -409,16 +409,16 @@ namespace LGX.Carriers
                             // The same Package object is added once per quantity, and its charges
                             // are rebuilt on each pass.
                             p.ActualRate = new Charges();
-                            p.ActualRate.Base = decimal.Parse((rateResponses[logMsg]["ShipmentCharges"]["TransportationCharge"]).ToString());
-                            p.ActualRate.Fuel = decimal.Parse((rateResponses[logMsg]["ShipmentCharges"]["FuelSurcharge"]).ToString());
-                            p.ActualRate.Total = decimal.Parse((rateResponses[logMsg]["ShipmentCharges"]["TotalCharge"]).ToString());
+                            p.ActualRate.Base = decimal.Parse((rateResponses[rateKey]["ShipmentCharges"]["TransportationCharge"]).ToString());
+                            p.ActualRate.Fuel = decimal.Parse((rateResponses[rateKey]["ShipmentCharges"]["FuelSurcharge"]).ToString());
+                            p.ActualRate.Total = decimal.Parse((rateResponses[rateKey]["ShipmentCharges"]["TotalCharge"]).ToString());
 
-                            if (rateResponses[logMsg]["ShipmentCharges"]["InsuranceCharge"].Value<decimal>() > 0)
-                                p.ActualRate.Add("INSURANCE", rateResponses[logMsg]["ShipmentCharges"]["InsuranceCharge"].Value<decimal>());
-                            if (rateResponses[logMsg]["ShipmentCharges"]["CODCharge"].Value<decimal>() > 0)
-                                p.ActualRate.Add("COD", rateResponses[logMsg]["ShipmentCharges"]["CODCharge"].Value<decimal>());
+                            if (rateResponses[rateKey]["ShipmentCharges"]["InsuranceCharge"].Value<decimal>() > 0)
+                                p.ActualRate.Add("INSURANCE", rateResponses[rateKey]["ShipmentCharges"]["InsuranceCharge"].Value<decimal>());
+                            if (rateResponses[rateKey]["ShipmentCharges"]["CODCharge"].Value<decimal>() > 0)
+                                p.ActualRate.Add("COD", rateResponses[rateKey]["ShipmentCharges"]["CODCharge"].Value<decimal>());
 
-                            foreach (var oc in (JArray)rateResponses[logMsg]["ShipmentCharges"]["OtherCharge"])
+                            foreach (var oc in (JArray)rateResponses[rateKey]["ShipmentCharges"]["OtherCharge"])
                             {
                                 Decimal amt = oc["Fee"].Value<decimal>();
                                 if (amt > 0)
