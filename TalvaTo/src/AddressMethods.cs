@@ -125,17 +125,8 @@ namespace TalvaTo
         {
             string Result = "";
             if (XCountries == null) XCountries = XElement.Load(@"COUNTRY_ISO.XML");
-            Result = XmlLinq.ReadXPath(XCountries, "//COUNTRY[NAME=" + XPathLiteral(CountryName) + "]/@ISO", "");
+            Result = XmlLinq.ReadXPath(XCountries, "//COUNTRY[NAME=" + XmlLinq.XPathLiteral(CountryName) + "]/@ISO", "");
             return Result;
-        }
-
-        /// <summary>Builds an XPath string literal for the given value.</summary>
-        private static string XPathLiteral(string Value)
-        {
-            Value = Value ?? "";
-            if (!Value.Contains("'")) return "'" + Value + "'";
-            if (!Value.Contains("\"")) return "\"" + Value + "\"";
-            return "concat('" + Value.Replace("'", "',\"'\",'") + "')";
         }
     }
 }

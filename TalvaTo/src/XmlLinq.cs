@@ -181,5 +181,13 @@ namespace TalvaTo
 
 
 
+        /// <summary>Builds an XPath string literal for the given value.</summary>
+        public static string XPathLiteral(string Value)
+        {
+            Value = Value ?? "";
+            if (!Value.Contains("'")) return "'" + Value + "'";
+            if (!Value.Contains("\"")) return "\"" + Value + "\"";
+            return "concat('" + Value.Replace("'", "',\"'\",'") + "')";
+        }
     }
 }

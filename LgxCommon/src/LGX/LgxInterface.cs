@@ -9,6 +9,7 @@ using System.Xml;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using TalvaTo;
+using static TalvaTo.XmlLinq;
 
 namespace LGX
 {
@@ -622,14 +623,6 @@ namespace LGX
 
             LOG.LogInfo("LGX.GetShipperSetting() end ('" + r + "')");
             return r;
-        }
-
-        private static string XPathLiteral(string value)
-        {
-            if (value == null) value = "";
-            if (!value.Contains("'")) return "'" + value + "'";
-            if (!value.Contains("\"")) return "\"" + value + "\"";
-            return "concat('" + value.Replace("'", "',\"'\",'") + "')";
         }
 
         private static string XPathStep(string name)
