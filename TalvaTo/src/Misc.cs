@@ -34,8 +34,7 @@ namespace TalvaTo
 				Assembly Loaded = null;
 				AppDomain.CurrentDomain.AssemblyResolve += (sender, args) =>
 				{
-					string Wanted = new AssemblyName(args.Name).Name + ".dll";
-					if (!DllName.Equals(Wanted, StringComparison.OrdinalIgnoreCase) && !DllName.EndsWith("." + Wanted, StringComparison.OrdinalIgnoreCase)) return null;
+					if (!NamesAssembly(DllName, args)) return null;
 					if (Loaded != null) return Loaded;
 					Console.WriteLine("Resolving assemby {0}...", DllName);
 					using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(DllName))
@@ -58,8 +57,7 @@ namespace TalvaTo
 		{
 			AppDomain.CurrentDomain.AssemblyResolve += (sender, args) =>
 			{
-				string Wanted = new AssemblyName(args.Name).Name + ".dll";
-				if (!DllName.Equals(Wanted, StringComparison.OrdinalIgnoreCase) && !DllName.EndsWith("." + Wanted, StringComparison.OrdinalIgnoreCase)) return null;
+				if (!NamesAssembly(DllName, args)) return null;
 				using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(DllName))
 				{
 					byte[] assemblyData = new byte[stream.Length];
@@ -68,6 +66,16 @@ namespace TalvaTo
 				}
 			};
 		}//end EmbedDll(string DllName)
+
+		/// <summary>
+		/// True when the resource is the requested assembly's "name.dll", alone or after a namespace
+		/// prefix, matched case-insensitively.
+		/// </summary>
+		internal static bool NamesAssembly(string DllName, ResolveEventArgs args)
+		{
+			string Wanted = new AssemblyName(args.Name).Name + ".dll";
+			return DllName.Equals(Wanted, StringComparison.OrdinalIgnoreCase) || DllName.EndsWith("." + Wanted, StringComparison.OrdinalIgnoreCase);
+		}
 
 		/// <summary>
 		/// The last two characters are the state. The rest, trimmed and with one trailing comma

@@ -61,8 +61,7 @@ namespace TalvaTo
                 // The handler answers only resolutions whose assembly name matches this resource;
                 // others are left to other resolvers. Each call adds another handler.
                 AppDomain.CurrentDomain.AssemblyResolve += delegate (object sender, ResolveEventArgs args) {
-                    string ReqName = new AssemblyName(args.Name).Name + ".dll";
-                    if (!(DllName.Equals(ReqName, StringComparison.OrdinalIgnoreCase) || DllName.EndsWith("." + ReqName, StringComparison.OrdinalIgnoreCase)))
+                    if (!Misc.NamesAssembly(DllName, args))
                         return null;
                     using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(DllName)) {
                         var assemblyData = new Byte[stream.Length];
@@ -160,8 +159,7 @@ namespace TalvaTo
             public static void EmbedDll(string DllName = "TalvaTo.PdfSharp.dll")
             {
                 AppDomain.CurrentDomain.AssemblyResolve += delegate (object sender, ResolveEventArgs args) {
-                    string ReqName = new AssemblyName(args.Name).Name + ".dll";
-                    if (!(DllName.Equals(ReqName, StringComparison.OrdinalIgnoreCase) || DllName.EndsWith("." + ReqName, StringComparison.OrdinalIgnoreCase)))
+                    if (!Misc.NamesAssembly(DllName, args))
                         return null;
                     using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(DllName)) {
                         var assemblyData = new Byte[stream.Length];

@@ -30,8 +30,7 @@ namespace TalvaTo
                 // adds another set.
                 AppDomain.CurrentDomain.AssemblyResolve += (object sender, ResolveEventArgs args) =>
                 {
-                    var RequestedName = new AssemblyName(args.Name).Name + ".dll";
-                    if (!DllName.Equals(RequestedName, StringComparison.OrdinalIgnoreCase) && !DllName.EndsWith("." + RequestedName, StringComparison.OrdinalIgnoreCase))
+                    if (!Misc.NamesAssembly(DllName, args))
                         return null;
                     Console.WriteLine("Resolving assemby {0}...", DllName);
                     // Reads from the executing assembly, not the one passed in, so resources of
