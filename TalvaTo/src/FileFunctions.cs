@@ -98,6 +98,19 @@ namespace TalvaTo
 
         }
 
+        /// <summary>
+        /// Returns FileFullPath when, once "." and ".." are resolved, it is one of the folders or lies inside one
+        /// (empty folders are skipped); any other path throws.
+        /// </summary>
+        public static string KeepInFolder(string FileFullPath, params string[] Folders)
+        {
+            string fullPath = Path.GetFullPath(FileFullPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            if (!Folders.Any(F => !string.IsNullOrEmpty(F)
+                && fullPath.StartsWith(Path.GetFullPath(F).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase)))
+                throw new UnauthorizedAccessException($"\"{FileFullPath}\" is outside the folders {string.Join(", ", Folders.Where(F => !string.IsNullOrEmpty(F)))}.");
+            return FileFullPath;
+        }
+
         // Use this extension method
         public static string ToValidFilename(this string Filename, string ReplaceString = "_")
         {

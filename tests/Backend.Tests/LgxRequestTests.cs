@@ -190,6 +190,28 @@ namespace Backend.Tests
             }
         }
 
+        [Fact]
+        public void Requests_WriteAndUploadOnlyInsideTheServiceFolders()
+        {
+            string outside = Path.Combine(Path.GetTempPath(), "lgx-outside-" + Guid.NewGuid().ToString("N"));
+            var saved = lgx.Service.ProcessRequest(XElement.Parse($@"<PRINTREQUEST><PRINT_SETTINGS><SAVE_DIR>{outside}</SAVE_DIR></PRINT_SETTINGS>
+                <PRINT_DOCUMENT><ID>OUT1</ID><IMAGETYPE>ZPL</IMAGETYPE><DATA>{B64("^XA^XZ")}</DATA></PRINT_DOCUMENT></PRINTREQUEST>"));
+            Assert.StartsWith("Document save error:", saved.Element("ERROR").Element("MESSAGE").Value);
+
+            var generic = lgx.Service.ProcessRequest(XElement.Parse($@"<PRINTREQUEST><GENERIC_LABEL><ID>{Path.Combine(outside, "GEN2")}</ID></GENERIC_LABEL>
+                <SHIPMENT><COMMON><SHIPTO><COMPANY>Widget Co</COMPANY></SHIPTO></COMMON></SHIPMENT></PRINTREQUEST>"));
+            Assert.NotNull(generic.Element("ERROR"));
+            Assert.False(Directory.Exists(outside));
+
+            Directory.CreateDirectory(outside);
+            File.WriteAllText(Path.Combine(outside, "a.txt"), "first");
+            var upload = lgx.Service.ProcessRequest(XElement.Parse($@"<FTP_REQUEST><SERVER><HOST>127.0.0.1:1</HOST></SERVER>
+                <FTP_UPLOAD><SOURCEDIR>{outside}</SOURCEDIR><DESTINATION>in/</DESTINATION></FTP_UPLOAD></FTP_REQUEST>"));
+            Assert.Empty(upload.Descendants("UPLOAD_RESULT"));
+            Assert.Contains("outside", upload.ToString());
+            Directory.Delete(outside, true);
+        }
+
         private static void WaitForPort(int Port)
         {
             for (int i = 0; i < 100; i++)

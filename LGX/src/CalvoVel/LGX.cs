@@ -523,6 +523,12 @@ namespace CalvoVel
 		private List<XElement> Print(XElement xeRequest)
 			=> Print(xeRequest, null);
 
+		/// <summary>
+		/// A request's own paths are kept inside the service's folders: SETTINGS_DIR, LABEL_DIR, DOCUMENT_DIR, MANIFEST_DIR.
+		/// </summary>
+		private string KeepInServiceFolder(string FilePath)
+			=> FileFunctions.KeepInFolder(FilePath, new[] { "SETTINGS_DIR", "LABEL_DIR", "DOCUMENT_DIR", "MANIFEST_DIR" }.Select(S => LGXI.Config.ReadXPath("//GLOBAL/" + S, "")).ToArray());
+
 		private XElement ProcessFTP(XElement XRq)
 		{
 			XElement XEResponse = new XElement("FTP_RESPONSE");
@@ -542,7 +548,7 @@ namespace CalvoVel
 				switch (xe.Name.LocalName)
 				{
 					case "FTP_UPLOAD":
-						List<string> fileNames = System.IO.Directory.EnumerateFiles(xe.ReadXPath("SOURCEDIR", "SOURCEFILE")).ToList();
+						List<string> fileNames = System.IO.Directory.EnumerateFiles(KeepInServiceFolder(xe.ReadXPath("SOURCEDIR", "SOURCEFILE"))).ToList();
 						foreach (string fileName in fileNames)
 						{
 							LGXI.LOG.LogInfo($"Upload {fileName}...");
@@ -553,7 +559,7 @@ namespace CalvoVel
 								{
 									if (System.IO.Directory.Exists(xe.ReadXPath("MOVETO", "")))
 									{
-										System.IO.File.Move(fileName, FileFunctions.GetNextFileName(xe.ReadXPath("MOVETO", ""), System.IO.Path.GetFileNameWithoutExtension(fileName), System.IO.Path.GetExtension(fileName), true, System.IO.Path.HasExtension(fileName)));
+										System.IO.File.Move(fileName, FileFunctions.GetNextFileName(KeepInServiceFolder(xe.ReadXPath("MOVETO", "")), System.IO.Path.GetFileNameWithoutExtension(fileName), System.IO.Path.GetExtension(fileName), true, System.IO.Path.HasExtension(fileName)));
 									}
 								}
 								catch (Exception xcp)
@@ -752,7 +758,7 @@ namespace CalvoVel
 						LGXI.LOG.LogDebug($"Save path: {Temp.Str[0]}");
 						var pdfData = pdfSharp.GenericShippingLabel(XRq.Descendants("SHIPMENT").FirstOrDefault());
 						LGXI.LOG.LogDebug($"Pdf generated {pdfData.Length} bytes");
-						Temp.Str[0] = TalvaTo.FileFunctions.GetNextFileName(Temp.Str[0], true, true);
+						Temp.Str[0] = TalvaTo.FileFunctions.GetNextFileName(KeepInServiceFolder(Temp.Str[0]), true, true);
 						System.IO.File.WriteAllBytes(Temp.Str[0], pdfData);
 						Temp.Xml[1] = new XElement("PRINT_DOCUMENT");
 						Temp.Xml[1].Add(
@@ -957,6 +963,7 @@ namespace CalvoVel
 						{
 							try
 							{
+								KeepInServiceFolder(System.IO.Path.Combine(SaveDir, PrintItemID));
 								if (!System.IO.Directory.Exists(SaveDir)) System.IO.Directory.CreateDirectory(SaveDir);
 								Temp.Str[3] = FileFunctions.GetNextFileName(SaveDir, PrintItemID, imageType.ToString().ToLower(), true, true);
 								System.IO.File.WriteAllBytes(Temp.Str[3], btPrintData);

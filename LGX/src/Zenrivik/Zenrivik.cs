@@ -469,6 +469,14 @@ namespace Zenrivik
             }
         }
 
+        /// <summary>
+        /// A request's own paths are kept inside the service's folders: SETTINGS_DIR, LABEL_DIR, DOCUMENT_DIR, MANIFEST_DIR.
+        /// </summary>
+        private string KeepInServiceFolder(string FilePath)
+        {
+            return FileFunctions.KeepInFolder(FilePath, new[] { "SETTINGS_DIR", "LABEL_DIR", "DOCUMENT_DIR", "MANIFEST_DIR" }.Select(S => XmlLinq.ReadXPath(CYREFEN.Config, "//GLOBAL/" + S, "")).ToArray());
+        }
+
         // XElement <PRINT_DOCUMENT> 
         //             <DOCUMENT_TYPE>LABEL | MANIFEST</DOCUMENT_TYPE> 
         //             <IMAGETYPE>EPL2 | ZPL | PDF | PNG</IMAGETYPE>
@@ -617,7 +625,7 @@ namespace Zenrivik
                         CYREFEN.LOG.LogDebug($"Save path: {generateFileFullName}", true);
                         byte[] btGenericLabel = pdfSharp.GenericShippingLabel(XRq.Descendants("SHIPMENT").FirstOrDefault());
                         CYREFEN.LOG.LogDebug($"Pdf generated {btGenericLabel.Length} bytes", true);
-                        generateFileFullName = FileFunctions.GetNextFileName(generateFileFullName, true, true);
+                        generateFileFullName = FileFunctions.GetNextFileName(KeepInServiceFolder(generateFileFullName), true, true);
                         File.WriteAllBytes(generateFileFullName, btGenericLabel);
                         // Add print document...
                         Temp.Xml[1] = new XElement("PRINT_DOCUMENT");
@@ -850,6 +858,7 @@ namespace Zenrivik
                         {
                             try
                             {
+                                KeepInServiceFolder(Path.Combine(sSaveDirectory, sId));
                                 if (!Directory.Exists(sSaveDirectory))
                                     Directory.CreateDirectory(sSaveDirectory);
                                 Temp.Str[3] = FileFunctions.GetNextFileName(sSaveDirectory, sId, docFormat.ToString().ToLower(), true, true);
