@@ -1023,9 +1023,15 @@ namespace MIRITIA
 								log.LogInfo($"{Temp.Str[1]} ({Temp.Str[2]})", true);
 								// 9122 is the service's "nothing to transmit" code. In that case
 								// the existing manifests for the date range are fetched instead,
-								// so their documents can still be returned.
+								// so their documents can still be returned. Any other message is
+								// a transmit error and is returned as such.
 								if (Temp.Str[2] == "9122") //Nothing to transmit
 									Temp.Str[1] = "Nothing to transmit.";
+								else
+								{
+									XRs.Add(LGXCommon.CreateXError(Temp.Str[1], Temp.Str[2]));
+									continue;
+								}
 								XLog.Add(new XElement("INFO", new XElement("MESSAGE", Temp.Str[1]), new XElement("CODE", Temp.Str[2])));
 
 								CLRq.locale = "EN";
