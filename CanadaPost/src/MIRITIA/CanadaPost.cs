@@ -1126,13 +1126,20 @@ namespace MIRITIA
 								}
 							}
 
-							// A document is fetched only when an artifact ID was found. If
-							// GetArtifact throws here, the catch below replaces every result
-							// gathered so far for the remaining manifests with one generic error.
+							// A document is fetched only when an artifact ID was found. A
+							// download that fails adds its error to this manifest, and the
+							// other manifests and their documents are still returned.
 							if (CL.GetElementValueOrDefault("ARTIFACT_ID", null) != null)
 							{
-								artifactservice.getartifactresponseArtifactdata artifact = GetArtifact(CL.GetElementValueOrDefault("ARTIFACT_ID", null), TI);
-								CL.Add(new XElement("DOCUMENT", new XElement("DATA", artifact.image), new XElement("IMAGETYPE", artifact.mimetype.ToUpper().Split('/').Last())));
+								try
+								{
+									artifactservice.getartifactresponseArtifactdata artifact = GetArtifact(CL.GetElementValueOrDefault("ARTIFACT_ID", null), TI);
+									CL.Add(new XElement("DOCUMENT", new XElement("DATA", artifact.image), new XElement("IMAGETYPE", artifact.mimetype.ToUpper().Split('/').Last())));
+								}
+								catch (Exception ex)
+								{
+									CL.Add(LGXCommon.CreateXError(ex.Message, null));
+								}
 							}
 						}
 
