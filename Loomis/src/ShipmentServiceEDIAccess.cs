@@ -42,7 +42,8 @@ namespace Loomis
 
             LDebug.write("entering..." + iSID);
 
-            // A zero ID or option returns 0 with no request sent. Every other path returns 1.
+            // A zero ID or option returns 0 with no request sent, and an exception returns 0 too.
+            // Every other path returns 1.
             if (iSID == 0 || lInfo.iOptionID == 0) return 0;
 
             pCol.setFilePath(String.Format(@"{0}", iSID));
@@ -246,8 +247,9 @@ namespace Loomis
             catch (Exception e)
             {
                 // Only the stack trace is logged. Shipments after the failing one are not added,
-                // and the method still returns 1.
+                // so the method returns 0: the download did not complete.
                 LDebug.write(string.Format("Exception {0}", e.StackTrace));
+                return 0;
             }
 
             return 1;
