@@ -159,6 +159,7 @@ namespace TalvaTo
         public Record GetStructure()
         {
             Record tRecord = new Record();
+            SDE.sx_Select(WorkArea);
             int tFieldCount = SDE.sx_FieldCount();
             // SDE field numbers start at 1, so the loop runs from 1 to the count inclusive.
             for (int i = 1; i <= tFieldCount; i++)

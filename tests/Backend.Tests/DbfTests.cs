@@ -59,6 +59,8 @@ namespace Backend.Tests
 
             var dbf = new Dbf(file, Dbf.OpenMode.READONLY);
             Assert.True(dbf.Eof);
+            // Opening another table selects its work area; GetStructure still describes dbf's table.
+            new Dbf(Orders(), Dbf.OpenMode.READONLY);
             Assert.Equal(new[] { "NAME Char 20.0", "QTY Numeric 8.2", "PAID Logical 1.0", "SHIPPED Date 8.0" },
                 dbf.GetStructure().Fields.Select(F => $"{F.Name} {F.Type} {F.Length}.{F.DecimalPlaces}"));
         }
