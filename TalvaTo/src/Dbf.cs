@@ -259,7 +259,8 @@ namespace TalvaTo
             SDE.sx_Close();
         }
         /// <summary>
-        /// Opens exclusively for editing. The title defaults to the file path.
+        /// Opens exclusively for editing, and closes the table when the form is closed. The title
+        /// defaults to the file path.
         /// </summary>
         public static void Edit(string DbfFile, string Title = null)
         {
@@ -268,6 +269,8 @@ namespace TalvaTo
             frmDbf.Text = Title;
             frmDbf.DbfFile = new Dbf(DbfFile, OpenMode.EXCLUSIVE);
             frmDbf.ShowDialog();
+            SDE.sx_Select(frmDbf.DbfFile.WorkArea);
+            SDE.sx_Close();
         }
 
 

@@ -101,10 +101,12 @@ namespace Backend.Tests
         {
             string file = Orders("WIDGET     12.50T20240105", "BOLT        3.00F20240201");
             string[] shown = null;
+            int area = 0;
             EventHandler idle = (s, e) =>
             {
                 var form = Application.OpenForms.OfType<Form_DbfEdit>().FirstOrDefault();
                 if (form?.dataGridViewDbf.DataSource == null) return;
+                area = form.DbfFile.WorkArea;
                 shown = form.dataGridViewDbf.Rows.Cast<DataGridViewRow>().Where(R => !R.IsNewRow)
                     .Select(R => string.Join("|", R.Cells.Cast<DataGridViewCell>().Select(C => C.Value))).ToArray();
                 form.Close();
@@ -114,6 +116,8 @@ namespace Backend.Tests
             finally { Application.Idle -= idle; }
 
             Assert.Equal(new[] { "1|WIDGET|12.50|T|20240105", "2|BOLT|3.00|F|20240201" }, shown);
+            // Closing the form closed the table, so the next open takes the work area it freed.
+            Assert.Equal(area, new Dbf(file).WorkArea);
         }
     }
 }
