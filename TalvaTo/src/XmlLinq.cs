@@ -114,7 +114,7 @@ namespace TalvaTo
         }
         public static string TryGetElementValue(this XElement XElement, XName ElementName, string DefaultValue = null)
         {
-            return XElement.GetElementValueOrDefault(ElementName, DefaultValue).ToString();
+            return XElement.GetElementValueOrDefault(ElementName, DefaultValue);
         }
         /// <summary>
         /// Matches the full XName, namespace included, and reads only the first matching child.

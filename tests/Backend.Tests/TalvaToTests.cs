@@ -48,6 +48,15 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void TryGetElementValue_ReadsAChildOrTheDefault()
+        {
+            var data = new XElement("PDF_ARGS", new XElement("PRINTER", "Zebra"));
+            Assert.Equal("Zebra", data.TryGetElementValue("PRINTER"));
+            Assert.Equal("1", data.TryGetElementValue("COPIES", "1"));
+            Assert.Null(data.TryGetElementValue("COPIES"));
+        }
+
+        [Fact]
         public void RawData_InsertsZplAfterTheStartCommand()
         {
             byte[] zpl = Encoding.ASCII.GetBytes("^XA^FO50,50^FDHELLO^FS^XZ");
