@@ -42,8 +42,8 @@ namespace Loomis
 
             LDebug.write("entering..." + iSID);
 
-            // A zero ID or option returns 0 with no request sent, and an exception returns 0 too.
-            // Every other path returns 1.
+            // A zero ID or option returns 0 with no request sent, and a service error or an exception
+            // returns 0 too. Every other path returns 1.
             if (iSID == 0 || lInfo.iOptionID == 0) return 0;
 
             pCol.setFilePath(String.Format(@"{0}", iSID));
@@ -70,11 +70,12 @@ namespace Loomis
                 var rs = proxy.searchShipmentsByDeliveryName(request);
                 PrintDebug(rs);
                 // A service error reaches only the console. No orders are added and the method
-                // still returns 1.
+                // returns 0.
                 if (rs.errorRs.repError != null)
                 {
                     Console.WriteLine("Error Code {0}\n", rs.errorRs.repError.code);
                     Console.WriteLine("Error Description {0}", rs.errorRs.repError.desc);
+                    return 0;
                 }
                 else
                 {
