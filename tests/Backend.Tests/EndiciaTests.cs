@@ -62,6 +62,11 @@ namespace Backend.Tests
             var mixed = engine.Rate(Request("RATEREQUEST", "E1", "CS.USPSPM", Toledo,
                 "<PACKAGE><WEIGHT>1</WEIGHT><PACKAGING>BOX</PACKAGING></PACKAGE><PACKAGE><WEIGHT>1</WEIGHT><PACKAGING>MEDIUM_FLAT_RATE_BOX</PACKAGING></PACKAGE>")).Single();
             Assert.Equal(new[] { 8.00m, 17.60m }, mixed.Element("PACKAGES").Elements("PACKAGE").Select(P => (decimal)P.Element("RATES").Element("ACTUAL").Element("TOTAL")));
+
+            // CURRENT_PACKAGE 1 quotes the first package alone; the second has no request.
+            var first = engine.Rate(Request("RATEREQUEST", "E1", "CS.USPSPM", Toledo,
+                "<CURRENT_PACKAGE>1</CURRENT_PACKAGE><PACKAGE><WEIGHT>1</WEIGHT><PACKAGING>BOX</PACKAGING></PACKAGE><PACKAGE><WEIGHT>1</WEIGHT><PACKAGING>MEDIUM_FLAT_RATE_BOX</PACKAGING></PACKAGE>")).Single();
+            Assert.Equal(8.00m, (decimal)first.Element("COMMON").Element("RATES").Element("ACTUAL").Element("TOTAL"));
         }
 
         [Fact]

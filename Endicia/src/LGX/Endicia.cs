@@ -492,6 +492,9 @@ namespace LGX
                     for (iPkgNo = 1; iPkgNo <= iPkgCount; iPkgNo++)
                     {
                         var RateTrans = RTInfoList.FirstOrDefault(X => X.Value.PackageNumbers.Contains(iPkgNo)).Value;
+                        // A package the filter left out has no request, and a request that failed
+                        // has no response and already gave its error; both are skipped.
+                        if (RateTrans == null || RateTrans.RateResponse == null) continue;
                         EwsLabelService.PostageRateResponse rateResponse = RateTrans.RateResponse;
                         // A non-zero Status is reported as an error for this package. The package
                         // is then left out of the shipment totals, but the shipment element is
