@@ -67,6 +67,11 @@ namespace Backend.Tests
             var first = engine.Rate(Request("RATEREQUEST", "E1", "CS.USPSPM", Toledo,
                 "<CURRENT_PACKAGE>1</CURRENT_PACKAGE><PACKAGE><WEIGHT>1</WEIGHT><PACKAGING>BOX</PACKAGING></PACKAGE><PACKAGE><WEIGHT>1</WEIGHT><PACKAGING>MEDIUM_FLAT_RATE_BOX</PACKAGING></PACKAGE>")).Single();
             Assert.Equal(8.00m, (decimal)first.Element("COMMON").Element("RATES").Element("ACTUAL").Element("TOTAL"));
+
+            // CURRENT_PACKAGE 2 quotes the second copy of a QUANTITY 2 package: one 1 lb box.
+            var second = engine.Rate(Request("RATEREQUEST", "E1", "CS.USPSPM", Toledo,
+                "<CURRENT_PACKAGE>2</CURRENT_PACKAGE><PACKAGE><QUANTITY>2</QUANTITY><WEIGHT>1</WEIGHT><PACKAGING>BOX</PACKAGING></PACKAGE>")).Single();
+            Assert.Equal(new[] { 8.00m }, second.Element("PACKAGES").Elements("PACKAGE").Select(P => (decimal)P.Element("RATES").Element("ACTUAL").Element("TOTAL")));
         }
 
         [Fact]

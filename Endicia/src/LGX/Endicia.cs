@@ -337,8 +337,8 @@ namespace LGX
                                 // With CURRENT_PACKAGE set, only the package whose running number
                                 // equals the filter gets a request. Numbering counts every copy of
                                 // every PACKAGE element, starting at 1.
-                                if (pkgFilter < iPkgNo) continue;
-                                if (pkgFilter > iPkgNo) break;
+                                if (pkgFilter > iPkgNo) continue;
+                                if (pkgFilter < iPkgNo) break;
                             }
                             else if (p > 0)
                             {
@@ -587,8 +587,8 @@ namespace LGX
                             iPkgNo++;
                             if (pkgFilter.HasValue)
                             {
-                                if (pkgFilter < iPkgNo) continue;
-                                if (pkgFilter > iPkgNo) break;
+                                if (pkgFilter > iPkgNo) continue;
+                                if (pkgFilter < iPkgNo) break;
                             }
                             EwsLabelService.LabelRequest EndiciaRequest = new EwsLabelService.LabelRequest();
                             if (YesValues.Contains(XmlLinq.GetElementValueOrDefault(stInfo.Shipper.Xml, TESTMODE, "NO"))) EndiciaRequest.Test = "YES";
