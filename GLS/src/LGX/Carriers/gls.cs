@@ -512,6 +512,7 @@ namespace LGX.Carriers
             // static field.
             RenewToken(tran.Shipper);
 
+            Shipment shipment = null;
             try
             {
                 Log.LogDebug("Building ship request...");
@@ -679,8 +680,6 @@ namespace LGX.Carriers
 
                 Shipment packs = new Shipment();
                 Dictionary<String, JToken> rateResponses = new Dictionary<string, JToken>();
-
-                Shipment shipment = null;
 
                 Int32 packageCount = 0;
                 foreach (XElement pkg in pkgXmls)
@@ -853,10 +852,6 @@ namespace LGX.Carriers
                     }
                 }
 
-                // Packages booked before an exception are not returned, because the catch replaces
-                // the result with the error.
-                if (shipment != null) XRs.Add(shipment.Xml);
-
             }
             catch (Exception ex)
             {
@@ -865,6 +860,8 @@ namespace LGX.Carriers
                         );
                 Log.LogError(ex.Message);
             }
+            // Packages booked before an exception are still returned, after its error.
+            if (shipment != null) XRs.Add(shipment.Xml);
             Log.LogInfo($"{CarrierClass}.Ship() done.");
             Log.LogDebug($"");
 
