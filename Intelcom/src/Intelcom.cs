@@ -617,9 +617,10 @@ namespace CalvoVel.Carriers
                 }
                 log.LogDebug($"Response:\n{response.Content}");
 
-                // The response is parsed only so that non-JSON content raises an error. Its
-                // contents are not read.
+                // Non-JSON content raises an error. A "code" key marks the booking's error, as in
+                // Ship, and its message is returned.
                 JObject jo = JObject.Parse(response.Content);
+                if (jo.ContainsKey("code")) Result.Add(LGXCommon.CreateXError(jo["message"].ToString()));
             }
             catch (System.Exception ex)
             {

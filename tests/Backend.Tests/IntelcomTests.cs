@@ -65,6 +65,10 @@ namespace Backend.Tests
             Assert.StartsWith("AC_", (string)booking["client_booking_number"]);
             Assert.Equal(shipped, booking["shipments"][0]["packages"].Select(P => (string)P["tracking_ID"]));
             Assert.Equal("Montreal", (string)booking["shipments"][0]["shipper"]["address"]["city"]);
+
+            // A package the carrier never labelled is refused, and Close answers the refusal.
+            var unknown = XElement.Parse(close.ToString().Replace(shipped[0], "AC0000000000000000999"));
+            Assert.Equal("Unknown tracking ID AC0000000000000000999", engine.Close(unknown).Single().Element("MESSAGE").Value);
         }
     }
 }
