@@ -73,6 +73,16 @@ namespace Backend.Tests
 
             var missing = engine.Ship(Request("SHIPREQUEST", "S1", "<ITEM><NMFC_CLASS>70</NMFC_CLASS><QUANTITY>1</QUANTITY><WEIGHT>10</WEIGHT></ITEM>"));
             Assert.Equal("Commodity description required", missing.Single().Element("MESSAGE").Value);
+
+            // An item VALUE with cents is sent whole as the commodity value (the engine logs the commodities it sends).
+            string log = engine.Log.GetFilename();
+            long start = new FileInfo(log).Length;
+            engine.Ship(Request("SHIPREQUEST", "S1", Pallets.Replace("<DESCRIPTION>", "<VALUE>1250.75</VALUE><DESCRIPTION>")));
+            using (var reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                reader.BaseStream.Seek(start, SeekOrigin.Begin);
+                Assert.Contains("\"commodityValue\":{\"value\":1250.75,", reader.ReadToEnd());
+            }
         }
 
         [Fact]

@@ -707,7 +707,7 @@ namespace LGX.Carriers
 					if (string.IsNullOrEmpty(reqCommodity.description)) errors.Add(CreateXError("Commodity description required"));
 
 					reqCommodity.commodityValue = new CommodityValue();
-					reqCommodity.commodityValue.value = XmlLinq.GetElementValueOrDefault(item, "VALUE", 0);
+					reqCommodity.commodityValue.value = XmlLinq.GetElementValueOrDefault(item, "VALUE", 0m);
 					reqCommodity.commodityValue.currency = "USD";
 
 					// Item packaging falls back first to the package-level PACKAGING, then to
