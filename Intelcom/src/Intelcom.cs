@@ -186,6 +186,7 @@ namespace CalvoVel.Carriers
 
             Stopwatch stopWatch = new Stopwatch();
 
+            Shipment Result_Shipment = null;
             try
             {
                 log.LogDebug($"Building ship request...");
@@ -283,7 +284,6 @@ namespace CalvoVel.Carriers
                 }
                 Shipment rShip = new Shipment();
                 Dictionary<string, JToken> Quoteopts = new Dictionary<string, JToken>();
-                Shipment Result_Shipment = null;
                 int iPkg = 0;
                 foreach (XElement XPkg in XPkgs)
                 {
@@ -369,7 +369,7 @@ namespace CalvoVel.Carriers
                         log.LogDebug($"Response:\n{response.Content}");
 
                         // A body that is not JSON throws here. The outer catch then stops all
-                        // remaining pieces, and labels already fetched are not returned.
+                        // remaining pieces; labels already fetched are still returned.
                         JObject jo = JObject.Parse(response.Content);
                         // A "code" key in the response marks an error for this piece only. The
                         // error is added to Result and the loop carries on, so Result can hold
@@ -409,15 +409,15 @@ namespace CalvoVel.Carriers
                         }
                     }
                 }
-                // A shipment element is returned only when at least one piece produced a label.
-                if (Result_Shipment != null) Result.Add(Result_Shipment.Xml);
-
             }
             catch (System.Exception ex)
             {
                 Result.Add(LGXCommon.CreateXError(ex.Message));
                 log.LogError(ex.Message);
             }
+            // A shipment element is returned only when at least one piece produced a label, also
+            // after an error that stopped the later pieces.
+            if (Result_Shipment != null) Result.Add(Result_Shipment.Xml);
             log.LogInfo($"{ClassName}.Ship() done.");
             log.LogDebug($"");
             return Result;
