@@ -141,6 +141,21 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void ServiceBranch_WhoseCriteriaFailGivesTheServicesOwnId()
+        {
+            var lgxi = lgx.Service.LGXI;
+            lgxi.Carriers.Add(LGX.LgxCommon.CarrierInfo.Parse(@"{ ""carrier-id"": ""XBR"",
+                ""services"": { ""XBR-STD"": { ""carrier-service-id"": ""S"" }, ""XBR-HEAVY"": { ""carrier-service-id"": ""H"" } },
+                ""translations"": { ""service"": [ { ""keys"": [ ""XBR"" ], ""values"": { ""service-id"": ""XBR-STD"" },
+                    ""branch"": [ { ""criteria"": [ { ""compare"": { ""field"": ""//WEIGHT"", ""comparison"": ""GT"", ""value"": ""100"" } } ], ""values"": { ""service-id"": ""XBR-HEAVY"" } } ] } ] } }"));
+            try
+            {
+                Assert.Equal("XBR-STD", lgxi.GetService("XBR", XElement.Parse("<SHIPMENT><WEIGHT>5</WEIGHT></SHIPMENT>")).LgxId);
+            }
+            finally { lgxi.Carriers.Remove("XBR"); }
+        }
+
+        [Fact]
         public void InitializeFromProshipConfig_SetsUpFromTheHostsXml()
         {
             var service = new CalvoVel.LGX(false);

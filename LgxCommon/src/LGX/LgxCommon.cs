@@ -386,8 +386,8 @@ namespace LGX
 				}
 			}
 
-			// When no child produced an id, the branch falls back to its own service-id value.
-			if (Result == null)
+			// When its criteria passed and no child produced an id, the branch falls back to its own service-id value.
+			if (Success && Result == null)
 				Result = branch.Values["service-id"];
 
 			return Result;
