@@ -141,7 +141,7 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void ServiceBranch_WhoseCriteriaFailGivesTheServicesOwnId()
+        public void ServiceBranch_IsTakenOnlyWhenItsCriteriaHold()
         {
             var lgxi = lgx.Service.LGXI;
             lgxi.Carriers.Add(LGX.LgxCommon.CarrierInfo.Parse(@"{ ""carrier-id"": ""XBR"",
@@ -151,6 +151,7 @@ namespace Backend.Tests
             try
             {
                 Assert.Equal("XBR-STD", lgxi.GetService("XBR", XElement.Parse("<SHIPMENT><WEIGHT>5</WEIGHT></SHIPMENT>")).LgxId);
+                Assert.Equal("XBR-HEAVY", lgxi.GetService("XBR", XElement.Parse("<SHIPMENT><WEIGHT>500</WEIGHT></SHIPMENT>")).LgxId);
             }
             finally { lgxi.Carriers.Remove("XBR"); }
         }

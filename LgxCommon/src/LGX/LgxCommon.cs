@@ -334,7 +334,7 @@ namespace LGX
 							if (float.TryParse(value.Value, out v))
 							{
 								float c;
-								if (float.TryParse(criterion["compare"]["comparison"].ToString(), out c))
+								if (float.TryParse(criterion["compare"]["value"].ToString(), out c))
 								{
 									switch (criterion["compare"]["comparison"])
 									{
