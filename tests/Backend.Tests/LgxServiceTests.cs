@@ -157,6 +157,17 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void ShippingServices_StoreServicesThatNameTheirCarrier()
+        {
+            var parsed = LGX.LgxCommon.ShippingServices.Parse(@"{ ""XA-STD"": { ""carrier-id"": ""XA"" } }");
+            Assert.Equal("XA", parsed["XA-STD"].CarrierID);
+
+            var kept = new LGX.LgxCommon.ShippingServices("XC");
+            kept["XC-STD"] = new LGX.LgxCommon.ShippingService();
+            Assert.Equal("XC", kept["XC-STD"].CarrierID);
+        }
+
+        [Fact]
         public void InitializeFromProshipConfig_SetsUpFromTheHostsXml()
         {
             var service = new CalvoVel.LGX(false);

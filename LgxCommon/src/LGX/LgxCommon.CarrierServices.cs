@@ -291,8 +291,8 @@ namespace LGX
 
 			public ShippingServices(string CarrierID)
 			{
-				// The carrier id is only kept here. Neither the indexer nor Add stamps it onto the
-				// services.
+				// The indexer stamps this carrier id onto each service that names none. Add stores
+				// services as they are.
 				_carrier = CarrierID;
 			}
 
@@ -324,10 +324,10 @@ namespace LGX
 					// The key becomes the service's LGX id when the JSON entry gives none, so a
 					// service read back by key always reports an id.
 					if (value.LgxId == null) value.LgxId = key;
-					// A service that already carries a carrier-id is silently dropped rather than
-					// stored, so writing through this indexer can leave the key absent afterwards.
-					// Add() has no such filter and stores it as is.
-					if (value.CarrierID == null) _ShippingServices[key] = value;
+					// A service without a carrier-id takes the one these services were made for, if
+					// any. Every service is stored.
+					if (value.CarrierID == null && _carrier != null) value.CarrierID = _carrier;
+					_ShippingServices[key] = value;
 				}
 			}
 
