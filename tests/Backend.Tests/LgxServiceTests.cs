@@ -141,6 +141,25 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void GetServiceFromRequest_GivesTheServiceWithOneSourceAndCarrier()
+        {
+            var lgxi = lgx.Service.LGXI;
+            var services = "<SERVICES><CARRIER><ID>XSR</ID><NAME>Example Road</NAME><SERVICE><SOURCES><CS><ID>XSR-STD</ID></CS></SOURCES></SERVICE></CARRIER></SERVICES>";
+            LGX.LgxCommon.LoadXmlResourceStream(ref lgxi, new MemoryStream(Encoding.UTF8.GetBytes(services)));
+            try
+            {
+                var settings = new System.Collections.Generic.Dictionary<string, XElement>();
+                var request = XElement.Parse("<SHIPREQUEST><SHIPMENT><SERVICE>CS.XSR-STD</SERVICE></SHIPMENT></SHIPREQUEST>");
+                CalvoVel.LGXCommon.GetServiceFromRequest(request, lgxi, ref settings);
+                var service = CalvoVel.LGXCommon.GetServiceFromRequest(request, lgxi, ref settings);
+                Assert.Equal("XSR", service.Elements("CARRIER").Single().Element("ID").Value);
+                Assert.Equal("CS.XSR-STD", service.Elements("SOURCE_ID").Single().Value);
+                Assert.Empty(lgxi.Services.Descendants("SOURCE_ID"));
+            }
+            finally { lgxi.Services.Elements("CARRIER").Where(X => X.Element("ID").Value == "XSR").Remove(); }
+        }
+
+        [Fact]
         public void ServiceBranch_IsTakenOnlyWhenItsCriteriaHold()
         {
             var lgxi = lgx.Service.LGXI;

@@ -518,14 +518,17 @@ namespace CalvoVel
 
         public static XElement GetServiceFromRequest(XElement Request, LgxInterface LGXI, ref Dictionary<string, XElement> ShipmentSettings)
         {
-            // The first SERVICE anywhere in the request is used. The service returned is changed
-            // in place, so each call adds another SOURCE_ID and CARRIER to the same element in
-            // LGXI.Services.
+            // The first SERVICE anywhere in the request is used. GetService returns a copy of the
+            // service that already holds its SOURCE_ID and CARRIER, so they are added only to a
+            // service without them, and LGXI.Services is left as it is.
             XElement myService = LGXI.GetService(Request.XPathSelectElement("//SERVICE").Value);
-            myService.Add(new XElement("SOURCE_ID", Request.XPathSelectElement("//SERVICE").Value));
-            myService.Add(new XElement("CARRIER"
-                , new XElement("ID", myService.Parent.Element("ID").Value)
-                , new XElement("NAME", myService.Parent.Element("NAME").Value)));
+            if (myService.Element("CARRIER") == null)
+            {
+                myService.Add(new XElement("SOURCE_ID", Request.XPathSelectElement("//SERVICE").Value));
+                myService.Add(new XElement("CARRIER"
+                    , new XElement("ID", myService.Parent.Element("ID").Value)
+                    , new XElement("NAME", myService.Parent.Element("NAME").Value)));
+            }
 
             if (ShipmentSettings.ContainsKey("service"))
                 ShipmentSettings["service"] = myService;
@@ -549,8 +552,7 @@ namespace CalvoVel
             if (!ShipmentSettings.ContainsKey("service"))
                 GetServiceFromRequest(Request, LGXI, ref ShipmentSettings);
 
-            // When the service has already been added more than once, Element returns the first
-            // CARRIER, which is the one from the first call.
+            // The service's one CARRIER, from GetService, names the carrier.
             Carrier = ShipmentSettings["service"].Element("CARRIER").Element("ID").Value;
 
             if (Carrier.Length == 0)
