@@ -187,6 +187,13 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void CarrierPackaging_WithoutAPackagingTableGivesTheDefault()
+        {
+            var info = LGX.LgxCommon.CarrierInfo.Parse(@"{ ""carrier-id"": ""XNP"", ""translations"": { ""service"": [] } }");
+            Assert.Equal("02", info.GetCarrierPackaging("BOX", "02"));
+        }
+
+        [Fact]
         public void InitializeFromProshipConfig_SetsUpFromTheHostsXml()
         {
             var service = new CalvoVel.LGX(false);

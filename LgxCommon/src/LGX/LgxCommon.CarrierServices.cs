@@ -253,9 +253,8 @@ namespace LGX
 			public string GetCarrierPackaging(string IncomingPkgType, string Default = null)
 			{
 				string ret = null;
-				// Unlike the other lookups, this indexer is not guarded by ContainsKey, so a
-				// carrier whose translations have no "packaging" entry throws KeyNotFoundException
-				// instead of returning Default.
+				// A carrier whose translations have no "packaging" table gets Default.
+				if (!Translations.ContainsKey("packaging")) return Default;
 				var pkg = Translations["packaging"].FirstOrDefault(t => t.Keys != null && t.Keys.Contains(IncomingPkgType));
 				// A matched entry without "carrier-packaging" throws rather than falling through.
 				// The key lookup itself ignores case because Translations uses OrdinalIgnoreCase.
