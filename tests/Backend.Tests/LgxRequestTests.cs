@@ -220,5 +220,23 @@ namespace Backend.Tests
                 catch (SocketException) { Thread.Sleep(100); }
             }
         }
+
+        [Fact]
+        public void LabelMod_DrawsARectangleAtItsInchPlaceAndSize()
+        {
+            var blank = new PdfSharp.Pdf.PdfDocument();
+            blank.AddPage();
+            var ms = new MemoryStream();
+            blank.Save(ms);
+            var request = XElement.Parse("<SHIPREQUEST><PRINT_OPTIONS><LABELMODS type='PDF'><ELEMENTS><RECTANGLE><X>1</X><Y>2</Y><SIZE>2x0.5</SIZE></RECTANGLE></ELEMENTS></LABELMODS></PRINT_OPTIONS></SHIPREQUEST>");
+            var response = XElement.Parse($"<SHIPRESULT><SHIPMENT><PACKAGES><PACKAGE><LABEL><DATA>{Convert.ToBase64String(ms.ToArray())}</DATA><IMAGETYPE>PDF</IMAGETYPE></LABEL></PACKAGE></PACKAGES></SHIPMENT></SHIPRESULT>");
+            LGX.LgxCommon.LabelMod(ref response, request);
+            using (var label = PdfSharp.Pdf.IO.PdfReader.Open(new MemoryStream(Convert.FromBase64String(response.Descendants("DATA").Single().Value)), PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import))
+            {
+                var rect = PdfSharp.Pdf.Content.ContentReader.ReadContent(label.Pages[0]).OfType<PdfSharp.Pdf.Content.Objects.COperator>().Single(X => X.OpCode.Name == "re");
+                // 1 in from the left, its foot 2.5 in below the top of the 842 pt page, 2 in by 0.5 in.
+                Assert.Equal(new[] { "72", "662", "144", "36" }, rect.Operands.Select(X => X.ToString()));
+            }
+        }
     }
 }

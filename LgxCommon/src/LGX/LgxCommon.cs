@@ -622,8 +622,8 @@ namespace LGX
 										{
 											if (element.Element("SIZE") != null)
 											{
-												// SIZE is "widthXheight", with the X in either case,
-												// for example "2x0.5".
+												// SIZE is "widthXheight" in inches, with the X in
+												// either case, for example "2x0.5".
 												Rheight = double.Parse(element.Element("SIZE").Value.ToUpper().Split('X')[1]);
 												Rwidth = double.Parse(element.Element("SIZE").Value.ToUpper().Split('X')[0]);
 											}
@@ -632,7 +632,7 @@ namespace LGX
 										// Comparisons with null are false, so a missing or
 										// unparsable SIZE draws nothing.
 										if (Rwidth > 0 && Rheight > 0)
-											gfx.DrawRectangle(PdfSharp.Drawing.XBrushes.White, new PdfSharp.Drawing.XRect(x.Value, y.Value, Rwidth.Value, Rheight.Value));
+											gfx.DrawRectangle(PdfSharp.Drawing.XBrushes.White, new PdfSharp.Drawing.XRect(PdfSharp.Drawing.XUnit.FromInch(x.Value), PdfSharp.Drawing.XUnit.FromInch(y.Value), PdfSharp.Drawing.XUnit.FromInch(Rwidth.Value), PdfSharp.Drawing.XUnit.FromInch(Rheight.Value)));
 									}
 									else if (element.Name.LocalName.ToLower() == "string")
 									{
