@@ -1239,9 +1239,9 @@ namespace Zenrivik
 				if (!Directory.Exists(t.Str[2])) Directory.CreateDirectory(t.Str[2]);
 				//Load default PS_SHIPPING_INTERFACE settings.
 				if (Config.Element("GLOBAL").GetElementValueOrDefault("LISTEN_PORT", null) == null) Config.Element("GLOBAL").Add(new XElement("LISTEN_PORT", 5730));
-				// LOG is still null when ReadConfig runs from Initialize, so this throws unless
-				// LOG_LEVEL is configured or a logger was passed in.
-				if (Config.Element("GLOBAL").GetElementValueOrDefault("LOG_LEVEL", null) == null) Config.Element("GLOBAL").Add(new XElement("LOG_LEVEL", (int)LOG.GetLevel()));
+				// Without LOG_LEVEL the level of a logger passed in is kept, else INFO; LOG is still
+				// null when ReadConfig runs from Initialize without one.
+				if (Config.Element("GLOBAL").GetElementValueOrDefault("LOG_LEVEL", null) == null) Config.Element("GLOBAL").Add(new XElement("LOG_LEVEL", (int)(LOG == null ? Logger.Level.INFO : LOG.GetLevel())));
 				if (Config.Element("GLOBAL").Elements("SETTINGS_DIR").FirstOrDefault() == null) Config.Element("GLOBAL").Add(new XElement("SETTINGS_DIR", NewDir));
 				if (Config.Element("GLOBAL").Elements("LABEL_DIR").FirstOrDefault() == null) Config.Element("GLOBAL").Add(new XElement("LABEL_DIR", Path.Combine(Config.ReadXPath("//GLOBAL/SETTINGS_DIR", ""), "Document", "Label")));
 				// The manifest folder is placed next to the label folder: with LABEL_DIR
