@@ -752,15 +752,18 @@ namespace Zenrivik
 
             //** Validate service **
             XElement fService = LGXI.GetService(Request.XPathSelectElement("//SERVICE").Value);
-            // These elements are added to the element that GetService returns, so repeated calls
-            // on the same service add SOURCE_ID and CARRIER again.
-            fService.Add(new XElement("SOURCE_ID", Request.XPathSelectElement("//SERVICE").Value));
-            fService.Add(
-                new XElement("CARRIER",
-                    new XElement("ID", fService.Parent.Element("ID").Value),
-                    new XElement("NAME", fService.Parent.Element("NAME").Value)
-                    )
-                );
+            // GetService returns a copy of the service that already holds its SOURCE_ID and CARRIER,
+            // so they are added only to a service without them.
+            if (fService.Element("CARRIER") == null)
+            {
+                fService.Add(new XElement("SOURCE_ID", Request.XPathSelectElement("//SERVICE").Value));
+                fService.Add(
+                    new XElement("CARRIER",
+                        new XElement("ID", fService.Parent.Element("ID").Value),
+                        new XElement("NAME", fService.Parent.Element("NAME").Value)
+                        )
+                    );
+            }
             if (ShipmentSettings.ContainsKey("service"))
                 ShipmentSettings["service"] = fService;
             else
