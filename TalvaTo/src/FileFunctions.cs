@@ -105,9 +105,9 @@ namespace TalvaTo
         public static string KeepInFolder(string FileFullPath, params string[] Folders)
         {
             string fullPath = Path.GetFullPath(FileFullPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            if (!Folders.Any(F => !string.IsNullOrEmpty(F)
-                && fullPath.StartsWith(Path.GetFullPath(F).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase)))
-                throw new UnauthorizedAccessException($"\"{FileFullPath}\" is outside the folders {string.Join(", ", Folders.Where(F => !string.IsNullOrEmpty(F)))}.");
+            Folders = Folders.Where(F => !string.IsNullOrEmpty(F)).ToArray();
+            if (!Folders.Any(F => fullPath.StartsWith(Path.GetFullPath(F).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase)))
+                throw new UnauthorizedAccessException($"\"{FileFullPath}\" is outside the folders {string.Join(", ", Folders)}.");
             return FileFullPath;
         }
 
