@@ -244,11 +244,15 @@ namespace TalvaTo
         }
         public void View(bool AllowEdit = false, bool AllowDelete = false)
         {
-            // Editing or deleting needs exclusive use. A table not opened EXCLUSIVE is reopened
-            // that way, with its file name as alias, and WorkArea is replaced.
+            // Editing or deleting needs exclusive use. A table not opened EXCLUSIVE is closed and
+            // reopened that way, with its file name as alias, and WorkArea is replaced.
             if (AllowEdit | AllowDelete)
                 if (!OpenedMode.Equals(OpenMode.EXCLUSIVE))
+                {
+                    SDE.sx_Select(WorkArea);
+                    SDE.sx_Close();
                     WorkArea = SDE.sx_Use(DbfFile, DbfFile, (int)OpenMode.EXCLUSIVE, (int)RdeType.SDENTX);
+                }
 
             Form_DbfEdit frmDbf = new Form_DbfEdit();
             frmDbf.Text = DbfFile;

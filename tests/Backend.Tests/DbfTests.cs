@@ -118,6 +118,15 @@ namespace Backend.Tests
             Assert.Equal(new[] { "1|WIDGET|12.50|T|20240105", "2|BOLT|3.00|F|20240201" }, shown);
             // Closing the form closed the table, so the next open takes the work area it freed.
             Assert.Equal(area, new Dbf(file).WorkArea);
+
+            // View with editing on a shared table closes it before the exclusive reopen, so the
+            // form's close frees the table's first work area too.
+            var shared = new Dbf(file);
+            int first = shared.WorkArea;
+            Application.Idle += idle;
+            try { shared.View(AllowEdit: true); }
+            finally { Application.Idle -= idle; }
+            Assert.Equal(first, new Dbf(file).WorkArea);
         }
     }
 }
