@@ -1299,13 +1299,13 @@ namespace MIRITIA
 		public void EmbedDll()
 		{
 			// Unresolved assemblies are loaded from resources named CanadaPost.<name>.dll. When no
-			// such resource exists, the stream is null and the handler throws instead of returning
-			// null. Each call adds another handler.
+			// such resource exists, the handler returns null. Each call adds another handler.
 			AppDomain.CurrentDomain.AssemblyResolve += (sender, args) =>
 			{
 				String resourceName = $"CanadaPost." + new AssemblyName(args.Name).Name + ".dll";
 				using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
 				{
+					if (stream == null) return null;
 					Byte[] assemblyData = new Byte[stream.Length];
 					stream.Read(assemblyData, 0, assemblyData.Length);
 					Assembly _assembly = Assembly.Load(assemblyData);
