@@ -99,6 +99,17 @@ namespace Backend.Tests
                 "<SIGNATURE_OPTION>ADULT</SIGNATURE_OPTION><INSURED>Y</INSURED>")).Single().Element("COMMON").Element("RATES").Element("ACTUAL");
             Assert.Equal(8.40m, (decimal)signed.Element("ADULT_SIGNATURE"));
             Assert.Equal(21.90m, (decimal)signed.Element("TOTAL"));
+
+            // So does a yes signature option: 8.00 + signature 3.65 + insurance 2 x 2.75.
+            signed = engine.Ship(Request("SHIPREQUEST", "E1", "CS.USPSPM", Toledo, "<PACKAGE><WEIGHT>1</WEIGHT><VALUE>150</VALUE></PACKAGE>",
+                "<SIGNATURE_OPTION>Y</SIGNATURE_OPTION><INSURED>Y</INSURED>")).Single().Element("COMMON").Element("RATES").Element("ACTUAL");
+            Assert.Equal(3.65m, (decimal)signed.Element("SIGNATURE"));
+            Assert.Equal(17.15m, (decimal)signed.Element("TOTAL"));
+
+            // CURRENT_PACKAGE 2 ships the second copy of a QUANTITY 2 package alone.
+            var second = engine.Ship(Request("SHIPREQUEST", "E1", "CS.USPSGA", Toledo,
+                "<CURRENT_PACKAGE>2</CURRENT_PACKAGE><PACKAGE><QUANTITY>2</QUANTITY><WEIGHT>1</WEIGHT><PACKAGING>BOX</PACKAGING></PACKAGE>")).Single();
+            Assert.Matches("^94001[0-9]{17}$", second.Descendants("TRACKING_NUMBER").Single().Value);
         }
 
         [Fact]

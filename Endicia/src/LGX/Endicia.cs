@@ -811,12 +811,12 @@ namespace LGX
                             log.LogDebug("Setting service options...");
                             // This second options block reads the same flags again, plus certified
                             // and registered mail. When any of them is set, Ops replaces the
-                            // Services built above, keeping the AdultSignature set earlier. When
+                            // Services built above, keeping the signature set earlier. When
                             // none is set, the earlier Services stay in place.
-                            EwsLabelService.SpecialServices Ops = new EwsLabelService.SpecialServices() { AdultSignature = EndiciaRequest.Services.AdultSignature };
+                            EwsLabelService.SpecialServices Ops = new EwsLabelService.SpecialServices() { AdultSignature = EndiciaRequest.Services.AdultSignature, SignatureConfirmation = EndiciaRequest.Services.SignatureConfirmation };
                             bool fAny = false;
-                            // Unlike the block above, only the literal text REQUIRED turns on
-                            // signature confirmation here.
+                            // Only the literal text REQUIRED turns on signature confirmation here;
+                            // a yes value kept from the block above stays on.
                             if (CheckFlag(XmlLinq.ReadXPath(XRq, "//COMMON/SIGNATURE_OPTION", ""), new string[] { "REQUIRED" }))
                             {
                                 Ops.SignatureConfirmation = "ON";
