@@ -259,9 +259,9 @@ using Subro.Controls;
 
 			/* Cycle through the option -> actions subtree: */
 			if(xo != null) foreach(var v in xo.XPathSelectElements("./actions/*")) Console.WriteLine(v.Name);
-			// The actions run here are those under the ss element itself. The chosen option's
-			// actions are only written to the console above.
-			foreach(var v in x.XPathSelectElements("./actions/*")) {
+			// The actions run here are those under the ss element itself, then those of the
+			// chosen option.
+			foreach(var v in x.XPathSelectElements("./actions/*").Concat(xo != null ? xo.XPathSelectElements("./actions/*") : Enumerable.Empty<XElement>())) {
 				Console.WriteLine("Action: " + v.ToString());
 				switch(v.Name.ToString()) {
 					case "enabled":
