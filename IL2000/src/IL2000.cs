@@ -296,9 +296,7 @@ namespace LGX.Carriers
                     li.nmfcClass = Temp.Dec[1];
 
                     int quantity = 1;
-                    // A failed parse leaves quantity at 0, not 1, so a non-numeric QUANTITY sends
-                    // zero pieces.
-                    int.TryParse(p.GetElementValueOrDefault("QUANTITY", "1"), out quantity);
+                    if (!int.TryParse(p.GetElementValueOrDefault("QUANTITY", "1"), out quantity)) quantity = 1;
                     li.numberOfPieces = quantity;
 
                     decimal weight = 0;

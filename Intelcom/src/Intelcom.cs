@@ -288,10 +288,8 @@ namespace CalvoVel.Carriers
                 foreach (XElement XPkg in XPkgs)
                 {
                     int iCount = 1;
-                    // When QUANTITY is missing, the default "1" yields one piece. When QUANTITY
-                    // cannot be parsed, TryParse sets iCount to 0, so that package produces no
-                    // labels.
-                    int.TryParse(XmlLinq.GetElementValueOrDefault(XPkg, "QUANTITY", "1"), out iCount);
+                    // When QUANTITY is missing or cannot be parsed, the package yields one piece.
+                    if (!int.TryParse(XmlLinq.GetElementValueOrDefault(XPkg, "QUANTITY", "1"), out iCount)) iCount = 1;
                     for (int xCount = 0; xCount < iCount; xCount++)
                     {
                         iPkg++;

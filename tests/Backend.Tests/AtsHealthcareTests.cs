@@ -48,6 +48,8 @@ namespace Backend.Tests
             Assert.Equal(19.78m, (decimal)actual.Element("TOTAL"));
             Assert.Equal(2.28m, (decimal)actual.Element("TAX_TOTAL"));
             Assert.Equal(17.50m, (decimal)actual.Element("BASE"));
+            // An empty QUANTITY is one piece: 12.50 + 5 x 0.40 + 0.5 % of 100 = 15.00.
+            Assert.Equal(15.00m, (decimal)engine.Rate(Request("RATEREQUEST", "<PACKAGE><QUANTITY /><WEIGHT>5</WEIGHT><VALUE>100</VALUE></PACKAGE>")).Single().Element("COMMON").Element("RATES").Element("ACTUAL").Element("BASE"));
 
             Assert.Equal("ERROR", engine.Rate(Request("RATEREQUEST", Boxes, Zip: "")).Single().Name.LocalName);
         }
@@ -71,6 +73,9 @@ namespace Backend.Tests
             Assert.Equal(1, pdf.PageCount);
             Assert.Equal(288, pdf.Pages[0].Width.Point, 1);
             Assert.Equal(432, pdf.Pages[0].Height.Point, 1);
+
+            // An empty QUANTITY ships one piece.
+            Assert.Single(engine.Ship(Request("SHIPREQUEST", "<PACKAGE><QUANTITY /><WEIGHT>5</WEIGHT></PACKAGE>")).Single().Element("PACKAGES").Elements("PACKAGE"));
         }
 
         [Fact]

@@ -49,6 +49,8 @@ namespace Backend.Tests
             Assert.Equal(5.50m, (decimal)list.Element("SIGNATURE"));
             Assert.Equal(141.42m, (decimal)list.Element("TOTAL"));
             Assert.Equal(14.2, (double)result.Element("COMMON").Element("BILLED_WEIGHT"));
+            // An empty QUANTITY rates the package once.
+            Assert.Equal(10, (double)engine.Rate(Request("RATEREQUEST", "S1", "<PACKAGE><WEIGHT>10</WEIGHT><QUANTITY /></PACKAGE>")).Single().Element("COMMON").Element("BILLED_WEIGHT"));
 
             var rejected = engine.Rate(Request("RATEREQUEST", "S1", "<PACKAGE><WEIGHT>0</WEIGHT></PACKAGE>")).Single();
             Assert.Equal("#/packages/0/weight: 0 is not higher or equal to 0.001", rejected.Element("MESSAGE").Value);
@@ -75,6 +77,9 @@ namespace Backend.Tests
             string pdf = Encoding.ASCII.GetString(Convert.FromBase64String(invoice.Element("DATA").Value));
             Assert.Contains("INVOICE INV-1001", pdf);
             Assert.Contains("4 EA Bearing @ 12.50 ORIGIN US HS 8482.10", pdf);
+
+            // An empty QUANTITY ships the package once.
+            Assert.Single(engine.Ship(Request("SHIPREQUEST", "S1", "<PACKAGE><WEIGHT>4</WEIGHT><DIMENSIONS>10x8x6</DIMENSIONS><QUANTITY /></PACKAGE>")).Single().Element("PACKAGES").Elements("PACKAGE"));
         }
 
         [Fact]

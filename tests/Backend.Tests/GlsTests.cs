@@ -98,6 +98,9 @@ namespace Backend.Tests
             string zpl = Encoding.UTF8.GetString(Convert.FromBase64String(thermal.Element("LABEL").Element("DATA").Value));
             Assert.StartsWith("^XA", zpl);
             Assert.Contains("^FD" + thermal.Element("TRACKING_NUMBER").Value + "^FS^XZ", zpl);
+
+            // An empty QUANTITY ships the package once.
+            Assert.Single(engine.Ship(Request("SHIPREQUEST", "G1", "<PACKAGE><WEIGHT>2</WEIGHT><QUANTITY /></PACKAGE>")).Single().Descendants("TRACKING_NUMBER"));
         }
 
         [Fact]

@@ -44,6 +44,12 @@ namespace Backend.Tests
             Assert.Equal(new[] { 3, 1 }, items.Select(I => (int)I["numberOfPieces"]));
             Assert.Equal(450.5m, (decimal)items[0]["weight"]);
             Assert.Equal(new[] { 48, 40, 36 }, new[] { (int)items[0]["length"], (int)items[0]["width"], (int)items[0]["height"] });
+
+            // An empty QUANTITY sends one piece.
+            var request = Request("S1");
+            request.Descendants("QUANTITY").Last().Value = "";
+            engine.Rate(request);
+            Assert.Equal(1, (int)stub.Shipments.Last()["lineItems"][1]["numberOfPieces"]);
         }
 
         [Fact]

@@ -43,6 +43,11 @@ namespace Backend.Tests
             Assert.StartsWith("%PDF", label);
             Assert.Contains(packages[1].Element("TRACKING_NUMBER").Value, label);
             Assert.Contains("Widget Co: Ann", label);
+
+            // An empty QUANTITY ships the package once.
+            var request = Ship("S1");
+            request.Descendants("QUANTITY").Single().Value = "";
+            Assert.Single(engine.Ship(request).Single().Element("PACKAGES").Elements("PACKAGE"));
         }
 
         [Fact]

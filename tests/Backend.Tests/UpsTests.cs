@@ -60,6 +60,9 @@ namespace Backend.Tests
                 .Single(X => X.Name == "SHIPMENT").Element("COMMON").Element("RATES").Element("ACTUAL");
             Assert.Equal(5.40m, (decimal)actual.Element("INSURANCE"));
             Assert.Equal((decimal)actual.Element("TOTAL"), actual.Elements().Where(E => E.Name != "TOTAL").Sum(E => (decimal)E));
+
+            // An empty QUANTITY rates the package once.
+            Assert.Single(engine.Rate(Request("RATEREQUEST", "U1", "<PACKAGE><WEIGHT>2</WEIGHT><QUANTITY /></PACKAGE>")).Single(X => X.Name == "SHIPMENT").Element("PACKAGES").Elements("PACKAGE"));
         }
 
         [Fact]
@@ -76,7 +79,7 @@ namespace Backend.Tests
             Assert.Equal("PDF", packages[0].Element("LABEL").Element("IMAGETYPE").Value);
             Assert.StartsWith("%PDF", Encoding.ASCII.GetString(Convert.FromBase64String(packages[0].Element("LABEL").Element("DATA").Value)));
 
-            var zpl = engine.Ship(Request("SHIPREQUEST", "U1", "<PACKAGE><WEIGHT>2</WEIGHT></PACKAGE>", "<PRINT_SETTINGS><LABEL_TYPE>ZPL</LABEL_TYPE></PRINT_SETTINGS>")).Single();
+            var zpl = engine.Ship(Request("SHIPREQUEST", "U1", "<PACKAGE><WEIGHT>2</WEIGHT><QUANTITY /></PACKAGE>", "<PRINT_SETTINGS><LABEL_TYPE>ZPL</LABEL_TYPE></PRINT_SETTINGS>")).Single();
             var label = zpl.Element("PACKAGES").Element("PACKAGE").Element("LABEL");
             Assert.Equal("ZPL", label.Element("IMAGETYPE").Value);
             Assert.Contains("TRACKING #: " + zpl.Element("COMMON").Element("MASTER_TRACKING_NUMBER").Value, Encoding.ASCII.GetString(Convert.FromBase64String(label.Element("DATA").Value)));

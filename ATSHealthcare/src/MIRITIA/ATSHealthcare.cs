@@ -228,9 +228,10 @@ namespace MIRITIA
                     Temp.Int[0] = 1;
                     Temp.Dbl[0] = 0;
                     Temp.Dbl[1] = 0;
-                    // The same TryParse rule applies here: unparsable text yields 0, not the
-                    // preset value. A missing WEIGHT or VALUE defaults to 1 per piece.
-                    int.TryParse(xPackage.GetElementValueOrDefault("QUANTITY", "1"), out Temp.Int[0]);
+                    // The same TryParse rule applies here: unparsable WEIGHT or VALUE text yields
+                    // 0, and an unparsable QUANTITY 1. A missing WEIGHT or VALUE defaults to 1 per
+                    // piece.
+                    if (!int.TryParse(xPackage.GetElementValueOrDefault("QUANTITY", "1"), out Temp.Int[0])) Temp.Int[0] = 1;
                     double.TryParse(xPackage.GetElementValueOrDefault("WEIGHT", "1"), out Temp.Dbl[0]);
                     double.TryParse(xPackage.GetElementValueOrDefault("VALUE", "1"), out Temp.Dbl[1]);
                     ShipmentInfo.Pieces += Temp.Int[0];
@@ -428,10 +429,9 @@ namespace MIRITIA
                     Temp.Int[0] = 1;
                     Temp.Dbl[0] = 0;
                     Temp.Dbl[1] = 0;
-                    // TryParse sets the out value to 0 on failure, so the preset 1 does not
-                    // survive bad text. A QUANTITY of "abc" yields 0 pieces, and the package is
-                    // skipped by the inner loop. A missing QUANTITY defaults to "1".
-                    int.TryParse(xPackage.GetElementValueOrDefault("QUANTITY", "1"), out Temp.Int[0]);
+                    // TryParse sets the out value to 0 on failure, so a QUANTITY of "abc" is
+                    // set back to 1 piece. A missing QUANTITY defaults to "1".
+                    if (!int.TryParse(xPackage.GetElementValueOrDefault("QUANTITY", "1"), out Temp.Int[0])) Temp.Int[0] = 1;
                     double.TryParse(xPackage.GetElementValueOrDefault("WEIGHT", "1"), out Temp.Dbl[0]);
                     // The declared value goes into slot 4 because slots 1 to 3 are reused below
                     // for length, width and height.

@@ -389,9 +389,10 @@ namespace LGX.Carriers
           int    Quantity = 1;
           double Weight = 0;
           decimal Value = 0;
-          // Missing QUANTITY, WEIGHT or VALUE each default to 1, and an unparseable value becomes
-          // 0. Totals are per line times quantity, so two units of 2.5 add 5 to the weight.
-          int.TryParse(XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", "1"), out Quantity);
+          // Missing QUANTITY, WEIGHT or VALUE each default to 1, an unparseable QUANTITY is 1 and
+          // an unparseable WEIGHT or VALUE becomes 0. Totals are per line times quantity, so two
+          // units of 2.5 add 5 to the weight.
+          if (!int.TryParse(XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", "1"), out Quantity)) Quantity = 1;
           double.TryParse(XmlLinq.GetElementValueOrDefault(Pkg, "WEIGHT", "1"), out Weight);
           decimal.TryParse(XmlLinq.GetElementValueOrDefault(Pkg, "VALUE", "1"), out Value);
           Rq.Pieces += Quantity;
@@ -568,9 +569,8 @@ namespace LGX.Carriers
           Temp.Int[0] = 1;
           Temp.Dec[0] = 0;
           Temp.Dec[1] = 0;
-          // When parsing fails, TryParse sets its out value to 0, so an unreadable QUANTITY counts
-          // as zero pieces. The "1" default applies only when the element is missing.
-          int.TryParse(XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", "1"), out Quantity);
+          // An unreadable QUANTITY counts as one piece, as a missing one does.
+          if (!int.TryParse(XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", "1"), out Quantity)) Quantity = 1;
           double.TryParse(XmlLinq.GetElementValueOrDefault(Pkg, "WEIGHT", "1"), out PkgWeight);
           decimal.TryParse(XmlLinq.GetElementValueOrDefault(Pkg, "VALUE", "1"), out PkgValue);
           Temp.Str[0] = XmlLinq.GetElementValueOrDefault(Pkg, "DIMENSION",

@@ -262,9 +262,9 @@ namespace LGX.Carriers
 					 * package spec'd in a table format, which allowed quantities.
 					 */
 					int PkgQty = 1;
-					// If QUANTITY does not parse, TryParse sets PkgQty to 0 and this PACKAGE node
-					// adds no packages at all. A quantity of 0 or less has the same effect.
-					int.TryParse(TalvaTo.XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", "1"), out PkgQty);
+					// If QUANTITY does not parse, this PACKAGE node adds one package. A quantity of
+					// 0 or less adds no packages at all.
+					if (!int.TryParse(TalvaTo.XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", "1"), out PkgQty)) PkgQty = 1;
 					for (int i = 0; i < PkgQty; i++)
 					{
 						if (i > 0 ) RunTot++;  // First package is accounted for by the "pre-loop" RunTot++;
@@ -795,9 +795,9 @@ namespace LGX.Carriers
 					GrpTot++;
 					
 					int PkgQty = 1;
-					// Same rule as in Rate(): a non-numeric or non-positive QUANTITY means the
-					// loop below adds no packages for this node.
-					int.TryParse(TalvaTo.XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", "1"), out PkgQty);
+					// Same rule as in Rate(): a non-numeric QUANTITY adds one package, and a
+					// non-positive one means the loop below adds no packages for this node.
+					if (!int.TryParse(TalvaTo.XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", "1"), out PkgQty)) PkgQty = 1;
 
 					Log.LogDebug(string.Format("PACKAGE[{0}-{1}]:\n{2}", RunTot, GrpTot, Pkg));
 

@@ -684,9 +684,9 @@ namespace LGX.Carriers
                 Int32 packageCount = 0;
                 foreach (XElement pkg in pkgXmls)
                 {
-                    // A QUANTITY that does not parse makes TryParse set pkgCount to 0, so that
-                    // package is skipped. A QUANTITY of 0 or less also sends nothing.
-                    Int32 pkgCount = 1; Int32.TryParse(pkg.GetElementValueOrDefault("QUANTITY", "1"), out pkgCount);
+                    // A QUANTITY that does not parse sends the package once. A QUANTITY of 0 or
+                    // less sends nothing.
+                    Int32 pkgCount = 1; if (!Int32.TryParse(pkg.GetElementValueOrDefault("QUANTITY", "1"), out pkgCount)) pkgCount = 1;
 
                     for (Int32 i = 0; i < pkgCount; i++)
                     {
