@@ -296,7 +296,7 @@ namespace LGX.Carriers
                     li.nmfcClass = Temp.Dec[1];
 
                     int quantity = 1;
-                    if (!int.TryParse(p.GetElementValueOrDefault("QUANTITY", "1"), out quantity)) quantity = 1;
+                    quantity = p.GetElementValueOrDefault("QUANTITY", 1);
                     li.numberOfPieces = quantity;
 
                     decimal weight = 0;

@@ -289,7 +289,7 @@ namespace CalvoVel.Carriers
                 {
                     int iCount = 1;
                     // When QUANTITY is missing or cannot be parsed, the package yields one piece.
-                    if (!int.TryParse(XmlLinq.GetElementValueOrDefault(XPkg, "QUANTITY", "1"), out iCount)) iCount = 1;
+                    iCount = XmlLinq.GetElementValueOrDefault(XPkg, "QUANTITY", 1);
                     for (int xCount = 0; xCount < iCount; xCount++)
                     {
                         iPkg++;

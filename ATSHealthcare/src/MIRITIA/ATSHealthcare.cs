@@ -231,7 +231,7 @@ namespace MIRITIA
                     // The same TryParse rule applies here: unparsable WEIGHT or VALUE text yields
                     // 0, and an unparsable QUANTITY 1. A missing WEIGHT or VALUE defaults to 1 per
                     // piece.
-                    if (!int.TryParse(xPackage.GetElementValueOrDefault("QUANTITY", "1"), out Temp.Int[0])) Temp.Int[0] = 1;
+                    Temp.Int[0] = xPackage.GetElementValueOrDefault("QUANTITY", 1);
                     double.TryParse(xPackage.GetElementValueOrDefault("WEIGHT", "1"), out Temp.Dbl[0]);
                     double.TryParse(xPackage.GetElementValueOrDefault("VALUE", "1"), out Temp.Dbl[1]);
                     ShipmentInfo.Pieces += Temp.Int[0];
@@ -429,9 +429,8 @@ namespace MIRITIA
                     Temp.Int[0] = 1;
                     Temp.Dbl[0] = 0;
                     Temp.Dbl[1] = 0;
-                    // TryParse sets the out value to 0 on failure, so a QUANTITY of "abc" is
-                    // set back to 1 piece. A missing QUANTITY defaults to "1".
-                    if (!int.TryParse(xPackage.GetElementValueOrDefault("QUANTITY", "1"), out Temp.Int[0])) Temp.Int[0] = 1;
+                    // A QUANTITY that is missing or does not parse, such as "abc", is 1 piece.
+                    Temp.Int[0] = xPackage.GetElementValueOrDefault("QUANTITY", 1);
                     double.TryParse(xPackage.GetElementValueOrDefault("WEIGHT", "1"), out Temp.Dbl[0]);
                     // The declared value goes into slot 4 because slots 1 to 3 are reused below
                     // for length, width and height.

@@ -392,7 +392,7 @@ namespace LGX.Carriers
           // Missing QUANTITY, WEIGHT or VALUE each default to 1, an unparseable QUANTITY is 1 and
           // an unparseable WEIGHT or VALUE becomes 0. Totals are per line times quantity, so two
           // units of 2.5 add 5 to the weight.
-          if (!int.TryParse(XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", "1"), out Quantity)) Quantity = 1;
+          Quantity = XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", 1);
           double.TryParse(XmlLinq.GetElementValueOrDefault(Pkg, "WEIGHT", "1"), out Weight);
           decimal.TryParse(XmlLinq.GetElementValueOrDefault(Pkg, "VALUE", "1"), out Value);
           Rq.Pieces += Quantity;
@@ -570,7 +570,7 @@ namespace LGX.Carriers
           Temp.Dec[0] = 0;
           Temp.Dec[1] = 0;
           // An unreadable QUANTITY counts as one piece, as a missing one does.
-          if (!int.TryParse(XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", "1"), out Quantity)) Quantity = 1;
+          Quantity = XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", 1);
           double.TryParse(XmlLinq.GetElementValueOrDefault(Pkg, "WEIGHT", "1"), out PkgWeight);
           decimal.TryParse(XmlLinq.GetElementValueOrDefault(Pkg, "VALUE", "1"), out PkgValue);
           Temp.Str[0] = XmlLinq.GetElementValueOrDefault(Pkg, "DIMENSION",

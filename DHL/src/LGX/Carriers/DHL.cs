@@ -264,7 +264,7 @@ namespace LGX.Carriers
 					int PkgQty = 1;
 					// If QUANTITY does not parse, this PACKAGE node adds one package. A quantity of
 					// 0 or less adds no packages at all.
-					if (!int.TryParse(TalvaTo.XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", "1"), out PkgQty)) PkgQty = 1;
+					PkgQty = TalvaTo.XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", 1);
 					for (int i = 0; i < PkgQty; i++)
 					{
 						if (i > 0 ) RunTot++;  // First package is accounted for by the "pre-loop" RunTot++;
@@ -797,7 +797,7 @@ namespace LGX.Carriers
 					int PkgQty = 1;
 					// Same rule as in Rate(): a non-numeric QUANTITY adds one package, and a
 					// non-positive one means the loop below adds no packages for this node.
-					if (!int.TryParse(TalvaTo.XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", "1"), out PkgQty)) PkgQty = 1;
+					PkgQty = TalvaTo.XmlLinq.GetElementValueOrDefault(Pkg, "QUANTITY", 1);
 
 					Log.LogDebug(string.Format("PACKAGE[{0}-{1}]:\n{2}", RunTot, GrpTot, Pkg));
 

@@ -637,7 +637,7 @@ namespace CalvoVel.Carriers
                 foreach (XElement pkgNode in pkgNodes)
                 {
                     int pkgCount = 1;
-                    if (!int.TryParse(pkgNode.GetElementValueOrDefault("QUANTITY", "1"), out pkgCount)) pkgCount = 1;
+                    pkgCount = pkgNode.GetElementValueOrDefault("QUANTITY", 1);
                     for (int pkgInst = 0; pkgInst < pkgCount; pkgInst++)
                     {
                         pkgIdx++;

@@ -686,7 +686,7 @@ namespace LGX.Carriers
                 {
                     // A QUANTITY that does not parse sends the package once. A QUANTITY of 0 or
                     // less sends nothing.
-                    Int32 pkgCount = 1; if (!Int32.TryParse(pkg.GetElementValueOrDefault("QUANTITY", "1"), out pkgCount)) pkgCount = 1;
+                    Int32 pkgCount = pkg.GetElementValueOrDefault("QUANTITY", 1);
 
                     for (Int32 i = 0; i < pkgCount; i++)
                     {

@@ -558,7 +558,7 @@ namespace LGX.Carriers {
                 if (log.GetLevel() >= Logger.Level.DEBUG) {
                     try { log.LogDebug($"Package {pkgGrpCount}-{pkgCount}:\n{XML.GetXmlFromObject(ratePkg)}"); } catch { } }
                 // An unparsable QUANTITY sends the package once.
-                tmp.Int[1] = 1; if (!int.TryParse(XmlLinq.GetElementValueOrDefault(package, "QUANTITY", "1"), out tmp.Int[1])) tmp.Int[1] = 1;
+                tmp.Int[1] = XmlLinq.GetElementValueOrDefault(package, "QUANTITY", 1);
                 for (int i = 0; i < tmp.Int[1]; i++)
                 {
                     if (i > 0) pkgGrpCount++;
@@ -1248,7 +1248,7 @@ namespace LGX.Carriers {
                 {
                     try { log.LogDebug($"Package {pkgGrpCount}-{pkgCount}:\n{XML.GetXmlFromObject(ratePkg)}"); } catch { }
                 }
-                tmp.Int[1] = 1; if (!int.TryParse(XmlLinq.GetElementValueOrDefault(package, "QUANTITY", "1"), out tmp.Int[1])) tmp.Int[1] = 1;
+                tmp.Int[1] = XmlLinq.GetElementValueOrDefault(package, "QUANTITY", 1);
                 for (int i = 0; i < tmp.Int[1]; i++)
                 {
                     if (i > 0) pkgGrpCount++;

@@ -590,7 +590,7 @@ namespace LGX.Carriers
                     // every copy shares one instance. QUANTITY 0 or less adds no package; a value
                     // that cannot be parsed gives 1 copy.
                     tmp.Int[1] = 1;
-                    if (!int.TryParse(XmlLinq.GetElementValueOrDefault(XPackage, "QUANTITY", "1"), out tmp.Int[1])) tmp.Int[1] = 1;
+                    tmp.Int[1] = XmlLinq.GetElementValueOrDefault(XPackage, "QUANTITY", 1);
                     for(int i = 0; i < tmp.Int[1]; i++) {
                         if(i > 0) iPackage++;
                         log.LogDebug($"Add package {iPackage}-{iPSet} ({i+1}/{tmp.Int[1]} of group)...", true);
@@ -1083,7 +1083,7 @@ namespace LGX.Carriers
                         } catch { }
                     }
                     tmp.Int[1] = 1;
-                    if (!int.TryParse(XmlLinq.GetElementValueOrDefault(XPackage, "QUANTITY", "1"), out tmp.Int[1])) tmp.Int[1] = 1;
+                    tmp.Int[1] = XmlLinq.GetElementValueOrDefault(XPackage, "QUANTITY", 1);
                     for(int i = 0; i < tmp.Int[1]; i++) {
                         if(i > 0) iPackage++;
                         log.LogDebug($"Add package {iPackage}-{iPSet} ({i+1}/{tmp.Int[1]} of group)...", true);
